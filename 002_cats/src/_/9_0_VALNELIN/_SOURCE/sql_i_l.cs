@@ -1,0 +1,332 @@
+using System;
+using System.Collections;
+using IBM.Data.DB2;
+
+public class sql_i_l
+{
+    z_l z_n;
+    int ON = 1, TRANSACTION = 2, i, sw = 0, column, sw_file, OFF;
+    string out_s, sep_s, user_id_s = string.Empty;
+    string connection_s = string.Empty,db_s = string.Empty;
+    DB2Connection Connection_n;
+    DB2Transaction Transaction_n;
+    DB2Command Command_n;
+    DB2DataReader DataReader_n;
+    write_l write_n;
+    string[] dbtype_sx = { "TIMESTAMP","DATE" };
+    public sql_i_l(z_l z_ni)
+    {
+        z_n = z_ni;
+        write_n = new write_l(z_n);
+        Command_n = new DB2Command();
+        Command_n.CommandTimeout = 0;
+        Connection_n = new DB2Connection();
+        if (OFF != sw)
+            close_v(z_n.COMMIT);
+        db_s = z_n.db_s;
+        connection_s = "Server=" + z_n.server_name_s + ";";
+        sw = OFF;
+    }
+    public int sql(ArrayList data_ai, string command_si, string user_id_si, string passwd_si, string sql_si, string file_si, string add_si, string encode_si)
+    {
+        int rt_ii = 0;
+        bool read_b, next_b;
+        z_n.db_cancel = -1;
+        z_n.db_error_s = string.Empty;
+        z_n.db_i_error_s = string.Empty;
+
+        if ("SQL" == command_si)
+            data_ai.Clear();
+
+        if (OFF != sw && user_id_si != user_id_s)
+            close_v(z_n.COMMIT);
+        user_id_s = user_id_si;
+        if (OFF == sw)
+        {
+            try
+            {
+                Connection_n.ConnectionString = connection_s +
+                    "Database=IA" + z_n.system_s +
+                    ";User ID=" + user_id_si + ";Password=" + z_n.sql_char_s(passwd_si) + ";Connect Timeout=" + z_n.timeout_connect + ";";
+            }
+            catch (DB2Exception e_ti)
+            {
+                db2_error_v(e_ti);
+                goto LABEL;
+            }
+            catch (Exception e_ti)
+            {
+                z_n.err_s = "DB2/ConnectionString/" + e_ti.Message;
+                z_n.db_error_s = db_s + "?";
+                z_n.db_i_error_s = "ERROR";
+                goto LABEL;
+            }
+            try
+            {
+                Connection_n.Open();
+            }
+            catch (DB2Exception e_ti)
+            {
+                Connection_n.Close();
+                db2_error_v(e_ti);
+                goto LABEL;
+            }
+            catch (Exception e_ti)
+            {
+                Connection_n.Close();
+                z_n.err_s = "DB2/Open()" + e_ti.Message;
+                z_n.db_error_s = db_s + "?";
+                z_n.db_i_error_s = "ERROR";
+                goto LABEL;
+            }
+            sw = ON;
+        }
+        if (command_si.StartsWith("FILE2"))
+        {
+            sw_file = ON;
+            if (!write_n.open_b(file_si, add_si, encode_si))
+            {
+                goto LABEL;
+            }
+        }
+        else if (command_si.StartsWith("FILE"))
+        {
+            sw_file = ON;
+            if (!write_n.open_b(z_n.path_s + z_n.DIR_S + file_si, add_si, encode_si))
+            {
+                goto LABEL;
+            }
+        }
+        else
+        {
+            sw_file = OFF;
+        }
+
+        string work_s = sql_si.ToUpper();
+
+        if (work_s.StartsWith("BEGIN "))
+        {
+            for (i = 6; sql_si.Length > i; i++)
+            {
+                if (' ' != sql_si[i])
+                    break;
+            }
+            if (work_s.Substring(i).StartsWith("TRAN"))
+            {
+                Transaction_n = Connection_n.BeginTransaction();
+                Command_n.Transaction = Transaction_n;
+                sw = TRANSACTION;
+            }
+            goto LABEL1;
+        }
+        else if (work_s.StartsWith("COMMIT "))
+        {
+            if (0 != transaction(0))
+            {
+                goto LABEL;
+            }
+            goto LABEL1;
+        }
+        else if (work_s.StartsWith("ROLLBACK "))
+        {
+            if (0 != transaction(1))
+            {
+                goto LABEL;
+            }
+            goto LABEL1;
+        }
+
+        z_n.sql_s = sql_si;
+
+        Command_n.CommandText = sql_si;
+        Command_n.Connection = Connection_n;
+
+
+        try
+        {
+            DataReader_n = Command_n.ExecuteReader();
+        }
+        catch (DB2Exception e_ti)
+        {
+            db2_error_v(e_ti);
+            goto LABEL;
+        }
+        catch (Exception e_ti)
+        {
+            z_n.err_s = "DB2/ExecuteReader()" + e_ti.Message;
+            z_n.db_error_s = db_s + "?";
+            z_n.db_i_error_s = "ERROR";
+            goto LABEL;
+        }
+
+        z_n.db_record_cnt = z_n.db_column_cnt = z_n.db_affected_cnt = 0;
+        z_n.db_error_s = string.Empty;
+
+        do
+        {
+            next_b = false;
+            z_n.db_column_cnt = DataReader_n.FieldCount;
+            z_n.db_cancel = -1;
+            for (i = 0; z_n.db_column_cnt > i; i++)
+            {
+                if ("Z_CANCEL" == DataReader_n.GetName(i))
+                {
+                    z_n.db_cancel = i;
+                    break;
+                }
+            }
+            z_n.db_affected_cnt +=
+                0 <= DataReader_n.RecordsAffected ? DataReader_n.RecordsAffected : 0;
+            do
+            {
+                if (0 != z_n.sql_limit && z_n.sql_limit <= z_n.db_record_cnt)
+                {
+                    DataReader_n.Close();
+                    goto LABEL1;
+                }
+                try
+                {
+                    read_b = DataReader_n.Read();
+                }
+                catch (DB2Exception e_ti)
+                {
+                    db2_error_v(e_ti);
+                    break;
+                }
+                catch (Exception e_ti)
+                {
+                    z_n.err_s = "DB2/Read()" + e_ti.Message;
+                    z_n.db_error_s = db_s + "?";
+                    z_n.db_i_error_s = "ERROR";
+                    break;
+                }
+                if (!read_b)
+                {
+                    try
+                    {
+                        next_b = DataReader_n.NextResult();
+                    }
+                    catch (DB2Exception e_ti)
+                    {
+                        db2_error_v(e_ti);
+                        break;
+                    }
+                    catch (Exception e_ti)
+                    {
+                        z_n.err_s = "DB2/NextResult()" + e_ti.Message;
+                        z_n.db_error_s = db_s + "?";
+                        z_n.db_i_error_s = "ERROR";
+                        break;
+                    }
+                    if (next_b)
+                        break;
+                    DataReader_n.Close();
+                    goto LABEL1;
+                }
+
+                z_n.db_record_cnt++;
+                out_s = string.Empty;
+                for (column = 0; column < z_n.db_column_cnt; )
+                {
+                    if (DataReader_n.IsDBNull(column))
+                        work_s = string.Empty;
+                    else if (-1 != Array.IndexOf(dbtype_sx, DataReader_n.GetDataTypeName(column)))
+                    {
+                        work_s = z_n.datetime_s(DataReader_n.GetDateTime(column), 0);
+                        if ("DATE" == DataReader_n.GetDataTypeName(column))
+                            work_s = work_s.Substring(0, 8);
+                    }
+                    else
+                    {
+                        work_s = DataReader_n.GetValue(column).ToString().TrimEnd((char[])null);
+                        if (work_s == "System.Byte[]")
+                        {
+                            work_s = string.Empty;
+                            byte[] data_ii = (byte[])DataReader_n.GetValue(column);
+                            foreach (byte ei in data_ii)
+                                work_s += ei.ToString();
+
+                        }
+                    }
+                    column++;
+                    if (OFF == sw_file)
+                        data_ai.Add(work_s);
+                    else
+                    {
+                        out_s += z_n.csv_out_s(ref sep_s, work_s, file_si);
+                        if (column != z_n.db_column_cnt)
+                            out_s += sep_s;
+                        else if (!write_n.write_b(out_s))
+                            goto LABEL;
+                    }
+                }
+            }
+            while (true);
+        }
+        while (next_b);
+    LABEL:
+        rt_ii = 5;
+        if (0 == z_n.sw_cgi)
+            z_n.err3_s = sql_si;
+        else
+            z_n.err3_s = string.Empty;
+
+    LABEL1:
+        write_n.close_v();
+        z_n.sql_limit = 0;
+        return rt_ii;
+    }
+    void db2_error_v(DB2Exception e_ti)
+    {
+        z_n.err_s = e_ti.Message;
+        z_n.db_i_error_s = "ERROR";
+        if (0 < e_ti.Errors.Count)
+            z_n.db_error_s = db_s + e_ti.Errors[0].NativeError.ToString();
+
+        if (z_n.equal_b(z_n.db_error_s, "I-601"))
+            z_n.db_i_error_s = "EXIST";
+        else if (z_n.equal_b(z_n.db_error_s, "I-204"))
+            z_n.db_i_error_s = "NOT_EXIST";
+        else if (z_n.equal_b(z_n.db_error_s, "I-803"))
+            z_n.db_i_error_s = "DUPLICATE_KEY";
+
+    }
+    public int transaction(int commit_ii)
+    {
+        int rt_ii = 0;
+        if (TRANSACTION == sw)
+        {
+            try
+            {
+                if (z_n.COMMIT == commit_ii)
+                    Transaction_n.Commit();
+                else
+                    Transaction_n.Rollback();
+            }
+            catch (DB2Exception e_ti)
+            {
+                db2_error_v(e_ti);
+                rt_ii = 1;
+
+            }
+            catch (Exception e_ti)
+            {
+                z_n.err_s = "DB2/Transaction/" + e_ti.Message;
+                z_n.db_i_error_s = "ERROR";
+                rt_ii = 1;
+            }
+            sw = ON;
+        }
+        return rt_ii;
+    }
+    public void close_v(int commit_ii)
+    {
+        transaction(commit_ii);
+        if (OFF != sw)
+        {
+            transaction(0);
+            Connection_n.Close();
+        }
+        sw = OFF;
+    }
+}

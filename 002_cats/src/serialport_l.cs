@@ -1,0 +1,113 @@
+using System;
+
+public class serialport_l
+{ z_l   z_n;
+
+      System.IO.Ports.SerialPort   SerialPort_n;
+    
+  public string file_s = string .Empty ,
+                data_s = string .Empty ;
+  public serialport_l (z_l z_ni)
+        { z_n = z_ni ;
+        }
+  public bool write_b(string data_si)
+         {if (SerialPort_n == null)
+              { z_n.err_s = "Write/Not Open";
+                return false ;
+              }
+          try { SerialPort_n.Write(data_si);
+              }
+          catch (Exception Exception_u)
+              { z_n.err_s  ="write_b("+file_s+")"+Exception_u .Message ; 
+                 close_v ();
+                return false ;
+              }
+          return true ;
+         }
+  public int read(int i_ii)
+         {if (SerialPort_n == null)
+              { z_n.err_s = "serialport/Not Open";
+                return 5 ;
+              }
+          try 
+              { char[] a_i = new Char[i_ii] ;
+                SerialPort_n.Read (a_i,0,i_ii);
+                data_s = new String (a_i );
+              }
+          catch (Exception Exception_u)
+              { z_n.err_s  ="serialport("+file_s+")"+Exception_u .Message ; 
+                 close_v ();
+                return 5 ;
+              }
+          return 0 ;
+         }
+   public bool open_b(string s1_si,string s2_si)
+        {
+          if(SerialPort_n!=null)
+            { z_n .err_s ="serialport("+file_s+")/serialporty open";
+              return false;
+            }
+          string[] s_sai = s1_si.Split (',');
+          file_s =s_sai [0] ;
+          int i_i = 9600 ;
+          if( 1 < s_sai .Length && ! z_n.to_int_b(ref i_i ,s_sai [1],'-'))
+            { return false ;
+            }
+          System.IO.Ports .Parity parity1;
+          string s_S =2>=s_sai .Length ? "NONE":s_sai[2].ToUpper ();
+          switch(s_S)
+            { case "EVEN":parity1 =System.IO.Ports.Parity.Even ; break;
+              case "MARK":parity1 =System.IO.Ports.Parity.Mark ; break;
+              case "NONE":parity1 =System.IO.Ports.Parity.None ; break;
+              case "ODD": parity1 =System.IO.Ports.Parity.Odd  ; break;
+              case "SPACE":parity1 =System.IO.Ports.Parity.Space ; break;
+              default:
+                    { z_n .err_s ="serialport(Parity="+s_sai [2]+")(EVEN,MARK,NONE,ODD,SPACE) No good";
+                      return false;
+                    }
+            } 
+          int i_i2 = 8 ;
+          if(3 < s_sai .Length && ! z_n.to_int_b(ref i_i2 ,s_sai [3],'-'))
+            { return false ;
+            }
+          s_S =4>=s_sai .Length ? "ONE":s_sai [4].ToUpper ();
+          
+          System.IO.Ports .StopBits StopBits_x;
+          switch(s_S)
+            { case "NONE":StopBits_x =System.IO.Ports.StopBits.None ; break;
+              case "ONE":StopBits_x =System.IO.Ports.StopBits.One ; break;
+              case "ONEPOINTFIVE":StopBits_x =System.IO.Ports.StopBits.OnePointFive ; break;
+              case "TWO":StopBits_x =System.IO.Ports.StopBits.Two ; break;
+              default:
+                    { z_n .err_s ="serialport(StopBits="+s_sai [4]+")(NONE,ONE,ONEPOINTFIVE,TWO) No good";
+                      return false ;
+                    }
+            } ;
+
+          try
+             { SerialPort_n =new System.IO.Ports.SerialPort (file_s,i_i,parity1 ,i_i2,StopBits_x );
+               if (string.Empty !=s2_si)
+                   { SerialPort_n.Encoding =z_n.Encoding_n(s2_si);
+                   }
+               SerialPort_n.Open ();
+               SerialPort_n.DtrEnable = true;
+               SerialPort_n.RtsEnable = true;
+             }
+          catch (Exception Exception_u )
+             { z_n.err_s  ="serialport("+file_s+")"+Exception_u .Message ; 
+                close_v ();
+                SerialPort_n =null;
+                return false ;
+             }
+          return true ;
+        }
+  public void close_v()
+        {try { if (SerialPort_n != null)
+                      { SerialPort_n.Close ();
+                        SerialPort_n.Dispose ();
+                        SerialPort_n =null;
+                        }
+             }
+         catch (Exception){}
+        }
+ }

@@ -1,0 +1,7 @@
+using System.Windows.Forms;
+
+public class ic_ybar : VScrollBar {
+   public ic_ybar() {
+      SetStyle(ControlStyles.Selectable, false);
+   }
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Text;
+using System.IO;
+public class write_l
+{
+  private z_l z_n;
+  private int sw;
+  private FileStream FileStream_n;
+  private StreamWriter StreamWriter_n;
+  private readonly string UNIX_RECORD_END_S = '\n'.ToString();
+  private readonly string WINDOWS_RECORD_END_S = '\r'.ToString() + '\n';
+  private string record_end_s;
+  public string file_s = string.Empty;
+
+  public write_l(z_l z_ni)
+  {
+    z_n = z_ni;
+  } // public write_l(z_l z_ni)
+
+  public bool write_b(string data_si)
+  {
+    if (0 == sw)
+    {
+      z_n.err_s = "WRITE?_OPEN is not found";
+      return false;
+    }
+    try
+    {
+      StreamWriter_n.Write(data_si + record_end_s);
+    }
+    catch (Exception e)
+    {
+      z_n.err_s = "WRITE?(" + file_s + ") is not right (" + e.Message + ")";
+      close_v();
+      return false;
+    }
+    return true;
+  } // public bool write_b(string data_si)
+
+  public bool open_b(string file_si,string append_si, string encoding_si)
+  {
+    string[] encoding_sx = encoding_si.Split(',');
+    string record_end_s = string.Empty;
+    if (1 < encoding_sx.Length)
+    {
+      encoding_si = encoding_sx[0].Trim();
+      record_end_s = encoding_sx[1].ToUpper().Trim();
+    }
+    if (1 == sw)
+    {
+      z_n.err_s = "WRITE?_OPEN{" + file_si + "} is not right (Already open)";
+      return false;
+    }
+    if (string.Empty == record_end_s && "U" == z_n.OS_S || "U" == record_end_s)
+      this.record_end_s = UNIX_RECORD_END_S;
+    else
+      this.record_end_s = WINDOWS_RECORD_END_S;
+    file_s = file_si;
+    Encoding Encoding_o = z_n.Encoding_n(("/" != encoding_si) ? encoding_si : string.Empty);
+    if (null == Encoding_o)
+      return false;
+    try
+    {
+      FileStream_n = File.Open(file_s
+        ,"ADD" == append_si ? FileMode.Append : "OT" == append_si ? FileMode.Create : FileMode.CreateNew
+        ,FileAccess.Write,FileShare.Read);
+      if (string.Empty == encoding_si || "/" == encoding_si && "U" == z_n.OS_S)
+        StreamWriter_n = new StreamWriter(FileStream_n);
+      else
+        StreamWriter_n = new StreamWriter(FileStream_n,Encoding_o);
+    }
+    catch (Exception e)
+    {
+      z_n.err_s = "WRITE?_OPEN{" + file_s + "} is not right (" + e.Message + ")";
+      close_v();
+      return false;
+    }
+    sw = 1;
+    return true;
+  } // public bool open_b(string file_si,string append_si, string encoding_si)
+  public void close_v()
+  {
+    try
+    {
+      if (null != StreamWriter_n)
+      {
+        StreamWriter_n.Close();
+        StreamWriter_n = null;
+      }
+    }
+    catch (Exception)
+    {
+    }
+    try
+    {
+      if (null != FileStream_n)
+      {
+        FileStream_n.Close();
+        FileStream_n = null;
+      }
+    }
+    catch (Exception)
+    {
+    }
+    sw = 0;
+  } // public void close_v()
+} // public class write_l

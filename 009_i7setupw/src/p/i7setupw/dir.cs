@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+
+public class dir_l {
+    private z_l z_n;
+
+    private string[] file_sx;
+    private int sw=0;
+    private int cnt=0;
+    private int dir=0;
+    public string file_s="";
+    public string last_write_time_s="";
+
+    public dir_l(z_l z_ni)
+    { z_n=z_ni;
+    }
+    public bool next_b()
+    {    if (sw==0||cnt>=file_sx.Length)
+        {  close_v();
+           return false;
+        }
+        else
+        {  file_s=file_sx[cnt].Substring(dir);
+           last_write_time_s=z_n.datetime_s(Directory.GetLastWriteTime(file_sx[cnt]),0);
+           cnt++;
+           return true;
+        }
+    }
+    public bool open_b(string dir_si)
+    {  close_v();
+       if (dir_si.Length==0||z_n.DIR_S[0]!=dir_si[dir_si.Length-1]) dir_si+=z_n.DIR_S;
+       dir=dir_si.Length;
+       try
+       {  file_sx=Directory.GetFiles(dir_si,"*");
+       }
+       catch (Exception e)
+       { z_n.err_s="DIR{"+dir_si+"} is not right("+e.Message+")";
+         return false;
+       }
+       sw=1;
+       return true;
+    }
+    public void close_v()
+    { if (0!=sw)
+      { cnt=0;
+        sw=0;
+        dir=0;
+        file_sx.Initialize();
+        file_s="";
+        last_write_time_s="";
+      }
+    }
+}

@@ -1,0 +1,1 @@
+	internal delegate void close_v(int commit_ii);

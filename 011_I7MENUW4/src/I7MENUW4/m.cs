@@ -1,0 +1,1 @@
+	internal delegate void transaction_v(int commit_ii);
