@@ -185,7 +185,7 @@ public partial class z_l
 		init_screen_v();
 		sql_n         = new sql_l( this );
 		db_n          = new db_l();
-		socket_n      = new socket_l( this );
+		socket_n      = new socket_l();
 	}
 
 //*--------------------------------*
@@ -245,6 +245,12 @@ public partial class z_l
 			err_s = "ENCODING(" + name_si + ") is not right (" + e.Message + ")";
 			return null;
 		}
+	}
+
+//  request words of SERVER_GET/PUT/BAT and BAT_SERVER: computer lang test system job
+	public string bat_param_s()
+	{
+		return " " + computer_s + " " + lang_system_s + " " + test_s + " " + system_s + " " + job_s + " ";
 	}
 
 //*--------------------------------*

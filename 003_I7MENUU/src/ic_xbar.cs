@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 
-public class ic_xbar : HScrollBar {
-   public ic_xbar() {
+public class xbar_l : HScrollBar {
+   public xbar_l() {
       SetStyle(ControlStyles.Selectable, false);
    }
 }

@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 
-public class ic_ybar : VScrollBar {
-   public ic_ybar() {
+public class ybar_l : VScrollBar {
+   public ybar_l() {
       SetStyle(ControlStyles.Selectable, false);
    }
 }

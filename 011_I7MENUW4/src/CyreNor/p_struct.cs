@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 
 public partial class program_l {
-  public program_l(AppContext z_ni, program_l program_ni) {
+  public program_l(z_l z_ni, program_l program_ni) {
     Context = z_ni;
     read1_n = new read_l(Context);
     read2_n = new read_l(Context);
@@ -70,7 +70,7 @@ public partial class program_l {
       if ("" != (string)Context.sql_n.sql_a[4])
         return false;
 
-        pass_s = password_l.ComputePersonPassword(((data_l)Context.security_a[PERSON]).data_s, Context.setup_s, ((data_l)Context.security_a[PASSWORD]).data_s);
+        pass_s = password_l.pwd_s(((data_l)Context.security_a[PERSON]).data_s, Context.setup_s, ((data_l)Context.security_a[PASSWORD]).data_s);
         s = (string)Context.sql_n.sql_a[0];
         while (16 > s.Length)
           s += " ";

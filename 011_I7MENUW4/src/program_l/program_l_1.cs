@@ -190,7 +190,7 @@ public partial class program_l
   public dir_dir_l dir_dir_n;
   public serialport_l serialport1_n;
   public serialport_l serialport2_n;
-  private AppContext Context;
+  private z_l Context;
   private data_l section_data_n;
   private data_l w_data_n;
   private data_l w_dummy_n;

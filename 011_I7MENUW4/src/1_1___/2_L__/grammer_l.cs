@@ -1,6 +1,6 @@
 using System;
 
-public class
+public partial class
 program_l
 {
 // set_data_b

@@ -23,23 +23,23 @@ public class data_l {
     public data_l() {
     }
 
-    public data_l(AppContext z_ni) {
+    public data_l(z_l z_ni) {
         init_v(z_ni);
     }
 
-    public data_l(string s_si, AppContext z_ni) {
+    public data_l(string s_si, z_l z_ni) {
         init_v(z_ni);
         name_s = s_si.ToUpper();
     }
 
-    public data_l(string s1_si, string s2_si, string s_si, AppContext z_ni) {
+    public data_l(string s1_si, string s2_si, string s_si, z_l z_ni) {
         init_v(z_ni);
         name_s = s1_si.ToUpper();
         data_s = s2_si;
         type1_s = ("" == s_si ? " " : s_si);
     }
 
-    public data_l(string s1_si, string s2_si, string s_si, int line_ii, int column_ii, int length0_ii, int length1_ii, int length2_ii, AppContext z_ni) {
+    public data_l(string s1_si, string s2_si, string s_si, int line_ii, int column_ii, int length0_ii, int length1_ii, int length2_ii, z_l z_ni) {
         init_v(z_ni);
         name_s = s1_si.ToUpper();
         data_s = s2_si;
@@ -51,14 +51,14 @@ public class data_l {
         length2 = length2_ii;
     }
 
-    void init_v(AppContext z_ni) {
+    void init_v(z_l z_ni) {
         font_s = z_ni.font_s;
         Font_n = new Font(z_ni.Font_n, FontStyle.Regular);
         Brush_n = (Brush)((Brush)z_ni.Brush_n('W')).Clone();
         org_Brush_n = (Brush)((Brush)z_ni.Brush_n('W')).Clone();
     }
 
-    public System.Drawing.Brush set_color_Brush_n(string s_si, AppContext z_ni) {
+    public System.Drawing.Brush set_color_Brush_n(string s_si, z_l z_ni) {
         int a = 0, i = 0, j = 255, x = 255, y = 255;
         if (5 < s_si.Length) {
             for (int ab = 0; ab != s_si.Length; ab++) {
@@ -110,16 +110,16 @@ public class data_l {
         return (Brush)((Brush)z_ni.Brush_n("" == s_si ? ' ' : s_si[0])).Clone();
     }
 
-    public void color_v(string s_si, AppContext z_ni) {
+    public void color_v(string s_si, z_l z_ni) {
         Brush_n = set_color_Brush_n(s_si, z_ni);
     }
 
-    public void org_color_v(string s_si, AppContext z_ni) {
+    public void org_color_v(string s_si, z_l z_ni) {
         org_Brush_n = set_color_Brush_n(s_si, z_ni);
         color_v(s_si, z_ni);
     }
 
-    public bool compare_save_b(string s_si, AppContext z_ni) {
+    public bool compare_save_b(string s_si, z_l z_ni) {
         string a = "";
 
         if (0 == z_ni.compare(ref a, s_si, type1_s[0], 0, 1, 0, data_save_s)) return true;
@@ -127,7 +127,7 @@ public class data_l {
         return false;
     }
 
-    public int set_i(string s_si, AppContext z_ni) {
+    public int set_i(string s_si, z_l z_ni) {
         int a = 0, i = 0;
         double j = 0;
         decimal x = 0;

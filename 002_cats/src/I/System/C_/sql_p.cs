@@ -317,7 +317,7 @@ public class sql_p_l // CLASS TO ACCESS TO DBMS (POSTGRESQL)
 		int start_i = 0;
 		int end_i;
 
-		z_n.err_s     = "(" + e_ti.Position.ToString() + ")" + e_ti.Message;
+		z_n.err_s     = "(" + ((e_ti as Npgsql.PostgresException)?.Position ?? 0).ToString() + ")" + e_ti.Message;
 		z_n.db_i_error_s = "ERROR";
 		z_n.db_error_s   = db_s + "0";
 
@@ -330,7 +330,7 @@ public class sql_p_l // CLASS TO ACCESS TO DBMS (POSTGRESQL)
 		else if (e_ti.Message.StartsWith("ERROR ["))
 			start_i      = 7;
 		if (-1 != (end_i = e_ti.Message.IndexOf("ERROR: ")))
-			z_n.err_s     = "(" + e_ti.Position.ToString() + ")" + e_ti.Message.Substring(end_i);
+			z_n.err_s     = "(" + ((e_ti as Npgsql.PostgresException)?.Position ?? 0).ToString() + ")" + e_ti.Message.Substring(end_i);
 		if ((-1 != e_ti.Message.IndexOf(" already exists")) ||
 		        (-1 != e_ti.Message.IndexOf("ERROR: 42710: ")) ||
 		        (-1 != e_ti.Message.IndexOf("ERROR: 42P06: ")) ||
