@@ -380,7 +380,7 @@ public class db_l
             /* now_s */
             now0_s = "NOW()";
             /* now8_s */
-            now8_s = "REPLACE(CAST(NOW() AS CHAR(8)),'-','')";
+            now8_s = "REPLACE(CAST(NOW() AS CHAR(10)),'-','')";
             /* now17_s */
             now17_s = "REPLACE(REPLACE(REPLACE(REPLACE(CAST(NOW() AS CHAR(23)),'-',''),':',''),'.',''),' ','')";
             /* substr_s */
