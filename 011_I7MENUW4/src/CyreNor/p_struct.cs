@@ -8,6 +8,9 @@ public partial class program_l {
     read2_n = new read_l(Context);
     write1_n = new write_l(Context);
     write2_n = new write_l(Context);
+    CONTROL_IX[C_3] = 2;
+    text_sx = new string[7];
+    opt_org_sx = new string[7];
     dir_n = new dir_l(Context);
     dir_dir_n = new dir_dir_l(Context);
     section_n = new section_l(Context);
