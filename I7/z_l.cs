@@ -772,6 +772,10 @@ public partial class z_l
 
 	public bool prog_word_b( ref string word_sr, string delimiter_si )
 	{
+		while( prog < prog_s.Length && ' ' > prog_s[prog] && -1 == delimiter_si.IndexOf( prog_s[prog] ) )
+		{
+			prog++;
+		}
 		return word_b( ref word_sr, ref prog, ref prog_c, prog_s, delimiter_si, 1 );
 	}
 

@@ -111,7 +111,7 @@ public partial class z_l
 				Graphics_ni.DrawString( s_si, Font_ni, new SolidBrush( Color_ni ), x_f, y_f );
 				return true;
 			}
-			Graphics_ni.FillRectangle( Brush_ni, x_f, y_f, xx_ii * length_i, yy_ii );
+			Graphics_ni.FillRectangle( Brush_ni, x_f, y_f, 0 < length_ii ? xx_ii * ( length_i + 1 ) - 1 : xx_ii * length_i, yy_ii );
 			TextRenderer.DrawText( Graphics_ni, s_si, Font_ni, new Point( (int)x_f, (int)y_f ), Color_ni, TextFormatFlags.NoPadding );
 		}
 		catch( Exception )

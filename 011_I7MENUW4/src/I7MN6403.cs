@@ -60,6 +60,7 @@ public partial class program_l {
     if ('M' == Context.program_c || "NOT" == program_s) {
       begin_data_v();
       data_save_v("DATA");
+      for (int i = 1; data_a.Count > i; i++) display_v(2, (data_l) data_a[i], now_kind_s);
     } else {
       if (0 == set_start) {
         display_v(0, (data_l)set_a[0], "SET");

@@ -391,7 +391,7 @@ public bool program_b(string s_si)
 public void main_v
     (Keys Keys_ni,bool shift_bi,int sw_ii)
 {
-    if(-1 != sw_ii) goto L3;
+    if(-1 == sw_ii) goto L3;
     L0:
     if(z_n.SW_ABORT != z_n.sw_err)
     {
