@@ -75,7 +75,6 @@ public class sql_p_l // CLASS TO ACCESS TO DBMS (POSTGRESQL)
 						"Database="     + "i_"   + z_n.system_s.ToLower()                 +
 						";User ID="     + user_id_si.ToLower()                 + ";" +
 						"Password="     + passwd_si                   + ";" +
-						"Encoding="     + "UNICODE"                   + ";" +
 						"Timeout="      + z_n.timeout_connect          + ";";
 				}
 				catch (Npgsql.NpgsqlException e1)
@@ -354,7 +353,7 @@ public class sql_p_l // CLASS TO ACCESS TO DBMS (POSTGRESQL)
 		else if ((-1 != e_ti.Message.IndexOf("ERROR:  Cannot insert a duplicate key ")) ||
 				 (-1 != e_ti.Message.IndexOf("ERROR:  duplicate key ")) ||
 				 (-1 != e_ti.Message.IndexOf("ERROR: duplicate key ")) ||
-				 (-1 != e_ti.Message.IndexOf("ERROR: 23505: ")))
+				 (-1 != e_ti.Message.IndexOf("23505: ")))
 		{
 			z_n.db_error_s    = db_s + "_DUPLICATE_KEY";
 			z_n.db_i_error_s = "DUPLICATE_KEY";

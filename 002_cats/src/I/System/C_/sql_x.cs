@@ -11,7 +11,7 @@ public class sql_x_l // CLASS TO ACCESS TO DBMS (ODBC)
 	private	string	user_id_s                 = "";
 	private	string	connection_s              = "";
 	private	string	db_s                      = "";
-	private	string[]	dbtype_sx                 = {"TIMESTAMP", "DATE"};
+	private	string[]	dbtype_sx                 = {"TIMESTAMP", "DATE", "timestamp without time zone", "timestamptz", "date"};
 	private   int	column;
 	//   ODBC    //
 	private	System.Data.Odbc.OdbcConnection	Connection_n;
@@ -66,10 +66,10 @@ public class sql_x_l // CLASS TO ACCESS TO DBMS (ODBC)
 			{
 				try
 				{
-					Connection_n.ConnectionString = connection_s                   +
-						"Database="     + "IA" + z_n.system_s                 +
-						";User ID="     + user_id_si                 + ";" +
-						"Password="     + z_n.sql_char_s(passwd_si)           + ";" +
+					Connection_n.ConnectionString = "Driver={PostgreSQL Unicode};" + connection_s +
+						"Database="     + "i_" + z_n.system_s.ToLower()                 +
+						";UID="     + user_id_si.ToLower()                 + ";" +
+						"PWD="     + passwd_si           + ";" +
 						"Connect Timeout="  + z_n.timeout_connect         + ";";
 				}
 				catch (System.Data.Odbc.OdbcException e1)
@@ -192,7 +192,7 @@ public class sql_x_l // CLASS TO ACCESS TO DBMS (ODBC)
 					i                  = 0;
 					while (z_n.db_column_cnt > i)
 					{
-						if ("Z_CANCEL" == DataReader_n.GetName(i))
+						if ("Z_CANCEL" == DataReader_n.GetName(i).ToUpper())
 						{
 							z_n.db_cancel    = i;
 							break;
@@ -261,7 +261,7 @@ public class sql_x_l // CLASS TO ACCESS TO DBMS (ODBC)
 					else if (-1 != Array.IndexOf(dbtype_sx, DataReader_n.GetDataTypeName(column)))
 					{
 						value_s  = z_n.datetime_s(DataReader_n.GetDateTime(column),  0);
-						if ("DATE" == DataReader_n.GetDataTypeName(column))
+						if ("DATE" == DataReader_n.GetDataTypeName(column).ToUpper())
 							value_s   = value_s.Substring(0, 8);
 					}
 					else
