@@ -3,7 +3,6 @@ using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
-using System.Runtime.Serialization;
 using System.Text;
 using System.Threading;
 using Xunit;
@@ -210,23 +209,11 @@ public class ServerTests : IClassFixture<server_fixture>, IDisposable
 
 	// program_l gives EtcItems, data_a, set_a (its constructor, p_struct.cs:14,16,27) and text_sx, opt_org_sx
 	// (section_l.cs:247-248) no initial value yet: they are given here, then program_l's own constructor runs
-	static void program_v( z_l z )
-	{
-		program_l program_n = (program_l)FormatterServices.GetUninitializedObject( typeof( program_l ) );
-		program_n.EtcItems = new ArrayList();
-		program_n.data_a = new ArrayList();
-		program_n.set_a = new ArrayList();
-		program_n.text_sx = new string[7];
-		program_n.opt_org_sx = new string[7];
-		typeof( program_l ).GetConstructor( new Type[] { typeof( z_l ), typeof( program_l ) } ).Invoke( program_n, new object[] { z, null } );
-		z.program_n = program_n;
-	}
-
 	[Fact]
 	public void L7_SERVER_GET_statement_of_a_time_job_fetches_the_file()
 	{
 		z_l z = client_z();
-		program_v( z );
+		z.program_list_n = new program_list_l( z );
 		z.common_counter_v();
 		byte[] y = bytes_y( 1024 + 1 );
 		File.WriteAllBytes( Path.Combine( "/home/I/TMP", name_s ), y );
