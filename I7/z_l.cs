@@ -363,6 +363,11 @@ public partial class z_l
 	{
 		int i;
 		string s_s = ( null == s_si ? string.Empty : s_si.Trim() );
+		if( string.Empty == s_s && '0' != mode_ci )
+		{
+			i_ir = 0;
+			return true;
+		}
 		if( string.Empty == s_s || ( '-' != mode_ci && !char.IsDigit( s_s[0] ) ) || !int.TryParse( s_s, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out i ) )
 		{
 			err_s = "(" + s_si + ") is not digit";

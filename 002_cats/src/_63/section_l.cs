@@ -1399,6 +1399,7 @@ public class section_l {
         if (!z_n.to_int_b(ref work_i, opt1_s, '+')) {
           z_n.err_s = "[" + opt1_s + "] NOT NUMERIC"; goto label_40;
         }
+        if (null != z_n.sc_n) { z_n.sc_n.timer_v(work_i * 1000); goto label_1; }
         System.Threading.Thread.Sleep(work_i * 1000);
         goto label_1;
       case "CHANGE_DIR":
@@ -1788,12 +1789,13 @@ public class section_l {
         else if (NOT_SKIP_NORMAL != skip_mode_i) {
           goto label_1;
         }
-        goto label_0;
+        ret_i = z_n.socket_n.receive(opt1_s, z_n);
+        goto label_31;
       case "RECEIVE_BEEP":
         if (NOT_SKIP_NORMAL != skip_mode_i) {
           goto label_1;
         }
-        z_n.sw_beep = 2; 
+        z_n.sw_beep = z_n.sw_beep_udp = 2; 
         goto case "RECEIVE";
       case "BEEP":
         z_n.program_n.sw_text_b = false;

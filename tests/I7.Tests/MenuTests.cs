@@ -1,0 +1,283 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+// I7MENU in file mode and setup mode: form_l starts sc_l, which runs the definition text through program_l and section_l
+public class MenuTests
+{
+	static string dir_s()
+	{
+		test_l.tree_s();
+		string dir = Path.Combine( Path.GetTempPath(), "menu_" + Guid.NewGuid().ToString( "N" ) );
+		Directory.CreateDirectory( dir );
+		return dir;
+	}
+
+	// starts I7MENU with the arguments in the folder dir, as `mono I7MENU.exe arg ...` there would
+	static sc_l start_n( out z_l z, string dir, params string[] arg_sx )
+	{
+		string cwd = Directory.GetCurrentDirectory();
+		Directory.SetCurrentDirectory( dir );
+		form_l form_n = new form_l( arg_sx );
+		sc_l sc_n = (sc_l)form_n.Controls[0];
+		form_n.Show();
+		Directory.SetCurrentDirectory( cwd );
+		z = (z_l)typeof( sc_l ).GetField( "z_n", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( sc_n );
+		return sc_n;
+	}
+
+	static void key_v( sc_l sc_n, Keys Keys_ni )
+	{
+		typeof( sc_l ).GetMethod( "key_down_v", BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof( object ), typeof( PreviewKeyDownEventArgs ) }, null )
+			.Invoke( sc_n, new object[] { sc_n, new PreviewKeyDownEventArgs( Keys_ni ) } );
+	}
+
+	static void type_v( sc_l sc_n, string s_si )
+	{
+		foreach( char c in s_si )
+		{
+			typeof( sc_l ).GetMethod( "key_press_v", BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof( object ), typeof( KeyPressEventArgs ) }, null )
+				.Invoke( sc_n, new object[] { sc_n, new KeyPressEventArgs( c ) } );
+		}
+	}
+
+	static string data_s( z_l z, string name_si )
+	{
+		foreach( data_l data_n in z.program_n.data_a )
+		{
+			if( name_si == data_n.name_s )
+			{
+				return data_n.data_s;
+			}
+		}
+		return null;
+	}
+
+	static string screen_s( z_l z )
+	{
+		string s = string.Empty;
+		foreach( paint_l paint_n in z.program_n.paint_list_n.paint_a )
+		{
+			s += paint_n.y + "," + paint_n.x + ":" + paint_n.data_s + "\n";
+		}
+		return s;
+	}
+
+	static readonly string[]	A_SX = {
+		"* a screen of three items",
+		"PROGRAM=NOT",
+		"DATA={O}NAME{10,,,L}Name",
+		"=WRITE1_OPEN{?#OUT?}{ADD}{UTF-8,U};WRITE1{'NAME',NAME};WRITE1_CLOSE{};",
+		"DATA=AGE{3,0,+}{(1,120)}Age",
+		"DATA=KIND{1}{}{1,Apple,2,Banana}Kind",
+		"BEGIN",
+		"=SET{NAME='ABC'};SET{AGE=42};",
+		"END",
+		"=WRITE1_OPEN{?#OUT?}{ADD}{UTF-8,U};WRITE1{'END',AGE,KIND};WRITE1_CLOSE{};" };
+
+	static sc_l a_n( out z_l z, out string out_s )
+	{
+		string dir = dir_s();
+		File.WriteAllLines( Path.Combine( dir, "A.TXT" ), A_SX );
+		out_s = Path.Combine( dir, "OUT.TXT" );
+		return start_n( out z, dir, "A.TXT", "OUT=" + out_s, "ZZZZ_ABORT=NO" );
+	}
+
+	[Fact]
+	public void M1_version_writes_the_version_file()
+	{
+		test_l.tree_s();
+		Assert.Equal( 0, form_l.Main( new string[] { "VERSION", "VERSION" } ) );
+		Assert.Equal( "7\t38", File.ReadAllText( "/home/I/TMP/VERSION_MENU.TXT" ).Trim( '\uFEFF', '\r', '\n' ) );
+	}
+
+	[Fact]
+	public void M2_file_mode_shows_the_defined_screen_and_takes_input()
+	{
+		z_l z;
+		string out_s;
+		sc_l sc_n = a_n( out z, out out_s );
+		Assert.Equal( 'F', z.program_c );
+		string screen_s = MenuTests.screen_s( z );
+		Assert.Contains( "4,1:Name\n4,6:ABC\n5,1:Age\n5,6:42\n6,1:Kind\n6,6:\n", screen_s );
+		Assert.Equal( "AGE", ( (data_l)z.program_n.data_a[z.program_n.now_cnt] ).name_s );
+		key_v( sc_n, Keys.Back );
+		type_v( sc_n, "7" );
+		key_v( sc_n, Keys.Return );
+		Assert.Equal( "72", data_s( z, "AGE" ) );
+		Assert.Contains( "5,6: 72\n", MenuTests.screen_s( z ) );
+		key_v( sc_n, Keys.Escape );
+		Assert.Null( z.program_n );
+		Assert.False( z.form_n.Visible );
+	}
+
+	[Fact]
+	public void M13_choice_list_takes_only_its_values()
+	{
+		z_l z;
+		string out_s;
+		sc_l sc_n = a_n( out z, out out_s );
+		key_v( sc_n, Keys.Return );
+		Assert.Equal( "KIND", ( (data_l)z.program_n.data_a[z.program_n.now_cnt] ).name_s );
+		Assert.NotEqual( 0, z.listbox_n.sw );
+		type_v( sc_n, "9" );
+		key_v( sc_n, Keys.Return );
+		Assert.Equal( "KIND", ( (data_l)z.program_n.data_a[z.program_n.now_cnt] ).name_s );
+		Assert.Equal( string.Empty, data_s( z, "KIND" ) );
+		key_v( sc_n, Keys.Back );
+		type_v( sc_n, "2" );
+		key_v( sc_n, Keys.Return );
+		Assert.Equal( "2", data_s( z, "KIND" ) );
+	}
+
+	[Fact]
+	public void M14_field_input_checks_type_and_range()
+	{
+		z_l z;
+		string out_s;
+		sc_l sc_n = a_n( out z, out out_s );
+		key_v( sc_n, Keys.Back ); key_v( sc_n, Keys.Back );
+		type_v( sc_n, "A" );
+		Assert.Equal( "42", data_s( z, "AGE" ) );
+		type_v( sc_n, "200" );
+		key_v( sc_n, Keys.Return );
+		Assert.Equal( "AGE", ( (data_l)z.program_n.data_a[z.program_n.now_cnt] ).name_s );
+		key_v( sc_n, Keys.Back ); key_v( sc_n, Keys.Back ); key_v( sc_n, Keys.Back );
+		type_v( sc_n, "30" );
+		key_v( sc_n, Keys.Return );
+		Assert.Equal( "30", data_s( z, "AGE" ) );
+		Assert.Equal( "KIND", ( (data_l)z.program_n.data_a[z.program_n.now_cnt] ).name_s );
+	}
+
+	[Fact]
+	public void M15_sections_run_through_section_l()
+	{
+		z_l z;
+		string out_s;
+		sc_l sc_n = a_n( out z, out out_s );
+		key_v( sc_n, Keys.Return );
+		type_v( sc_n, "1" );
+		key_v( sc_n, Keys.Return );
+		key_v( sc_n, Keys.Escape );
+		Assert.Equal( "NAME\tABC\nNAME\tABC\nEND\t42\t1\n", File.ReadAllText( out_s ).TrimStart( '\uFEFF' ) );
+	}
+
+	[Fact]
+	public void M19_errors_go_to_the_abort_file_when_asked()
+	{
+		string dir = dir_s();
+		string abort_s = Path.Combine( test_l.root_s, "TMP", "ZZZZ_ABORT.TXT" );
+		File.Delete( abort_s );
+		File.WriteAllLines( Path.Combine( dir, "E.TXT" ), new string[] { "PROGRAM=NOT", "DATA=X{1}X", "BEGIN", "=ERROR{stopped by the script};" } );
+		z_l z;
+		start_n( out z, dir, "E.TXT", "ZZZZ_ABORT=NO" );
+		Assert.Null( z.program_n );
+		Assert.StartsWith( "stopped by the script ", File.ReadAllText( abort_s ).TrimStart( '\uFEFF' ) );
+		File.WriteAllLines( Path.Combine( dir, "F.TXT" ), new string[] { "PROGRAM=NOT", "NOSUCH=1" } );
+		start_n( out z, dir, "F.TXT", "ZZZZ_ABORT=NO" );
+		Assert.Contains( "COMMAND ERROR[NOSUCH] F.TXT [000001] NOSUCH=1", File.ReadAllText( abort_s ) );
+	}
+
+	[Fact]
+	public void M3_setup_mode_allows_the_setup_names_only_with_its_first_line()
+	{
+		string dir = dir_s();
+		Directory.CreateDirectory( Path.Combine( dir, "I_SERVER" ) );
+		string[] set_sx = { "* SET_I.TXT TALVONOR", "PROGRAM=NOT", "DATA=X{1}X", "BEGIN", "=SET{_SETUP='ABCD'};SET{_SYSTEM='STP'};SET{_DB_SOFT='P'};" };
+		File.WriteAllLines( Path.Combine( dir, "I_SERVER", "SET_I.TXT" ), set_sx );
+		z_l z;
+		start_n( out z, dir, "EN", "30/600", "I_SERVER/SET_I.TXT", "ZZZZ_ABORT=NO" );
+		Assert.Equal( 1, z.sw_setup );
+		Assert.Equal( " (SETUP)", z.person_s );
+		Assert.Equal( "ABCD|STP|P", z.setup_s + "|" + z.system_s + "|" + z.db_s );
+		set_sx[0] = "* SET_I.TXT";
+		File.WriteAllLines( Path.Combine( dir, "I_SERVER", "SET_I.TXT" ), set_sx );
+		start_n( out z, dir, "EN", "30/600", "I_SERVER/SET_I.TXT", "ZZZZ_ABORT=NO" );
+		Assert.Equal( -1, z.sw_setup );
+		Assert.Equal( "|STP", z.setup_s + "|" + z.system_s );
+	}
+
+	[Fact]
+	public void M3_write_system_refuses_a_wrong_key()
+	{
+		string dir = dir_s();
+		Directory.CreateDirectory( Path.Combine( dir, "I_SERVER" ) );
+		string bin_s = Path.Combine( test_l.root_s, "BIN" ) + "/" + Environment.MachineName.ToUpper() + "_WRS";
+		File.Delete( bin_s + ".I" );
+		File.WriteAllText( bin_s + ".CFG", string.Empty );
+		File.WriteAllLines( Path.Combine( dir, "I_SERVER", "SET_I.TXT" ), new string[] { "* SET_I.TXT TALVONOR", "PROGRAM=NOT", "DATA=X{1}X", "BEGIN",
+			"=SET{_SYSTEM='WRS'};SET{_SETUP='ABCD'};WRITE_SYSTEM{" + new string( 'A', 64 ) + "};" } );
+		z_l z;
+		start_n( out z, dir, "EN", "30/600", "I_SERVER/SET_I.TXT", "ZZZZ_ABORT=NO" );
+		Assert.Equal( string.Empty, File.ReadAllText( bin_s + ".I" ) );
+		Assert.False( z.option_b( Path.Combine( test_l.root_s, "BIN" ) + "/", Environment.MachineName.ToUpper() + "_WRS.I" ) );
+	}
+
+	[Fact]
+	public void M18_copy_paste_and_print_of_the_screen()
+	{
+		z_l z;
+		string out_s;
+		sc_l sc_n = a_n( out z, out out_s );
+		MethodInfo down_n = typeof( sc_l ).GetMethod( "key_down_v", BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof( object ), typeof( PreviewKeyDownEventArgs ) }, null );
+		MethodInfo press_n = typeof( sc_l ).GetMethod( "key_press_v", BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof( object ), typeof( KeyPressEventArgs ) }, null );
+		down_n.Invoke( sc_n, new object[] { sc_n, new PreviewKeyDownEventArgs( Keys.A | Keys.Control ) } );
+		press_n.Invoke( sc_n, new object[] { sc_n, new KeyPressEventArgs( '\x01' ) } );
+		string copy_s = Clipboard.GetText();
+		Assert.Contains( "Name ABC", copy_s );
+		Assert.Contains( "Age  42", copy_s );
+		Clipboard.SetText( "7" );
+		key_v( sc_n, Keys.Back ); key_v( sc_n, Keys.Back );
+		down_n.Invoke( sc_n, new object[] { sc_n, new PreviewKeyDownEventArgs( Keys.V | Keys.Control ) } );
+		press_n.Invoke( sc_n, new object[] { sc_n, new KeyPressEventArgs( '\x16' ) } );
+		key_v( sc_n, Keys.Return );
+		Assert.Equal( "72", data_s( z, "AGE" ) );
+		using( System.Drawing.Bitmap page_n = new System.Drawing.Bitmap( 850, 1100 ) )
+		using( System.Drawing.Graphics Graphics_n = System.Drawing.Graphics.FromImage( page_n ) )
+		{
+			typeof( sc_l ).GetMethod( "print_v", BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof( object ), typeof( System.Drawing.Printing.PrintPageEventArgs ) }, null )
+				.Invoke( sc_n, new object[] { sc_n, new System.Drawing.Printing.PrintPageEventArgs( Graphics_n, new System.Drawing.Rectangle( 50, 50, 750, 1000 ), new System.Drawing.Rectangle( 0, 0, 850, 1100 ), new System.Drawing.Printing.PageSettings() ) } );
+			int dark_i = 0;
+			for( int y = 50; y < 400; y++ )
+			{
+				for( int x = 50; x < 800; x++ )
+				{
+					if( 128 > page_n.GetPixel( x, y ).R )
+					{
+						dark_i++;
+					}
+				}
+			}
+			Assert.True( 100 < dark_i );
+		}
+	}
+
+	[Fact]
+	public void M20_udp_message_and_auto_enter_timer_press_enter()
+	{
+		string dir = dir_s();
+		File.WriteAllLines( Path.Combine( dir, "U.TXT" ), new string[] { "PROGRAM=NOT", "DATA=A{3}A", "DATA=B{3}B", "DATA=C{3}C", "BEGIN", "=RECEIVE{07};" } );
+		z_l z;
+		start_n( out z, dir, "U.TXT", "ZZZZ_ABORT=NO" );
+		Assert.Equal( "A", ( (data_l)z.program_n.data_a[z.program_n.now_cnt] ).name_s );
+		z_l sender_n = new z_l();
+		Assert.Equal( 0, sender_n.socket_n.send( "07", Environment.MachineName, "hello from B", sender_n ) );
+		for( int i = 0; i < 50 && "B" != ( (data_l)z.program_n.data_a[z.program_n.now_cnt] ).name_s; i++ )
+		{
+			System.Threading.Thread.Sleep( 100 );
+			Application.DoEvents();
+		}
+		Assert.Equal( "hello from B", z.receive_s );
+		Assert.Equal( "B", ( (data_l)z.program_n.data_a[z.program_n.now_cnt] ).name_s );
+		z.program_n.section_n.section( "START", new data_l( "SLEEP", z ) { section1_s = "SLEEP{1};" } );
+		for( int i = 0; i < 50 && "C" != ( (data_l)z.program_n.data_a[z.program_n.now_cnt] ).name_s; i++ )
+		{
+			System.Threading.Thread.Sleep( 100 );
+			Application.DoEvents();
+		}
+		Assert.Equal( "C", ( (data_l)z.program_n.data_a[z.program_n.now_cnt] ).name_s );
+	}
+}
