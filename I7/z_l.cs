@@ -1028,7 +1028,7 @@ public partial class z_l
 	{
 		try
 		{
-			File.AppendAllText( file_si, datetime_s( DateTime.Now, 0 ) + "\t" + level_ii + "\t" + s_si + Environment.NewLine, Encoding.UTF8 );
+			File.AppendAllText( file_si, datetime_s( DateTime.Now, 0 ) + "\t" + level_ii + "\t" + s_si + Environment.NewLine );
 		}
 		catch( Exception )
 		{
