@@ -938,7 +938,7 @@ public partial class z_l
 	public data_l common_set_data_n( string name_si, string s_si )
 	{
 		data_l data_n = null;
-		for( int i = 2; i < common_a.Count; i++ )
+		for( int i = 1; i < common_a.Count; i++ )
 		{
 			if( name_si == ( (data_l)common_a[i] ).name_s )
 			{

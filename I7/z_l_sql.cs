@@ -333,6 +333,10 @@ public partial class z_l
 			err_s = "PROGRAM(" + job_s + ") is not found";
 			return false;
 		}
+		foreach( ArrayList old_a in new ArrayList[] { program_a, program_name_a, copy_etc_name_a, copy_etc_start_a, copy_etc_end_a } )
+		{
+			old_a.Clear();
+		}
 		program_name_a.Add( job_s );
 		string no_s = ( program_name_a.Count - 1 ).ToString();
 		foreach( data_l data_n in a )
@@ -360,7 +364,7 @@ public partial class z_l
 //*--------------------------------*
 	public void update_time( string status_si, string s_si )
 	{
-		if( 10 > jobg_job_s.Length && "/" != jobg_job_s )
+		if( 8 > job_s.Length )
 		{
 			return;
 		}

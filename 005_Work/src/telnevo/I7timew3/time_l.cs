@@ -214,6 +214,7 @@ send:
 			work_s = "MSG * /SERVER:" + client_s + " /TIME:0 (I) " + net_send_s + " " + z_n.server_name_s + "/" + z_n.system_s + " " + time_job_s + "/" + z_n.job_s + " " + error_s;
 			work_s = work_s.Replace('>','?').Replace('<','?').Replace('|','?').Replace('&','?');
 			if (120 < work_s.Length) work_s = work_s.Substring(0,120);
+			if ("U" == z_n.OS_S) work_s = "MSG '" + work_s.Substring(4).Replace('\'','?') + "'";
 			z_n.command(work_s);
 		}
 		goto log;
