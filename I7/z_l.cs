@@ -714,12 +714,12 @@ public partial class z_l
 
 	public string arg_set_s( string s_si )
 	{
-		return s_si.Replace( "%", "%25" ).Replace( " ", "%20" ).Replace( "\"", "%22" );
+		return s_si.Replace( "%", "%25" ).Replace( " ", "%20" ).Replace( "\"", "%22" ).Replace( "'", "%27" ).Replace( "\\", "%5C" );
 	}
 
 	public string arg_get_s( string s_si )
 	{
-		return s_si.Replace( "%20", " " ).Replace( "%22", "\"" ).Replace( "%25", "%" );
+		return s_si.Replace( "%20", " " ).Replace( "%22", "\"" ).Replace( "%27", "'" ).Replace( "%5C", "\\" ).Replace( "%25", "%" );
 	}
 
 	public bool name_value_b( ref string name_sr, ref string value_sr, string s_si )

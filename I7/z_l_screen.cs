@@ -175,6 +175,16 @@ public partial class z_l
 		txt_xx_1 = i_ix[11]; txt_person = i_ix[12]; txt_password = i_ix[13];
 		txt_person_cnt   = form_length( (string)lang_a[txt_person] );
 		txt_password_cnt = form_length( (string)lang_a[txt_password] );
+		// the login fields on line 2 after their titles (program_l login: titles at 4 and 14+txt_person_cnt; p_struct
+		// password_b: error count at 6+column+txt_password_cnt): person 8, password 12 in any case ('!') shown as '*'
+		foreach( data_l data_n in security_a )
+		{
+			data_n.line = 2;
+			data_n.length0 = data_n.length1 = ( "PERSON" == data_n.name_s ? 8 : 12 );
+			data_n.column = ( "PERSON" == data_n.name_s ? 5 + txt_person_cnt : 15 + txt_person_cnt + txt_password_cnt );
+			data_n.type1_s = ( "PERSON" == data_n.name_s ? " " : "!" );
+			data_n.type2_c = ( "PERSON" == data_n.name_s ? ' ' : '*' );
+		}
 		return true;
 	}
 
