@@ -413,9 +413,10 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 		z_l z;
 		behind_n( out z, arg_sx( "MNUA000003" ) );
 		Assert.Contains( ":Oslo\n", screen_s( z ) );
-		// p_struct set_keep_b: a changed value, a new name, a cancelled row revived
-		Assert.True( z.program_n.set_keep_b( "CITY", "Bergen" ) );
-		Assert.True( z.program_n.set_keep_b( "TOWN", "Turku" ) );
+		// SET{!name} keeps the value (p_struct set_keep_b): a changed value, a new name, a cancelled row revived
+		data_l data_n = new data_l( "KEEP", z );
+		data_n.section1_s = "SET{!CITY='Bergen'};SET{!TOWN='Turku'};";
+		Assert.Equal( 0, z.program_n.section_n.section( "START", data_n ) );
 		sql_v( "UPDATE " + M + "_KEEP_TABLE SET Z_CANCEL='*' WHERE ZZZZ_NAME='TOWN'" );
 		Assert.Equal( 0, z.program_n.get_keep( "TOWN" ) );
 		Assert.Equal( new object[] { "Turku", "*" }, z.sql_n.sql_a.ToArray() );

@@ -3221,6 +3221,7 @@ public class section_l {
   int w_data_set_b(string s_si) {
     int ret_i = 0;
     ret_i = w_data_n.set_i(s_si, z_n);
+    if (0 == ret_i && "KEEP" == w_kind_s && !z_n.program_n.set_keep_b(w_data_n.name_s.Substring(1).ToUpper(), w_data_n.data_s)) ret_i = 5;
     z_n.trace_v(0, w_data_n.name_s + "=\"" + w_data_n.data_s.Replace("\"", "\"\"") + "\"");
     return ret_i;
   }
