@@ -388,7 +388,7 @@ public partial class z_l
 		string s_s = ( null == s_si ? string.Empty : s_si.Trim() );
 		if( string.Empty == s_s || !decimal.TryParse( s_s, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out d ) )
 		{
-			err_s = "(" + s_si + ") is not numeric";
+			err_s = ( 0 == mode_ii ? err_s : "(" + s_si + ") is not numeric" );
 			return false;
 		}
 		if( '+' == sign_ci && 0 > d )
@@ -406,7 +406,7 @@ public partial class z_l
 		string s_s = ( null == s_si ? string.Empty : s_si.Trim() );
 		if( string.Empty == s_s || !double.TryParse( s_s, NumberStyles.Float, CultureInfo.InvariantCulture, out d ) )
 		{
-			err_s = "(" + s_si + ") is not numeric";
+			err_s = ( 0 == mode_ii ? err_s : "(" + s_si + ") is not numeric" );
 			return false;
 		}
 		d_dr = d;

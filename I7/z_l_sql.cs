@@ -119,6 +119,8 @@ public partial class z_l
 		return db_n.n_s + sql_char_s( s_si );
 	}
 
+	// an item's value as an SQL literal: numbers (+ - F) bare (empty = 0), date-times (E T) 'yyyy-MM-dd HH:mm:ss.fff' (empty = NULL),
+	// text quoted (empty = ' ', the blank the tables keep), N'..' for full-width types; like_si L/I/E puts the % of LIKE around the text
 	public string sql_data_s( data_l data_ni, string like_si )
 	{
 		string s_s = data_ni.data_s;
@@ -140,30 +142,38 @@ public partial class z_l
 		return s_si.TrimStart( '&' ).Trim().ToUpper();
 	}
 
+	// an item's alias as its scripts and dictionary checks use it (?_X?): its own {marks,alias} (the alias of the table its SECTION/LISTBOX
+	// check looks in), else the alias of its name. The flags: bool_ir 1 = grouped (mark4 G); table_ir 1 = a column of another table than
+	// the program's (the alias of its name, search prefix S dropped, is not the program's table alias); index_ir 1 = an ordering mark
+	// (A, D, C) and no condition, so no WHERE; end_ir 1 = it has an alias of its own
 	public string alias_s( ref int bool_ir, ref int table_ir, ref int index_ir, ref int end_ir, data_l data_ni )
 	{
-		string alias_s = set_alias_s( data_ni.name_s );
-		if( string.Empty == alias_s )
-		{
-			alias_s = data_ni.alias_s;
-		}
-		end_ir = ( string.Empty == alias_s ? 0 : 1 );
-		table_ir = ( string.Empty == alias_s && equal_b( data_ni.mark1_c, 'K' ) ? 1 : 0 );
+		string own_s = alias_s( data_ni.alias_s ), name_s = set_alias_s( data_ni.name_s );
+		string table_s = ( name_s.StartsWith( "S" ) ? name_s.Substring( 1 ) : name_s );
+		end_ir = ( string.Empty == own_s ? 0 : 1 );
+		table_ir = ( string.Empty != table_s && ( null == program_n || table_s != program_n.table_alias_s ) ? 1 : 0 );
 		index_ir = ( equal_b( data_ni.mark3_s, "A", "D", "C" ) ? 1 : 0 );
-		bool_ir = ( string.Empty != data_ni.mark4_s ? 1 : 0 );
-		return alias_s;
+		bool_ir = ( "G" == data_ni.mark4_s ? 1 : 0 );
+		return ( string.Empty == own_s ? name_s : own_s );
 	}
 
+	// the alias of an item name: A of A.CODE (a leading & is allowed), empty without a dot
 	public string set_alias_s( string name_si )
 	{
-		int i = name_si.IndexOf( '.' );
-		return ( name_si.StartsWith( "&" ) && -1 != i ? name_si.Substring( 1, i - 1 ).ToUpper() : string.Empty );
+		int i = name_si.LastIndexOf( '.' );
+		return ( -1 == i ? string.Empty : name_si.Substring( 0, i ).TrimStart( '&' ).Trim().ToUpper() );
 	}
 
+	// the column an item name stands for in SQL: A.CODE, CODE; a search item SA.CODE (or S.CODE) stands for A.CODE (CODE), as tables may
+	// not have aliases starting with S
 	public string set_alias_column_name_s( string name_si )
 	{
 		string alias_s = set_alias_s( name_si );
-		return ( string.Empty == alias_s ? x_s + ( string.Empty == x_s ? string.Empty : "." ) : alias_s + "." ) + dot_string_s( name_si );
+		if( alias_s.StartsWith( "S" ) )
+		{
+			alias_s = alias_s.Substring( 1 );
+		}
+		return ( string.Empty == alias_s ? string.Empty : alias_s + "." ) + dot_string_s( name_si ).Trim();
 	}
 
 	public string set_column_names_s( string s_si )
@@ -176,6 +186,7 @@ public partial class z_l
 		return string.Join( ",", name_sx );
 	}
 
+	// the condition of a search item (main_v, for _WHEREn): column <mark3> value; L, I, E are LIKE 'v%', '%v%', '%v'; no mark3 is =
 	public string set_where_s( data_l data_ni )
 	{
 		string mark3_s = data_ni.mark3_s.Trim();
@@ -267,9 +278,12 @@ public partial class z_l
 			+ ( "," == sep_si ? string.Empty : "Z_LAST_JOB=" ) + sql_char_s( string.Empty == job_s ? " " : job_s );
 	}
 
+	// the Z_ part of an UPDATE's SET list (ADD revives, CHANGE, CANCEL, ADD_CHANGE) with its targets qualified by alias_si (REPLACE passes
+	// "O." or the table), except on PostgreSQL, whose SET targets take no qualifier; ADD_CHANGE1/2 are the column and value lists of
+	// "SET(columns)=(SELECT values ...)" (Oracle, DB2)
 	public string z_update_s( string kind_si, string alias_si )
 	{
-		string a = alias_si;
+		string a = ( "P" == db_s && "ADD_CHANGE1" != kind_si ? string.Empty : alias_si );
 		switch( kind_si )
 		{
 		case "ADD":

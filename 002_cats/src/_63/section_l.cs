@@ -1670,7 +1670,7 @@ public class section_l {
         z_n.sql_count_123 = z_n.db_affected_cnt;
         if ("REAL" == z_n.test_s && "REAL" == z_n.real_test_s) {
           z_n.real_test_s = "TEST";
-          if (!z_n.edit_b(ref opt1_s, z_n.program_n.text_sx[1])) {
+          if (!z_n.edit_b(ref opt1_s, z_n.program_n.opt_org_sx[1])) {
             goto label_40;
           }
           ret_i = z_n.sql_n.sql_usr(opt1_s, usr_s);

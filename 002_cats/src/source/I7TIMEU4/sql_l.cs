@@ -1370,6 +1370,7 @@ public int grant_permission(string grant_revoke_si,string table_si,string op_si,
 	grant_si = "ALL";
 	}
 	user_s = String.Empty;
+	permission_s = 3 < table_name_s.Length ? table_name_s.Substring(0,4) : "ZZZZ";
 	if("LNK" != user_si){
 	grant_user_v("INP",permission_si,String.Empty,usr_si);
 	grant_user_v("OUT",permission_si,String.Empty,usr_si);
@@ -1377,6 +1378,7 @@ public int grant_permission(string grant_revoke_si,string table_si,string op_si,
 	}else{
 	grant_user_v("LNK",permission_si,String.Empty,usr_si);
 	}
+	if(String.Empty != user_s)
 	grant_v(ref rc_li,table_si,grant_revoke_s,grant_si,user_s,usr_si);
 	if(rc_li != 0){
 	z_n.err_s = err_s;
