@@ -280,4 +280,33 @@ public class MenuTests
 		}
 		Assert.Equal( "C", ( (data_l)z.program_n.data_a[z.program_n.now_cnt] ).name_s );
 	}
+	[Fact]
+	public void fetch_b_keeps_the_lines_whose_conditions_match_and_refuses_a_wrong_item()
+	{
+		string dir = dir_s();
+		File.WriteAllLines( Path.Combine( dir, "C.TXT" ), new string[] {
+			"PROGRAM=NOT",
+			"EN+DATA=A{1}A",
+			"JA+DATA=B{1}B",
+			"U+DATA=C{1}C",
+			"W+DATA=D{1}D",
+			"%SW1-DATA=E{1}E",
+			"JA+|EN+DATA=F{1}F",
+			"COMMENT_BEGIN",
+			"DATA=G{1}G",
+			"COMMENT_END",
+			"* DATA=H{1}H" } );
+		z_l z;
+		start_n( out z, dir, "C.TXT", "ZZZZ_ABORT=NO" );
+		string name_s = string.Empty;
+		foreach( data_l data_n in z.program_n.data_a )
+		{
+			name_s += data_n.name_s + ",";
+		}
+		Assert.Equal( "_START,A,C,F,", name_s );
+		File.WriteAllLines( Path.Combine( dir, "D.TXT" ), new string[] { "PROGRAM=NOT", "DATA={KK}A{1}A" } );
+		start_n( out z, dir, "D.TXT", "ZZZZ_ABORT=NO" );
+		Assert.Null( z.program_n );
+		Assert.Contains( "D.TXT [000001] DATA={KK}A{1}A", File.ReadAllText( Path.Combine( test_l.root_s, "TMP", "ZZZZ_ABORT.TXT" ) ) );
+	}
 }
