@@ -45,13 +45,7 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 		public pg_fixture()
 		{
 			Dispose();
-			ProcessStartInfo info_n = new ProcessStartInfo( "psql", "-X -h localhost -U postgres -d postgres -q -v sys=mnu -v real_pw=" + REAL_PW
-				+ " -v test_pw=" + TEST_PW + " -f \"" + Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "schema.sql" ) + "\"" );
-			info_n.UseShellExecute = false;
-			info_n.EnvironmentVariables["PGPASSWORD"] = "postgres";
-			Process process_n = Process.Start( info_n );
-			process_n.WaitForExit();
-			Assert.Equal( 0, process_n.ExitCode );
+			test_l.schema_v( "mnu", REAL_PW, TEST_PW );
 			job_v( "MNUA000000", "Main menu", " ", "ZZZZ", MENU_SX );
 			job_v( "MNUA000001", "Hello", "X", "ZZZZ", "PROGRAM=NOT", "DATA=GREETING{20}Greeting", "BEGIN", "=SET{GREETING='Hello'};" );
 			job_v( "MNUA000002", "Person job", "P", "ZZZZ", "PROGRAM=NOT", "DATA=GREETING{20}Greeting", "BEGIN", "=SET{GREETING='Hello ?_PERSON?'};" );
@@ -118,19 +112,6 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 		return Directory.CreateDirectory( Path.Combine( Path.GetTempPath(), "menudb_" + Guid.NewGuid().ToString( "N" ) ) ).FullName;
 	}
 
-	// I7MENU as `mono I7MENU.exe arg ...` started in the folder dir (as MenuTests.start_n)
-	static sc_l start_n( out z_l z, string dir, params string[] arg_sx )
-	{
-		string cwd = Directory.GetCurrentDirectory();
-		Directory.SetCurrentDirectory( dir );
-		form_l form_n = new form_l( arg_sx );
-		sc_l sc_n = (sc_l)form_n.Controls[0];
-		form_n.Show();
-		Directory.SetCurrentDirectory( cwd );
-		z = (z_l)typeof( sc_l ).GetField( "z_n", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( sc_n );
-		return sc_n;
-	}
-
 	// I7MENU from just behind the licence check, for `I7MENU LANG 30/600 <SERVER>_MNU.I JOB REAL|TEST NAME=VALUE ...`
 	// (arg_sx as Main gets them): started in file mode with a one-line definition, so that on_load_v does not reach
 	// option_b (its window, language texts, context menu and ZZZZ_ABORT=NO are those of the run); then, transcribed from
@@ -141,7 +122,7 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 	{
 		string dir = dir_s(), security_s = string.Empty, name_s = string.Empty, value_s = string.Empty;
 		File.WriteAllLines( Path.Combine( dir, "T.TXT" ), new string[] { "PROGRAM=NOT", "DATA=X{1}X" } );
-		sc_l sc_n = start_n( out z, dir, -1 == Array.IndexOf( arg_sx, "ZZZZ_ABORT=NO" ) ? new string[] { "T.TXT" } : new string[] { "T.TXT", "ZZZZ_ABORT=NO" } );
+		sc_l sc_n = test_l.start_n( out z, dir, -1 == Array.IndexOf( arg_sx, "ZZZZ_ABORT=NO" ) ? new string[] { "T.TXT" } : new string[] { "T.TXT", "ZZZZ_ABORT=NO" } );
 		z.exe_path_s = AppDomain.CurrentDomain.BaseDirectory.TrimEnd( '/' );
 		z.exe_name_s = "I7MENU.exe";
 		z.program_list_n = new program_list_l( z );
@@ -222,29 +203,14 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 		return arg_sx;
 	}
 
-	static void key_v( sc_l sc_n, Keys Keys_ni )
-	{
-		typeof( sc_l ).GetMethod( "key_down_v", BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof( object ), typeof( PreviewKeyDownEventArgs ) }, null )
-			.Invoke( sc_n, new object[] { sc_n, new PreviewKeyDownEventArgs( Keys_ni ) } );
-	}
-
-	static void type_v( sc_l sc_n, string s_si )
-	{
-		foreach( char c in s_si )
-		{
-			typeof( sc_l ).GetMethod( "key_press_v", BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof( object ), typeof( KeyPressEventArgs ) }, null )
-				.Invoke( sc_n, new object[] { sc_n, new KeyPressEventArgs( c ) } );
-		}
-	}
-
 	// the login line: person (kept from the last try when empty), password
 	static void login_v( sc_l sc_n, string person_s, string password_s )
 	{
-		type_v( sc_n, person_s );
-		key_v( sc_n, Keys.Return );
-		for( int i = 0; i < 12; i++ ) key_v( sc_n, Keys.Back );
-		type_v( sc_n, password_s );
-		key_v( sc_n, Keys.Return );
+		test_l.type_v( sc_n, person_s );
+		test_l.key_v( sc_n, Keys.Return );
+		for( int i = 0; i < 12; i++ ) test_l.key_v( sc_n, Keys.Back );
+		test_l.type_v( sc_n, password_s );
+		test_l.key_v( sc_n, Keys.Return );
 	}
 
 	static string screen_s( z_l z )
@@ -295,7 +261,7 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 		z_l z;
 		foreach( string job_s in new string[] { "MNUA000000", "MNUA000001" } )
 		{
-			start_n( out z, dir_s(), "EN", "30/600", HOST + "_MNL.I", job_s, "REAL", "ZZZZ_ABORT=NO" );
+			test_l.start_n( out z, dir_s(), "EN", "30/600", HOST + "_MNL.I", job_s, "REAL", "ZZZZ_ABORT=NO" );
 			Assert.Equal( z.SW_ABORT, z.sw_err );
 			Assert.False( z.form_n.Visible );
 			Assert.Equal( "ZZZZ000000", z.job_s );
@@ -315,16 +281,16 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 		Assert.Contains( ":01 = Hello\n", screen_s( z ) );
 		Assert.Contains( ":03 = Keep\n", screen_s( z ) );
 		Assert.Contains( ":04 = Fails\n", screen_s( z ) );
-		type_v( sc_n, "01" );
-		key_v( sc_n, Keys.Return );
+		test_l.type_v( sc_n, "01" );
+		test_l.key_v( sc_n, Keys.Return );
 		Assert.Equal( "J|MNUA000001|0", z.program_c + "|" + z.job_s + "|" + z.sw_exe );
 		Assert.Contains( "1,28:(Hello)\n", screen_s( z ) );
 		Assert.Contains( ":Hello\n", screen_s( z ) );
-		key_v( sc_n, Keys.Escape );
+		test_l.key_v( sc_n, Keys.Escape );
 		Assert.Equal( "M|MNUA000000", z.program_c + "|" + z.job_s );
 		Assert.Contains( ":01 = Hello\n", screen_s( z ) );
-		type_v( sc_n, "00" );
-		key_v( sc_n, Keys.Return );
+		test_l.type_v( sc_n, "00" );
+		test_l.key_v( sc_n, Keys.Return );
 		Assert.Null( z.program_n );
 		Assert.False( z.form_n.Visible );
 		Assert.Equal( string.Empty, abort_text_s() );
@@ -339,7 +305,7 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 		Assert.Equal( "J|MNUA000001|9", z.program_c + "|" + z.job_s + "|" + z.sw_exe );
 		Assert.Contains( "1,28:(Hello)\n", screen_s( z ) );
 		Assert.Contains( ":Hello\n", screen_s( z ) );
-		key_v( sc_n, Keys.Escape );
+		test_l.key_v( sc_n, Keys.Escape );
 		Assert.Null( z.program_n );
 		Assert.False( z.form_n.Visible );
 		Assert.Equal( string.Empty, abort_text_s() );
@@ -377,7 +343,7 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 		z_l z;
 		sc_l sc_n = behind_n( out z, arg_sx( "MNUA000002" ) );
 		login_v( sc_n, "P1", "secret" );
-		key_v( sc_n, Keys.F2 );
+		test_l.key_v( sc_n, Keys.F2 );
 		string[] child_sx = MenuDbTests.child_sx( started_sxx( 1 )[0] );
 		Assert.Equal( new string[] { "EN", "30/600", HOST + "_MNU.I", "MNUA0000", "REAL", "ZZZZ_ARG_SECURITY=PERSON", "ZZZZ_ARG_PERSON=P1",
 			"ZZZZ_ARG_PERSON_NAME=Per%20O%27Son", "ZZZZ_ARG_PERMISSION=ZZZZ" }, new ArraySegment<string>( child_sx, 0, 9 ) );
@@ -391,8 +357,8 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 		sc_l child_sc_n = behind_n( out child_n, a_sx );
 		Assert.Equal( "M|MNUA000000|PERSON|P1", child_n.program_c + "|" + child_n.job_s + "|" + child_n.person_security_s + "|" + child_n.person_s );
 		Assert.Contains( ":02 - Person job\n", screen_s( child_n ) );
-		type_v( child_sc_n, "02" );
-		key_v( child_sc_n, Keys.Return );
+		test_l.type_v( child_sc_n, "02" );
+		test_l.key_v( child_sc_n, Keys.Return );
 		Assert.Equal( "J|MNUA000002|DATA", child_n.program_c + "|" + child_n.job_s + "|" + child_n.program_n.now_kind_s );
 		Assert.Contains( ":Hello P1\n", screen_s( child_n ) );
 		// a token of another job, or of another security, logs nobody in: the login line is asked
@@ -440,7 +406,7 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 		login_v( sc_n, "P1", "secret" );
 		foreach( Keys Keys_n in new Keys[] { Keys.F1, Keys.F2, Keys.F3, Keys.F4 } )
 		{
-			key_v( sc_n, Keys_n );
+			test_l.key_v( sc_n, Keys_n );
 		}
 		string[][] start_sxx = started_sxx( 4 );
 		Assert.Equal( 4, start_sxx.Length );

@@ -16,34 +16,6 @@ public class MenuTests
 		return dir;
 	}
 
-	// starts I7MENU with the arguments in the folder dir, as `mono I7MENU.exe arg ...` there would
-	static sc_l start_n( out z_l z, string dir, params string[] arg_sx )
-	{
-		string cwd = Directory.GetCurrentDirectory();
-		Directory.SetCurrentDirectory( dir );
-		form_l form_n = new form_l( arg_sx );
-		sc_l sc_n = (sc_l)form_n.Controls[0];
-		form_n.Show();
-		Directory.SetCurrentDirectory( cwd );
-		z = (z_l)typeof( sc_l ).GetField( "z_n", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( sc_n );
-		return sc_n;
-	}
-
-	static void key_v( sc_l sc_n, Keys Keys_ni )
-	{
-		typeof( sc_l ).GetMethod( "key_down_v", BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof( object ), typeof( PreviewKeyDownEventArgs ) }, null )
-			.Invoke( sc_n, new object[] { sc_n, new PreviewKeyDownEventArgs( Keys_ni ) } );
-	}
-
-	static void type_v( sc_l sc_n, string s_si )
-	{
-		foreach( char c in s_si )
-		{
-			typeof( sc_l ).GetMethod( "key_press_v", BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof( object ), typeof( KeyPressEventArgs ) }, null )
-				.Invoke( sc_n, new object[] { sc_n, new KeyPressEventArgs( c ) } );
-		}
-	}
-
 	static string data_s( z_l z, string name_si )
 	{
 		foreach( data_l data_n in z.program_n.data_a )
@@ -83,7 +55,7 @@ public class MenuTests
 		string dir = dir_s();
 		File.WriteAllLines( Path.Combine( dir, "A.TXT" ), A_SX );
 		out_s = Path.Combine( dir, "OUT.TXT" );
-		return start_n( out z, dir, "A.TXT", "OUT=" + out_s, "ZZZZ_ABORT=NO" );
+		return test_l.start_n( out z, dir, "A.TXT", "OUT=" + out_s, "ZZZZ_ABORT=NO" );
 	}
 
 	[Fact]
@@ -104,12 +76,12 @@ public class MenuTests
 		string screen_s = MenuTests.screen_s( z );
 		Assert.Contains( "4,1:Name\n4,6:ABC\n5,1:Age\n5,6:42\n6,1:Kind\n6,6:\n", screen_s );
 		Assert.Equal( "AGE", ( (data_l)z.program_n.data_a[z.program_n.now_cnt] ).name_s );
-		key_v( sc_n, Keys.Back );
-		type_v( sc_n, "7" );
-		key_v( sc_n, Keys.Return );
+		test_l.key_v( sc_n, Keys.Back );
+		test_l.type_v( sc_n, "7" );
+		test_l.key_v( sc_n, Keys.Return );
 		Assert.Equal( "72", data_s( z, "AGE" ) );
 		Assert.Contains( "5,6: 72\n", MenuTests.screen_s( z ) );
-		key_v( sc_n, Keys.Escape );
+		test_l.key_v( sc_n, Keys.Escape );
 		Assert.Null( z.program_n );
 		Assert.False( z.form_n.Visible );
 	}
@@ -120,16 +92,16 @@ public class MenuTests
 		z_l z;
 		string out_s;
 		sc_l sc_n = a_n( out z, out out_s );
-		key_v( sc_n, Keys.Return );
+		test_l.key_v( sc_n, Keys.Return );
 		Assert.Equal( "KIND", ( (data_l)z.program_n.data_a[z.program_n.now_cnt] ).name_s );
 		Assert.NotEqual( 0, z.listbox_n.sw );
-		type_v( sc_n, "9" );
-		key_v( sc_n, Keys.Return );
+		test_l.type_v( sc_n, "9" );
+		test_l.key_v( sc_n, Keys.Return );
 		Assert.Equal( "KIND", ( (data_l)z.program_n.data_a[z.program_n.now_cnt] ).name_s );
 		Assert.Equal( string.Empty, data_s( z, "KIND" ) );
-		key_v( sc_n, Keys.Back );
-		type_v( sc_n, "2" );
-		key_v( sc_n, Keys.Return );
+		test_l.key_v( sc_n, Keys.Back );
+		test_l.type_v( sc_n, "2" );
+		test_l.key_v( sc_n, Keys.Return );
 		Assert.Equal( "2", data_s( z, "KIND" ) );
 	}
 
@@ -139,15 +111,15 @@ public class MenuTests
 		z_l z;
 		string out_s;
 		sc_l sc_n = a_n( out z, out out_s );
-		key_v( sc_n, Keys.Back ); key_v( sc_n, Keys.Back );
-		type_v( sc_n, "A" );
+		test_l.key_v( sc_n, Keys.Back ); test_l.key_v( sc_n, Keys.Back );
+		test_l.type_v( sc_n, "A" );
 		Assert.Equal( "42", data_s( z, "AGE" ) );
-		type_v( sc_n, "200" );
-		key_v( sc_n, Keys.Return );
+		test_l.type_v( sc_n, "200" );
+		test_l.key_v( sc_n, Keys.Return );
 		Assert.Equal( "AGE", ( (data_l)z.program_n.data_a[z.program_n.now_cnt] ).name_s );
-		key_v( sc_n, Keys.Back ); key_v( sc_n, Keys.Back ); key_v( sc_n, Keys.Back );
-		type_v( sc_n, "30" );
-		key_v( sc_n, Keys.Return );
+		test_l.key_v( sc_n, Keys.Back ); test_l.key_v( sc_n, Keys.Back ); test_l.key_v( sc_n, Keys.Back );
+		test_l.type_v( sc_n, "30" );
+		test_l.key_v( sc_n, Keys.Return );
 		Assert.Equal( "30", data_s( z, "AGE" ) );
 		Assert.Equal( "KIND", ( (data_l)z.program_n.data_a[z.program_n.now_cnt] ).name_s );
 	}
@@ -158,10 +130,10 @@ public class MenuTests
 		z_l z;
 		string out_s;
 		sc_l sc_n = a_n( out z, out out_s );
-		key_v( sc_n, Keys.Return );
-		type_v( sc_n, "1" );
-		key_v( sc_n, Keys.Return );
-		key_v( sc_n, Keys.Escape );
+		test_l.key_v( sc_n, Keys.Return );
+		test_l.type_v( sc_n, "1" );
+		test_l.key_v( sc_n, Keys.Return );
+		test_l.key_v( sc_n, Keys.Escape );
 		Assert.Equal( "NAME\tABC\nNAME\tABC\nEND\t42\t1\n", File.ReadAllText( out_s ).TrimStart( '\uFEFF' ) );
 	}
 
@@ -173,11 +145,11 @@ public class MenuTests
 		File.Delete( abort_s );
 		File.WriteAllLines( Path.Combine( dir, "E.TXT" ), new string[] { "PROGRAM=NOT", "DATA=X{1}X", "BEGIN", "=ERROR{stopped by the script};" } );
 		z_l z;
-		start_n( out z, dir, "E.TXT", "ZZZZ_ABORT=NO" );
+		test_l.start_n( out z, dir, "E.TXT", "ZZZZ_ABORT=NO" );
 		Assert.Null( z.program_n );
 		Assert.StartsWith( "stopped by the script ", File.ReadAllText( abort_s ).TrimStart( '\uFEFF' ) );
 		File.WriteAllLines( Path.Combine( dir, "F.TXT" ), new string[] { "PROGRAM=NOT", "NOSUCH=1" } );
-		start_n( out z, dir, "F.TXT", "ZZZZ_ABORT=NO" );
+		test_l.start_n( out z, dir, "F.TXT", "ZZZZ_ABORT=NO" );
 		Assert.Contains( "COMMAND ERROR[NOSUCH] F.TXT [000001] NOSUCH=1", File.ReadAllText( abort_s ) );
 	}
 
@@ -189,13 +161,13 @@ public class MenuTests
 		string[] set_sx = { "* SET_I.TXT TALVONOR", "PROGRAM=NOT", "DATA=X{1}X", "BEGIN", "=SET{_SETUP='ABCD'};SET{_SYSTEM='STP'};SET{_DB_SOFT='P'};" };
 		File.WriteAllLines( Path.Combine( dir, "I_SERVER", "SET_I.TXT" ), set_sx );
 		z_l z;
-		start_n( out z, dir, "EN", "30/600", "I_SERVER/SET_I.TXT", "ZZZZ_ABORT=NO" );
+		test_l.start_n( out z, dir, "EN", "30/600", "I_SERVER/SET_I.TXT", "ZZZZ_ABORT=NO" );
 		Assert.Equal( 1, z.sw_setup );
 		Assert.Equal( " (SETUP)", z.person_s );
 		Assert.Equal( "ABCD|STP|P", z.setup_s + "|" + z.system_s + "|" + z.db_s );
 		set_sx[0] = "* SET_I.TXT";
 		File.WriteAllLines( Path.Combine( dir, "I_SERVER", "SET_I.TXT" ), set_sx );
-		start_n( out z, dir, "EN", "30/600", "I_SERVER/SET_I.TXT", "ZZZZ_ABORT=NO" );
+		test_l.start_n( out z, dir, "EN", "30/600", "I_SERVER/SET_I.TXT", "ZZZZ_ABORT=NO" );
 		Assert.Equal( -1, z.sw_setup );
 		Assert.Equal( "|STP", z.setup_s + "|" + z.system_s );
 	}
@@ -211,7 +183,7 @@ public class MenuTests
 		File.WriteAllLines( Path.Combine( dir, "I_SERVER", "SET_I.TXT" ), new string[] { "* SET_I.TXT TALVONOR", "PROGRAM=NOT", "DATA=X{1}X", "BEGIN",
 			"=SET{_SYSTEM='WRS'};SET{_SETUP='ABCD'};WRITE_SYSTEM{" + new string( 'A', 64 ) + "};" } );
 		z_l z;
-		start_n( out z, dir, "EN", "30/600", "I_SERVER/SET_I.TXT", "ZZZZ_ABORT=NO" );
+		test_l.start_n( out z, dir, "EN", "30/600", "I_SERVER/SET_I.TXT", "ZZZZ_ABORT=NO" );
 		Assert.Equal( string.Empty, File.ReadAllText( bin_s + ".I" ) );
 		Assert.False( z.option_b( Path.Combine( test_l.root_s, "BIN" ) + "/", Environment.MachineName.ToUpper() + "_WRS.I" ) );
 	}
@@ -230,10 +202,10 @@ public class MenuTests
 		Assert.Contains( "Name ABC", copy_s );
 		Assert.Contains( "Age  42", copy_s );
 		Clipboard.SetText( "7" );
-		key_v( sc_n, Keys.Back ); key_v( sc_n, Keys.Back );
+		test_l.key_v( sc_n, Keys.Back ); test_l.key_v( sc_n, Keys.Back );
 		down_n.Invoke( sc_n, new object[] { sc_n, new PreviewKeyDownEventArgs( Keys.V | Keys.Control ) } );
 		press_n.Invoke( sc_n, new object[] { sc_n, new KeyPressEventArgs( '\x16' ) } );
-		key_v( sc_n, Keys.Return );
+		test_l.key_v( sc_n, Keys.Return );
 		Assert.Equal( "72", data_s( z, "AGE" ) );
 		using( System.Drawing.Bitmap page_n = new System.Drawing.Bitmap( 850, 1100 ) )
 		using( System.Drawing.Graphics Graphics_n = System.Drawing.Graphics.FromImage( page_n ) )
@@ -261,7 +233,7 @@ public class MenuTests
 		string dir = dir_s();
 		File.WriteAllLines( Path.Combine( dir, "U.TXT" ), new string[] { "PROGRAM=NOT", "DATA=A{3}A", "DATA=B{3}B", "DATA=C{3}C", "BEGIN", "=RECEIVE{07};" } );
 		z_l z;
-		start_n( out z, dir, "U.TXT", "ZZZZ_ABORT=NO" );
+		test_l.start_n( out z, dir, "U.TXT", "ZZZZ_ABORT=NO" );
 		Assert.Equal( "A", ( (data_l)z.program_n.data_a[z.program_n.now_cnt] ).name_s );
 		z_l sender_n = new z_l();
 		Assert.Equal( 0, sender_n.socket_n.send( "07", Environment.MachineName, "hello from B", sender_n ) );
@@ -297,7 +269,7 @@ public class MenuTests
 			"COMMENT_END",
 			"* DATA=H{1}H" } );
 		z_l z;
-		start_n( out z, dir, "C.TXT", "ZZZZ_ABORT=NO" );
+		test_l.start_n( out z, dir, "C.TXT", "ZZZZ_ABORT=NO" );
 		string name_s = string.Empty;
 		foreach( data_l data_n in z.program_n.data_a )
 		{
@@ -305,7 +277,7 @@ public class MenuTests
 		}
 		Assert.Equal( "_START,A,C,F,", name_s );
 		File.WriteAllLines( Path.Combine( dir, "D.TXT" ), new string[] { "PROGRAM=NOT", "DATA={KK}A{1}A" } );
-		start_n( out z, dir, "D.TXT", "ZZZZ_ABORT=NO" );
+		test_l.start_n( out z, dir, "D.TXT", "ZZZZ_ABORT=NO" );
 		Assert.Null( z.program_n );
 		Assert.Contains( "D.TXT [000001] DATA={KK}A{1}A", File.ReadAllText( Path.Combine( test_l.root_s, "TMP", "ZZZZ_ABORT.TXT" ) ) );
 	}

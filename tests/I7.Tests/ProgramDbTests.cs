@@ -21,13 +21,7 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 		{
 			test_l.tree_s();
 			Dispose();
-			ProcessStartInfo info_n = new ProcessStartInfo( "psql", "-X -h localhost -U postgres -d postgres -q -v sys=prg -v real_pw=" + REAL_PW
-				+ " -v test_pw=" + TEST_PW + " -f \"" + Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "schema.sql" ) + "\"" );
-			info_n.UseShellExecute = false;
-			info_n.EnvironmentVariables["PGPASSWORD"] = "postgres";
-			Process process_n = Process.Start( info_n );
-			process_n.WaitForExit();
-			Assert.Equal( 0, process_n.ExitCode );
+			test_l.schema_v( "prg", REAL_PW, TEST_PW );
 			// the other roles the code names: the link login GRANT revokes from, the logins of permission ABCD
 			test_l.pg_v( "postgres", "CREATE ROLE i_prg_real_lnk_zzzz;CREATE ROLE i_prg_real_lnk_abcd;CREATE ROLE i_prg_real_dbo_abcd;CREATE ROLE i_prg_real_inp_abcd;"
 				+ "CREATE ROLE i_prg_real_out_abcd" );
@@ -90,18 +84,6 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 		test_l.pg_v( "i_prg", sql_s );
 	}
 
-	static sc_l show_n( out z_l z, string dir, params string[] arg_sx )
-	{
-		string cwd = Directory.GetCurrentDirectory();
-		Directory.SetCurrentDirectory( dir );
-		form_l form_n = new form_l( arg_sx );
-		sc_l sc_n = (sc_l)form_n.Controls[0];
-		form_n.Show();
-		Directory.SetCurrentDirectory( cwd );
-		z = (z_l)typeof( sc_l ).GetField( "z_n", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( sc_n );
-		return sc_n;
-	}
-
 	static string dir_s()
 	{
 		return Directory.CreateDirectory( Path.Combine( Path.GetTempPath(), "prg_" + Guid.NewGuid().ToString( "N" ) ) ).FullName;
@@ -113,7 +95,7 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 	{
 		string dir = dir_s();
 		File.WriteAllLines( Path.Combine( dir, "P.TXT" ), new string[] { "PROGRAM=NOT", "DATA=X{1}X" } );
-		sc_l sc_n = show_n( out z, dir, "P.TXT", "ZZZZ_ABORT=NO" );
+		sc_l sc_n = test_l.start_n( out z, dir, "P.TXT", "ZZZZ_ABORT=NO" );
 		z.program_list_n = new program_list_l( z );	// SC_L.CS:51, a program list of the job's own
 		// z_l_sql.cs option_b: EN <server> PRG P SETUP1 - name REAL TEST ... (its licence field checked)
 		z.lang_system_s = "EN";
@@ -157,7 +139,7 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 		foreach( string s in line_sx ) a.Add( "=" + s );
 		a.Add( "=WRITE1_CLOSE{};" );
 		File.WriteAllLines( Path.Combine( dir, "I_SERVER", "SET_I.TXT" ), (string[])a.ToArray( typeof( string ) ) );
-		return show_n( out z, dir, "EN", "30/600", "I_SERVER/SET_I.TXT", "ZZZZ_ABORT=NO" );
+		return test_l.start_n( out z, dir, "EN", "30/600", "I_SERVER/SET_I.TXT", "ZZZZ_ABORT=NO" );
 	}
 
 	static string setup_s( params string[] line_sx )
@@ -175,31 +157,21 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 		Assert.True( z.SW_OFF == z.sw_err, z.err_s + " " + z.err2_s );
 	}
 
-	static void key_v( sc_l sc_n, Keys Keys_ni )
-	{
-		typeof( sc_l ).GetMethod( "key_down_v", BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof( object ), typeof( PreviewKeyDownEventArgs ) }, null )
-			.Invoke( sc_n, new object[] { sc_n, new PreviewKeyDownEventArgs( Keys_ni ) } );
-	}
-
 	// typing; a field typed full ends by itself (not one marked '/', the last of the input fields, nor JUDGE), a shorter one takes Enter
 	static void type_v( sc_l sc_n, z_l z, string s_si )
 	{
 		data_l now_n = (data_l)z.program_n.now_a[z.program_n.now_cnt];
 		bool enter_b = ( s_si.Length < now_n.length0 || '/' == now_n.mark2_c || "JUDGE" == z.program_n.now_kind_s );
-		foreach( char c in s_si )
-		{
-			typeof( sc_l ).GetMethod( "key_press_v", BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof( object ), typeof( KeyPressEventArgs ) }, null )
-				.Invoke( sc_n, new object[] { sc_n, new KeyPressEventArgs( c ) } );
-		}
+		test_l.type_v( sc_n, s_si );
 		if( enter_b )
 		{
-			key_v( sc_n, Keys.Return );
+			test_l.key_v( sc_n, Keys.Return );
 		}
 	}
 
 	static void clear_v( sc_l sc_n, z_l z )
 	{
-		for( int i = ( (data_l)z.program_n.now_a[z.program_n.now_cnt] ).length0; 0 < i; i-- ) key_v( sc_n, Keys.Back );
+		for( int i = ( (data_l)z.program_n.now_a[z.program_n.now_cnt] ).length0; 0 < i; i-- ) test_l.key_v( sc_n, Keys.Back );
 	}
 
 	static string now_s( z_l z )
@@ -244,11 +216,11 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 		Assert.Equal( "SELECT ITEM_CODE,ITEM_NAME,ITEM_PRICE FROM " + ITEM + " A WHERE(A.ITEM_CODE LIKE 'A%')AND A.Z_CANCEL=' ' ORDER BY 1" + Environment.NewLine, z.sql_s );
 		Assert.Equal( "Code|Name|Price\nA001|Apple|120\nA002|Apricot|300", lines_s( z, 6, 8 ) );
 		Assert.Equal( "{PAGE 1(1)/2 1/3}", lines_s( z, 3, 3 ).Substring( 0, 17 ) );
-		key_v( sc_n, Keys.Down );
+		test_l.key_v( sc_n, Keys.Down );
 		Assert.Equal( "A003|Avocado|250", lines_s( z, 7, 8 ) );
 		Assert.Equal( "{PAGE 2(1)/2 3/3}", lines_s( z, 3, 3 ).Substring( 0, 17 ) );
 		// a second search: the code kept (Tab to the next field; Enter in any field runs the search), a price from 260
-		key_v( sc_n, Keys.Tab );
+		test_l.key_v( sc_n, Keys.Tab );
 		type_v( sc_n, z, "260" );
 		Assert.Contains( "WHERE(A.ITEM_CODE LIKE 'A%') AND  (A.ITEM_PRICE>=260)AND A.Z_CANCEL=' '", z.sql_s );
 		Assert.Equal( "A002|Apricot|300", lines_s( z, 7, 8 ) );
@@ -264,11 +236,11 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 		sc_l sc_n = start_n( out z, "PRGA010201" );
 		type_v( sc_n, z, "I" );
 		Assert.Equal( "IRIS|10", lines_s( z, 7, 7 ).Substring( 5 ) );
-		key_v( sc_n, Keys.Left );
+		test_l.key_v( sc_n, Keys.Left );
 		Assert.Equal( "START:_START", now_s( z ) );
 		// add on the first empty row
-		key_v( sc_n, Keys.Down );
-		key_v( sc_n, Keys.Down );
+		test_l.key_v( sc_n, Keys.Down );
+		test_l.key_v( sc_n, Keys.Down );
 		type_v( sc_n, z, "2" );
 		Assert.Equal( "DATA:ITEM_CODE", now_s( z ) );
 		type_v( sc_n, z, "I003" );
@@ -276,13 +248,13 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 		type_v( sc_n, z, "30" );
 		Assert.Equal( "START:_START", now_s( z ) );
 		// change the name of the second row, cancel the first
-		key_v( sc_n, Keys.Up );
+		test_l.key_v( sc_n, Keys.Up );
 		type_v( sc_n, z, "3" );
 		Assert.Equal( "DATA:ITEM_NAME", now_s( z ) );
 		clear_v( sc_n, z );
 		type_v( sc_n, z, "IVY2" );
 		type_v( sc_n, z, "" );
-		key_v( sc_n, Keys.Up );
+		test_l.key_v( sc_n, Keys.Up );
 		type_v( sc_n, z, "1" );
 		Assert.Equal( "JUDGE:JUDGE", now_s( z ) );
 		type_v( sc_n, z, "1" );
@@ -370,15 +342,15 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 		z_l z;
 		sc_l sc_n = start_n( out z, "PRGA010401" );
 		type_v( sc_n, z, "A" );
-		key_v( sc_n, Keys.Left );
-		key_v( sc_n, Keys.Down );
+		test_l.key_v( sc_n, Keys.Left );
+		test_l.key_v( sc_n, Keys.Down );
 		type_v( sc_n, z, "0" );
 		Assert.Equal( 2, z.program_list_n.a.Count );
 		Assert.Equal( "Code|A002\nNote|Apricot\nAnswer", lines_s( z, 4, 6 ) );
 		type_v( sc_n, z, "NEXT" );
 		Assert.Equal( 3, z.program_list_n.a.Count );
 		Assert.Equal( "Code|A002\nNote|Apricot\nX", lines_s( z, 4, 6 ) );
-		key_v( sc_n, Keys.Escape );
+		test_l.key_v( sc_n, Keys.Escape );
 		Assert.Equal( 2, z.program_list_n.a.Count );
 		Assert.Equal( "DATA:ANSWER", now_s( z ) );
 		clear_v( sc_n, z );
@@ -401,12 +373,12 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 		z_l z;
 		sc_l sc_n = start_n( out z, "PRGA010501" );
 		type_v( sc_n, z, "R" );
-		key_v( sc_n, Keys.Left );
+		test_l.key_v( sc_n, Keys.Left );
 		type_v( sc_n, z, "1" );
 		Assert.Equal( "1_TABLE(ZZZZ_ORDER_TABLE) COUNT(1)", z.err_s );
 		Assert.Equal( "START:_START", now_s( z ) );
 		// R002's only order is cancelled
-		key_v( sc_n, Keys.Down );
+		test_l.key_v( sc_n, Keys.Down );
 		type_v( sc_n, z, "1" );
 		type_v( sc_n, z, "1" );
 		Assert.Equal( ",R001|*,R002", q_s( "SELECT Z_CANCEL,ITEM_CODE FROM " + ITEM + " WHERE ITEM_CODE LIKE 'R%' ORDER BY 2" ) );
@@ -434,7 +406,7 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 		sc_l sc_n = setup_n( out z, out out_s, "OUTPUT", new string[] { "DATA=L_CODE{4}Code", "DATA=L_NAME{10}Name" },
 			"SQL1{SELECT ITEM_CODE,ITEM_NAME FROM " + ITEM + " WHERE ITEM_CODE LIKE 'L2%' ORDER BY 1};",
 			"LOOP:SQL1_NEXT{WCA,WCB}JUMP{DONE};OUTPUT{WCA,WCB};BACK{LOOP};DONE:NOP{};" );
-		key_v( sc_n, Keys.Return );
+		test_l.key_v( sc_n, Keys.Return );
 		no_abort_v( z );
 		Assert.Equal( "Code|Name\nL201|Lemon\nL202|Lime", lines_s( z, 5, 7 ) );
 	}
@@ -525,8 +497,8 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 		// INPUT: at the key, and when the row is written if another person added the key meanwhile
 		sc_n = start_n( out z, "PRGA010602" );
 		type_v( sc_n, z, "K" );
-		key_v( sc_n, Keys.Left );
-		key_v( sc_n, Keys.Down );
+		test_l.key_v( sc_n, Keys.Left );
+		test_l.key_v( sc_n, Keys.Down );
 		type_v( sc_n, z, "2" );
 		type_v( sc_n, z, "K001" );
 		Assert.Equal( "Already exists", z.err_s );
@@ -554,7 +526,7 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 		z_l z;
 		sc_l sc_n = start_n( out z, "PRGA010701" );
 		type_v( sc_n, z, "H" );
-		key_v( sc_n, Keys.Left );
+		test_l.key_v( sc_n, Keys.Left );
 		test_l.pg_v( "i_prg", "UPDATE " + ITEM + " SET ITEM_NAME='HOPS' WHERE ITEM_CODE='H001'" );
 		type_v( sc_n, z, "3" );
 		type_v( sc_n, z, "" );
@@ -574,13 +546,13 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 		z_l z;
 		sc_l sc_n = start_n( out z, "PRGA010801" );
 		type_v( sc_n, z, "G" );
-		key_v( sc_n, Keys.Left );
+		test_l.key_v( sc_n, Keys.Left );
 		type_v( sc_n, z, "1" );
 		Assert.Equal( "1_TABLE(ZZZZ_ORDER_TABLE) COUNT(1)", z.err_s );
 		Assert.Equal( "", q_s( "SELECT Z_CANCEL FROM " + ITEM + " WHERE ITEM_CODE='G001'" ) );
 		sc_n = start_n( out z, "PRGA010802" );
 		type_v( sc_n, z, "G" );
-		key_v( sc_n, Keys.Left );
+		test_l.key_v( sc_n, Keys.Left );
 		type_v( sc_n, z, "1" );
 		type_v( sc_n, z, "1" );
 		Assert.Equal( "*", q_s( "SELECT Z_CANCEL FROM " + ITEM + " WHERE ITEM_CODE='G001'" ) );

@@ -19,13 +19,7 @@ public class TimeTests : IClassFixture<TimeTests.pg_fixture>, IDisposable
 		public pg_fixture()
 		{
 			Dispose();
-			ProcessStartInfo info_n = new ProcessStartInfo( "psql", "-X -h localhost -U postgres -d postgres -q -v sys=tim -v real_pw=" + REAL_PW
-				+ " -v test_pw=" + TEST_PW + " -f \"" + Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "schema.sql" ) + "\"" );
-			info_n.UseShellExecute = false;
-			info_n.EnvironmentVariables["PGPASSWORD"] = "postgres";
-			Process process_n = Process.Start( info_n );
-			process_n.WaitForExit();
-			Assert.Equal( 0, process_n.ExitCode );
+			test_l.schema_v( "tim", REAL_PW, TEST_PW );
 			// time jobs (MENU1 >= 50): group TIMA5001 of two steps at 05:30, TIMA5002 failing at 06:00, TIMA5003 refused; a CGI page
 			job_v( "TIMA500101", "list the versions", "=SQL_FILE{.CSV}{OT}{UTF-8}{SELECT ZZZZ_KEY2,ZZZZ_ETC FROM " + M + "_ETC_TABLE",
 				"=  WHERE ZZZZ_KEY1='ZZZZ_@' AND ZZZZ_KEY2 LIKE 'ZZZZ_VERSION%' ORDER BY 1};", "=MESSAGE{step one};" );

@@ -1,8 +1,12 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
 using Npgsql;
+using Xunit;
 
-// what the tests share: the I7 tree of this OS (/home/I) and the PostgreSQL administrator login of .ci/run
+// what the tests share: the I7 tree of this OS (/home/I), the PostgreSQL administrator login of .ci/run, I7MENU started in-process
 static class test_l
 {
 	public static readonly string	root_s = "/home/I";
@@ -26,6 +30,47 @@ static class test_l
 			{
 				command_n.ExecuteNonQuery();
 			}
+		}
+	}
+
+	// the system schema of system sys_s (database i_<sys>) made by I7/schema.sql as an administrator runs it
+	public static void schema_v( string sys_s, string real_pw_s, string test_pw_s )
+	{
+		ProcessStartInfo info_n = new ProcessStartInfo( "psql", "-X -h localhost -U postgres -d postgres -q -v sys=" + sys_s + " -v real_pw=" + real_pw_s
+			+ " -v test_pw=" + test_pw_s + " -f \"" + Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "schema.sql" ) + "\"" );
+		info_n.UseShellExecute = false;
+		info_n.EnvironmentVariables["PGPASSWORD"] = "postgres";
+		Process process_n = Process.Start( info_n );
+		process_n.WaitForExit();
+		Assert.Equal( 0, process_n.ExitCode );
+	}
+
+	// I7MENU as `mono I7MENU.exe arg ...` started in the folder dir
+	public static sc_l start_n( out z_l z, string dir, params string[] arg_sx )
+	{
+		string cwd = Directory.GetCurrentDirectory();
+		Directory.SetCurrentDirectory( dir );
+		form_l form_n = new form_l( arg_sx );
+		sc_l sc_n = (sc_l)form_n.Controls[0];
+		form_n.Show();
+		Directory.SetCurrentDirectory( cwd );
+		z = (z_l)typeof( sc_l ).GetField( "z_n", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( sc_n );
+		return sc_n;
+	}
+
+	// a key and typed characters, through the screen's own handlers
+	public static void key_v( sc_l sc_n, Keys Keys_ni )
+	{
+		typeof( sc_l ).GetMethod( "key_down_v", BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof( object ), typeof( PreviewKeyDownEventArgs ) }, null )
+			.Invoke( sc_n, new object[] { sc_n, new PreviewKeyDownEventArgs( Keys_ni ) } );
+	}
+
+	public static void type_v( sc_l sc_n, string s_si )
+	{
+		foreach( char c in s_si )
+		{
+			typeof( sc_l ).GetMethod( "key_press_v", BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof( object ), typeof( KeyPressEventArgs ) }, null )
+				.Invoke( sc_n, new object[] { sc_n, new KeyPressEventArgs( c ) } );
 		}
 	}
 }
