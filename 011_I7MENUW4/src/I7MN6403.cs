@@ -65,6 +65,7 @@ public partial class program_l {
       if (0 == set_start) {
         display_v(0, (data_l)set_a[0], "SET");
       }
+      for (int i = 1; set_a.Count > i; i++) display_v(2, (data_l) set_a[i], "SET");
       begin_set_b(1);
     }
 

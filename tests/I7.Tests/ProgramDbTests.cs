@@ -288,7 +288,7 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 		type_v( sc_n, z, "NUT" );
 		type_v( sc_n, z, "40" );
 		Assert.Equal( "JUDGE:JUDGE", now_s( z ) );
-		Assert.Equal( "2,No", ( (data_l)z.program_n.now_a[z.program_n.now_cnt] ).check2_s );
+		Assert.Equal( "2,Add", ( (data_l)z.program_n.now_a[z.program_n.now_cnt] ).check2_s );
 		type_v( sc_n, z, "2" );
 		Assert.Equal( "DATA:ITEM_CODE", now_s( z ) );
 		Assert.Equal( "Added", lines_s( z, 2, 2 ) );
@@ -300,10 +300,10 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 		type_v( sc_n, z, "2" );
 		Assert.Equal( "SQL error", lines_s( z, 2, 2 ) );
 		Assert.Equal( "DATA:ITEM_CODE", now_s( z ) );
-		// change: the key's script reads the row, JUDGE 3 writes it
+		// change: the key's script reads the row (shown at once), JUDGE 3 writes it
 		sc_n = start_n( out z, "PRGA010302" );
 		type_v( sc_n, z, "N001" );
-		Assert.Equal( "NUT", ( (data_l)z.program_n.data_a[2] ).data_s );
+		Assert.Equal( "Code|N001\nName|NUT\nPrice|40", lines_s( z, 4, 6 ) );
 		clear_v( sc_n, z );
 		type_v( sc_n, z, "NUTS" );
 		type_v( sc_n, z, "" );
@@ -338,7 +338,7 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 			"PROGRAM=NOT", "DATA={O}$ITEM_CODE{4}Code", "DATA={O}NOTE{20}Note", "DATA=ANSWER{4}Answer",
 			"=IF{ANSWER='NEXT'}EXIT{+1};IF{ANSWER='BACK'}EXIT{-1};",
 			"BEGIN", "=SET{NOTE='?$ITEM_NAME?'};",
-			"PROGRAM=NOT", "DATA={O}$ITEM_CODE{4}Code", "DATA={O}$NOTE{20}Note", "DATA=X{2}X" );
+			"PROGRAM=OUTPUT,&A," + ITEM, "SET={O}$ITEM_CODE{4}Code", "DATA=ITEM_NAME{20}Name", "DATA=ITEM_PRICE{7,0,+}Price", "SQL=?_SELECT1??_SELECT2? ?_FROM1??_WHERE1? ?_ORDER1?" );
 		z_l z;
 		sc_l sc_n = start_n( out z, "PRGA010401" );
 		type_v( sc_n, z, "A" );
@@ -349,7 +349,9 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 		Assert.Equal( "Code|A002\nNote|Apricot\nAnswer", lines_s( z, 4, 6 ) );
 		type_v( sc_n, z, "NEXT" );
 		Assert.Equal( 3, z.program_list_n.a.Count );
-		Assert.Equal( "Code|A002\nNote|Apricot\nX", lines_s( z, 4, 6 ) );
+		// the next level's search item takes the parent's value: searched and shown
+		Assert.Equal( "Code*=|A002", lines_s( z, 4, 4 ) );
+		Assert.Equal( "Name|Price\nApricot|300", lines_s( z, 6, 7 ) );
 		test_l.key_v( sc_n, Keys.Escape );
 		Assert.Equal( 2, z.program_list_n.a.Count );
 		Assert.Equal( "DATA:ANSWER", now_s( z ) );

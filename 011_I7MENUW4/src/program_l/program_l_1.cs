@@ -550,6 +550,8 @@ public partial class program_l
               step_s = "04";
               break;
             }
+            // the values the item's script set (SET, SQL_SET) on the screen
+            for (work_cnt = 1; Context . equal_b(now_kind_s, "SET", "DATA") && now_a . Count > work_cnt; work_cnt++) display_v(2, (data_l) now_a[work_cnt], now_kind_s);
             if (("START" == now_kind_s && "0" == ((data_l) data_a[0]) . data_s
               && Context . SW_OFF == Context . sw_err &&
               Context . equal_b(Context . sw_exit, 0, 1, 2, 3) || - 2 == Context . sw_program) &&
@@ -666,17 +668,17 @@ public partial class program_l
             now_cnt = JUDGE;
             if (0 == CONTROL_IX[ControlSkipAddPages])
             {
-              now_n . check2_s = "2," + Context . lang_find_s("STOP_2");
+              now_n . check2_s = "2," + Context . lang_find_s("START_2");
               ((data_l) data_a[0]) . data_s = "2";
             }
             else if (0 == CONTROL_IX[C_3])
             {
-              now_n . check2_s = "3," + Context . lang_find_s("STOP_3");
+              now_n . check2_s = "3," + Context . lang_find_s("START_3");
               ((data_l)data_a[0]).data_s = "3";
             }
             else if (0 == CONTROL_IX[C_1])
             {
-              now_n . check2_s = "1," + Context . lang_find_s("STOP_1");
+              now_n . check2_s = "1," + Context . lang_find_s("START_1");
               ((data_l)data_a[0]).data_s = "1";
             }
             else ((data_l) data_a[0]) . data_s = "";
