@@ -1,6 +1,7 @@
 // Stand-in for the IBM DB2 .NET client (IBM.Data.DB2), which cannot be had here.
 // It hands every call on to PostgreSQL through Npgsql and holds only the members that
-// 002 sql_i_l.cs calls. The SQL text is passed on as it is (no DB2 dialect is translated).
+// 002 sql_i_l.cs calls. Of the SQL text it translates only what the code writes for I (db_l's DB2
+// branch, sql_l, section_l, z_l: see sql_s), nothing else: a script's own SQL is passed on as it is.
 // Connection string: Server -> Host, port 5432; Database IA<SYS> -> i_<sys> (the database of
 // sql_p.cs); User ID in lower case (as sql_p.cs does); Password given as a quoted SQL literal
 // ('..''..') -> unquoted; Connect Timeout -> Timeout. Errors come as DB2Exception whose
@@ -10,6 +11,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
+using System.Text.RegularExpressions;
 using Npgsql;
 
 namespace IBM.Data.DB2
@@ -61,6 +63,30 @@ namespace IBM.Data.DB2
 		NpgsqlCommand Command_n = new NpgsqlCommand();
 		DB2Connection Connection_n;
 
+		// the DB2 forms the code writes, each a pattern and its PostgreSQL form
+		static readonly string[] SQL_SX = {
+			@"\bCHAR\(CURRENT\s+DATE\)", "TO_CHAR(CURRENT_DATE,'YYYY-MM-DD')",	// db_l now8_s, sql_yyyymm_s: CHAR() of a date (ISO)
+			@"\bCHAR\(CURRENT\s+TIMESTAMP\)", "TO_CHAR(LOCALTIMESTAMP,'YYYY-MM-DD-HH24.MI.SS.US')",	// db_l now17_s: CHAR() of a timestamp
+			@"\bCURRENT\s+DATE\b", "CURRENT_DATE",	// db_l now_date_s (sql_l define_s DEFAULT of DATE)
+			@"\bCURRENT\s+TIMESTAMP\b", "LOCALTIMESTAMP",	// db_l now0_s (DEFAULT of T/E, TIMESTAMP)
+			@"\s+FROM\s+SYSIBM\.SYSDUMMY1\b", "",	// db_l from_dual_s: PostgreSQL selects without FROM
+			@"\bFOR\s+UPDATE\s+WITH\s+RS\b", "FOR UPDATE",	// db_l lock2_s (section_l PROGRAM{}, p_setup)
+			@"\bSYSIBM\.SYSINDEXES\b", "(SELECT UPPER(INDEXNAME) NAME,UPPER(TABLENAME) TBNAME,UPPER(SCHEMANAME) TBCREATOR FROM PG_INDEXES) X",	// sql_l create_index, drop_index: index names
+			@"^\s*DROP\s+INDEX\s+(\w+)\s*$", "DO $$$$BEGIN EXECUTE(SELECT 'DROP INDEX '||SCHEMANAME||'.'||INDEXNAME FROM PG_INDEXES WHERE INDEXNAME=LOWER('$1'));END$$$$",	// sql_l drop_index: DB2 finds the unqualified name in its schema
+			@"(?<=\bSET\s*\([^()]*)\b\w+\.(?=[^()]*\)\s*=\s*\(\s*SELECT\b)", "" };	// section_l UPDATE{}, REPLACE_*: UPDATE t O SET(O.c,..)=(SELECT ..), PostgreSQL's SET list takes no table
+
+		// the text with SQL_SX applied to the parts outside its string literals ('..''..')
+		static string sql_s( string s_si )
+		{
+			string[] s_sx = Regex.Split( s_si, "('(?:[^']|'')*')" );
+			for( int i = 0; i < s_sx.Length; i += 2 )
+			{
+				for( int j = 0; j < SQL_SX.Length; j += 2 )
+					s_sx[i] = Regex.Replace( s_sx[i], SQL_SX[j], SQL_SX[j + 1], RegexOptions.IgnoreCase );
+			}
+			return string.Concat( s_sx );
+		}
+
 		public int CommandTimeout { set { Command_n.CommandTimeout = value; } }
 		public string CommandText
 		{
@@ -68,7 +94,7 @@ namespace IBM.Data.DB2
 			{
 				if( null != Connection_n )
 					Connection_n.reader_close_v();	// Npgsql refuses a new text while the reader is open
-				Command_n.CommandText = value;
+				Command_n.CommandText = sql_s( value );
 			}
 		}
 		public DB2Connection Connection { set { Connection_n = value; Command_n.Connection = value.Connection_n; } }

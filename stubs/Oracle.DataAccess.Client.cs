@@ -1,6 +1,9 @@
 // Stand-in for the Oracle ODP.NET client (Oracle.DataAccess.Client), which cannot be had here.
 // It hands every call on to PostgreSQL through Npgsql and holds only the members that
-// 002 sql_o_l.cs calls. The SQL text is passed on as it is (no Oracle dialect is translated).
+// 002 sql_o_l.cs calls. Of the SQL text it translates only what the code writes for O (db_l's Oracle
+// branch, sql_l, section_l, z_l: see sql_s), nothing else: a script's own SQL is passed on as it is.
+// Names: db_l.db_s puts O's master objects in I_<SYS>_<REAL|TEST>_DBO_<perm> and its work objects in
+// ..._INP_<perm>/..._OUT_<perm>; they are taken to the schemas of I7/schema.sql, ..._MAST_<perm> and ..._WORK_<perm>.
 // Connection string: HOST= of the DESCRIPTION -> Host, port 5432; User ID (lower case, as sql_p.cs
 // does) and Password as they are; Connect Timeout -> Timeout. The string has no database name: it is
 // i_<sys> (the database of sql_p.cs) taken from the login id I_<SYS>_<REAL|TEST>_..., or else the
@@ -64,13 +67,34 @@ namespace Oracle.DataAccess.Client
 		NpgsqlCommand Command_n = new NpgsqlCommand { CommandTimeout = 0 };	// ODP.NET waits without limit
 		OracleConnection Connection_n;
 
+		// the Oracle forms the code writes, each a pattern and its PostgreSQL form
+		static readonly string[] SQL_SX = {
+			@"\bSYSDATE\b", "DATE_TRUNC('SECOND',LOCALTIMESTAMP)",	// db_l now_date_s/now0_s, also in now8_s, now17_s, sql_yyyymm_s TO_CHAR(SYSDATE,'...')
+			@"\s+FROM\s+DUAL\b", "",	// db_l from_dual_s: PostgreSQL selects without FROM
+			@"\bN?VARCHAR2\(", "VARCHAR(",	// db_l sql_varchar_s, sql_nvarchar_s in sql_l create_table
+			@"(?<=\bSET\s*\([^()]*)\b\w+\.(?=[^()]*\)\s*=\s*\(\s*SELECT\b)", "",	// section_l UPDATE{}, REPLACE_*: UPDATE t O SET(O.c,..)=(SELECT ..), PostgreSQL's SET list takes no table
+			@"\b(I_\w+_(?:REAL|TEST))_DBO_(\w{4})\.", "$1_MAST_$2.",	// db_l.db_s master objects
+			@"\b(I_\w+_(?:REAL|TEST))_(?:INP|OUT)_(\w{4})\.", "$1_WORK_$2." };	// db_l.db_s work objects
+
+		// the text with SQL_SX applied to the parts outside its string literals ('..''..')
+		static string sql_s( string s_si )
+		{
+			string[] s_sx = Regex.Split( s_si, "('(?:[^']|'')*')" );
+			for( int i = 0; i < s_sx.Length; i += 2 )
+			{
+				for( int j = 0; j < SQL_SX.Length; j += 2 )
+					s_sx[i] = Regex.Replace( s_sx[i], SQL_SX[j], SQL_SX[j + 1], RegexOptions.IgnoreCase );
+			}
+			return string.Concat( s_sx );
+		}
+
 		public string CommandText
 		{
 			set
 			{
 				if( null != Connection_n )
 					Connection_n.reader_close_v();	// Npgsql refuses a new text while the reader is open
-				Command_n.CommandText = value;
+				Command_n.CommandText = sql_s( value );
 			}
 		}
 		public OracleConnection Connection { set { Connection_n = value; Command_n.Connection = value.Connection_n; } }

@@ -4,7 +4,8 @@ using System.IO;
 using Xunit;
 
 // the drivers sql_l picks by z_l.db_s, each through sql_l on this machine's PostgreSQL (database i_drv):
-// P Npgsql, X ODBC (psqlODBC), O and I the Oracle and DB2 stand-ins of stubs/
+// P Npgsql, X ODBC (psqlODBC), O and I the Oracle and DB2 stand-ins of stubs/. The tables and rows are made as
+// a program makes them (section_l CREATE_TABLE, PROGRAM{}, INSERT{}), in the SQL sql_l and section_l write for each product
 public class DriverTests : IClassFixture<DriverTests.pg_fixture>
 {
 	const string	PASSWORD_S = "drvPass7";
@@ -17,9 +18,8 @@ public class DriverTests : IClassFixture<DriverTests.pg_fixture>
 			Dispose();
 			test_l.pg_v( "postgres", "CREATE ROLE i_drv_real_dbo_zzzz LOGIN PASSWORD '" + PASSWORD_S + "'" );
 			test_l.pg_v( "postgres", "CREATE DATABASE i_drv" );
-			// <M> of P, X, I is I_DRV_REAL_MAST_ZZZZ.ZZZZ; of O the login's own schema I_DRV_REAL_DBO_ZZZZ.ZZZZ
-			test_l.pg_v( "i_drv", "CREATE SCHEMA i_drv_real_mast_zzzz AUTHORIZATION i_drv_real_dbo_zzzz;"
-				+ "CREATE SCHEMA i_drv_real_dbo_zzzz AUTHORIZATION i_drv_real_dbo_zzzz" );
+			// <M> is I_DRV_REAL_MAST_ZZZZ.ZZZZ (O names it I_DRV_REAL_DBO_ZZZZ.ZZZZ, which its stand-in takes there)
+			test_l.pg_v( "i_drv", "CREATE SCHEMA i_drv_real_mast_zzzz AUTHORIZATION i_drv_real_dbo_zzzz" );
 		}
 
 		public void Dispose()
@@ -29,10 +29,14 @@ public class DriverTests : IClassFixture<DriverTests.pg_fixture>
 		}
 	}
 
-	// a context as the option file leaves it: system DRV, driver db_si, the REAL password stored encoded
+	// a context as the option file leaves it (system DRV, driver db_si, the REAL password stored encoded) with a job's program
 	static z_l z_v( string db_si )
 	{
 		z_l z = new z_l();
+		z.program_list_n = new program_list_l( z );
+		z.common_counter_v();
+		z.common_a.Add( new data_l( "!", z ) );
+		z.program_c = 'J';
 		z.system_s = "DRV";
 		z.set_db_soft_v( db_si );
 		z.password_real_s = password_l.pwddb_s( PASSWORD_S, "_PASSWORD_REAL", z, "IN" );
@@ -42,6 +46,23 @@ public class DriverTests : IClassFixture<DriverTests.pg_fixture>
 	static string table_s( z_l z )
 	{
 		return z.sql_n.m_real_dbo_zzzz_s() + "_DRV_" + z.db_s;
+	}
+
+	// statements as the program runs them (section_l); its return code
+	static int run_i( z_l z, params string[] line_sx )
+	{
+		data_l data_n = new data_l( "SECTION", z );
+		data_n.section1_s = string.Join( Environment.NewLine, line_sx );
+		return z.program_n.section_n.section( "START", data_n );
+	}
+
+	// a variable's value
+	static string value_s( z_l z, string name_si )
+	{
+		string s = string.Empty;
+		char c = ' ';
+		Assert.True( z.program_n.set_data_b( ref s, ref c, name_si ) );
+		return s;
 	}
 
 	[Theory]
@@ -55,17 +76,23 @@ public class DriverTests : IClassFixture<DriverTests.pg_fixture>
 		string t = table_s( z );
 		ArrayList a = new ArrayList();
 		z.path_s = Directory.CreateDirectory( Path.Combine( Path.GetTempPath(), "drv_" + Guid.NewGuid().ToString( "N" ) ) ).FullName;
-		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( "CREATE TABLE " + t + "(K CHAR(4) PRIMARY KEY,D TIMESTAMP,E DATE,Z_CANCEL CHAR(1))" ), z.err_s );
-		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( "INSERT INTO " + t + " VALUES('A001','2024-01-02 03:04:05.678','2024-01-02',' '),('B,02',NULL,NULL,'*')" ), z.err_s );
-		Assert.Equal( 2, z.db_affected_cnt );
+		// the table with the Z_ columns, a key, a timestamp and a date (NOT NULL, defaults now); a row with dates given, one with the
+		// defaults and a quote in its key, cancelled
+		Assert.True( 0 == run_i( z, "DBO_CREATE_TABLE{" + t + "}{WCK,C,4}{WED,T,WEE,DATE};",
+			"SET{WCK='A001'};SET{WED='20240102030405678'};SET{WEE='20240102'};DBO_PROGRAM{" + t + "}{WCK}{WED,WEE}{2};",
+			"SET{WCK='B\"02'};DBO_PROGRAM{" + t + "}{WCK}{}{2};DBO_PROGRAM{" + t + "}{WCK}{}{1};" ), z.err_s );
+		Assert.Equal( 1, z.db_affected_cnt );
+		string now8_s = z.sql_n.sql_date_s();
 
-		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( a, "SELECT K,D,E,Z_CANCEL FROM " + t + " ORDER BY K" ), z.err_s );
-		Assert.Equal( new object[] { "A001", "20240102030405678", "20240102", "", "B,02", "", "", "*" }, a.ToArray() );
+		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( a, "SELECT WCK,WED,WEE,Z_CANCEL FROM " + t + " ORDER BY WCK" ), z.err_s );
+		Assert.Equal( new object[] { "A001", "20240102030405678", "20240102", "", "B\"02", now8_s, "*" }, new object[] { a[0], a[1], a[2], a[3], a[4], a[6], a[7] } );
+		Assert.StartsWith( now8_s, (string)a[5] );
+		Assert.Equal( 17, ( (string)a[5] ).Length );
 		Assert.Equal( 2, z.db_record_cnt );
 		Assert.Equal( 3, z.db_cancel );
 
-		Assert.True( 0 == z.sql_n.sql( a, "FILE", "REAL", "DBO", "ZZZZ", "SELECT K,D,E FROM " + t + " ORDER BY K", "DRV.CSV", "OT", "" ), z.err_s );
-		Assert.Equal( new string[] { "A001,20240102030405678,20240102", "\"B,02\",," }, File.ReadAllLines( Path.Combine( z.path_s, "DRV.CSV" ) ) );
+		Assert.True( 0 == z.sql_n.sql( a, "FILE", "REAL", "DBO", "ZZZZ", "SELECT WCK,WED,WEE FROM " + t + " ORDER BY WCK", "DRV.CSV", "OT", "" ), z.err_s );
+		Assert.Equal( new string[] { "A001,20240102030405678,20240102", "\"B\"\"02\"," + a[5] + "," + now8_s }, File.ReadAllLines( Path.Combine( z.path_s, "DRV.CSV" ) ) );
 		z.sql_n.sql_close_v( z.COMMIT, 0 );
 		Directory.Delete( z.path_s, true );
 	}
@@ -81,25 +108,25 @@ public class DriverTests : IClassFixture<DriverTests.pg_fixture>
 		z_l z = z_v( db_s );
 		string t = table_s( z ) + "T";
 		ArrayList a = new ArrayList();
-		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( "CREATE TABLE " + t + "(K CHAR(4) PRIMARY KEY)" ), z.err_s );
+		Assert.True( 0 == run_i( z, "DBO_CREATE_TABLE{" + t + "}{WCK,C,4}{};" ), z.err_s );
 
-		Assert.Equal( 5, z.sql_n.sql_dbo_zzzz( "CREATE TABLE " + t + "(K CHAR(4))" ) );
+		Assert.NotEqual( 0, run_i( z, "DBO_CREATE_TABLE{" + t + "}{WCK,C,4}{};" ) );
 		Assert.Equal( exist_s, z.db_i_error_s );
-		Assert.Equal( 5, z.sql_n.sql_dbo_zzzz( "SELECT K FROM " + t + "_NONE" ) );
+		Assert.NotEqual( 0, run_i( z, "SET{WCK='A001'};DBO_PROGRAM{" + t + "_NONE}{WCK}{}{2};" ) );
 		Assert.Equal( not_exist_s, z.db_i_error_s );
-		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( "INSERT INTO " + t + " VALUES('A001')" ), z.err_s );
-		Assert.Equal( 5, z.sql_n.sql_dbo_zzzz( "INSERT INTO " + t + " VALUES('A001')" ) );
-		Assert.Equal( duplicate_s, z.db_i_error_s );
-		Assert.StartsWith( db_s, z.db_error_s );
+		Assert.True( 0 == run_i( z, "SET{WCK='A001'};DBO_INSERT{" + t + "}{WCK};" ), z.err_s );
+		// the duplicate key as a statement's error handler (the next statement) sees it
+		Assert.True( 0 == run_i( z, "DBO_INSERT{" + t + "}{WCK}SET{WCE='?_DB_I_ERROR? ?_DB_ERROR?'};" ), z.err_s );
+		Assert.StartsWith( duplicate_s + " " + db_s, value_s( z, "WCE" ) );
 
 		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( "BEGIN TRAN" ), z.err_s );
-		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( "INSERT INTO " + t + " VALUES('B001')" ), z.err_s );
+		Assert.True( 0 == run_i( z, "SET{WCK='B001'};DBO_PROGRAM{" + t + "}{WCK}{}{2};" ), z.err_s );
 		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( "ROLLBACK TRAN" ), z.err_s );
 		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( "BEGIN TRAN" ), z.err_s );
-		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( "INSERT INTO " + t + " VALUES('C001')" ), z.err_s );
+		Assert.True( 0 == run_i( z, "SET{WCK='C001'};DBO_PROGRAM{" + t + "}{WCK}{}{2};" ), z.err_s );
 		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( "COMMIT TRAN" ), z.err_s );
 		z.sql_n.sql_close_v( z.COMMIT, 0 );
-		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( a, "SELECT K FROM " + t + " ORDER BY K" ), z.err_s );
+		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( a, "SELECT WCK FROM " + t + " ORDER BY WCK" ), z.err_s );
 		Assert.Equal( new object[] { "A001", "C001" }, a.ToArray() );
 		z.sql_n.sql_close_v( z.COMMIT, 0 );
 	}
