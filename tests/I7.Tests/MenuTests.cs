@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -252,6 +253,62 @@ public class MenuTests
 		}
 		Assert.Equal( "C", ( (data_l)z.program_n.data_a[z.program_n.now_cnt] ).name_s );
 	}
+
+	// the wire is a socat pseudo terminal pair, the port its one end; I7MENU runs as its own program, with the serial device stand-in preloaded
+	[Fact]
+	public void M21_serial_ports_talk_to_the_far_end_and_report_a_missing_port()
+	{
+		string dir = dir_s(), port_s = Path.Combine( dir, "COM1" ), far_s = Path.Combine( dir, "COM1_FAR" ), out_s = Path.Combine( dir, "OUT.TXT" );
+		File.WriteAllLines( Path.Combine( dir, "S.TXT" ), new string[] { "PROGRAM=NOT", "DATA={O}ANSWER{4}Answer", "DATA={O}ERROR{120}Error", "BEGIN",
+			"=SERIALPORT1_OPEN{?#PORT?,9600,NONE,8,ONE}{UTF-8}SET{ERROR=_ERROR};SERIALPORT1_WRITE{'PING'};SERIALPORT1_WRITE{0X0A};SERIALPORT1_READ{ANSWER}{4};SERIALPORT1_CLOSE{};",
+			"=SERIALPORT2_OPEN{?#PORT?_NO,9600}{}SET{ERROR=_ERROR};",
+			"=WRITE1_OPEN{?#OUT?}{ADD}{UTF-8,U};WRITE1{ANSWER,ERROR};WRITE1_CLOSE{};" } );
+		Process socat_n = Process.Start( new ProcessStartInfo( "socat", "pty,raw,echo=0,link=" + port_s + " pty,raw,echo=0,link=" + far_s ) { UseShellExecute = false } );
+		try
+		{
+			for( int i = 0; i < 50 && !( File.Exists( port_s ) && File.Exists( far_s ) ); i++ )
+			{
+				System.Threading.Thread.Sleep( 100 );
+			}
+			string line_s = string.Empty;
+			System.Threading.Tasks.Task far_n = System.Threading.Tasks.Task.Run( () => {
+				// one stream each way: a ReadWrite FileStream of Mono sends what it has read back on its first write
+				using( FileStream read_n = new FileStream( far_s, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1 ) )
+				{
+					for( int c; !line_s.EndsWith( "\n" ) && -1 != ( c = read_n.ReadByte() ); )
+					{
+						line_s += (char)c;
+					}
+				}
+				using( FileStream write_n = new FileStream( far_s, FileMode.Open, FileAccess.Write, FileShare.ReadWrite ) )
+				{
+					write_n.Write( new byte[] { (byte)'P', (byte)'O', (byte)'N', (byte)'G' }, 0, 4 );
+				}
+			} );
+			ProcessStartInfo info_n = new ProcessStartInfo( "mono", "\"" + Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "I7MENU.exe" ) + "\" S.TXT PORT=" + port_s + " OUT=" + out_s + " ZZZZ_ABORT=NO" );
+			info_n.UseShellExecute = false;
+			info_n.WorkingDirectory = dir;
+			info_n.EnvironmentVariables["LD_PRELOAD"] = Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "libserialport_stub.so" );
+			using( Process menu_n = Process.Start( info_n ) )
+			{
+				if( !menu_n.WaitForExit( 60000 ) )
+				{
+					menu_n.Kill();
+				}
+				Assert.True( far_n.Wait( 1000 ) );
+				Assert.Equal( "PING\n", line_s );
+				Assert.Equal( "PONG\tserialport(" + port_s + "_NO)No such file or directory\n", File.ReadAllText( out_s ).TrimStart( '\uFEFF' ) );
+				Assert.Equal( 0, menu_n.ExitCode );
+			}
+		}
+		finally
+		{
+			socat_n.Kill();
+			socat_n.WaitForExit();
+			socat_n.Dispose();
+		}
+	}
+
 	[Fact]
 	public void fetch_b_keeps_the_lines_whose_conditions_match_and_refuses_a_wrong_item()
 	{

@@ -109,13 +109,11 @@ public class SectionTests
 		Assert.Equal( "FILE JOB COMMAND \"BAT_SERVER\" is not right", z.err_s );
 	}
 
-	// no serial device here (and Mono's SerialPort refuses a pty: DTR ioctl), so the statements' own checks are what runs
+	// a wrong setting is refused before any port is opened (a port that opens, or does not exist: MenuTests M21)
 	[Fact]
 	public void L8_serial_port_statements_report_their_errors()
 	{
 		z_l z = z_n( 'F' );
-		Assert.NotEqual( 0, run_i( z, "SERIALPORT1_OPEN{" + Path.Combine( dir, "NO_TTY" ) + ",9600,ODD}{};" ) );
-		Assert.StartsWith( "serialport(" + Path.Combine( dir, "NO_TTY" ) + ")", z.err_s );
 		Assert.NotEqual( 0, run_i( z, "SERIALPORT2_OPEN{/dev/ttyS0,9600,WRONG}{};" ) );
 		Assert.Equal( "serialport(Parity=WRONG)(EVEN,MARK,NONE,ODD,SPACE) No good", z.err_s );
 	}
