@@ -330,21 +330,21 @@ class sqlserver_l
 		Writer_n.Write( (byte)0xD1 );
 		for( int i = 0; Reader_ni.FieldCount > i; i++ )
 		{
-			char kind_c = sqlserver_l.kind_c( Reader_ni, i );
+			char c = kind_c( Reader_ni, i );
 			if( Reader_ni.IsDBNull( i ) )
 			{
-				if( 'N' == kind_c )
+				if( 'N' == c )
 					Writer_n.Write( -1L );
 				else
 					Writer_n.Write( (byte)0 );
 			}
-			else if( 'I' == kind_c )
+			else if( 'I' == c )
 			{
 				byte[] a = BitConverter.GetBytes( Convert.ToInt64( Reader_ni.GetValue( i ) ) );
 				Writer_n.Write( (byte)Marshal.SizeOf( Reader_ni.GetFieldType( i ) ) );
 				Writer_n.Write( a, 0, Marshal.SizeOf( Reader_ni.GetFieldType( i ) ) );
 			}
-			else if( 'T' == kind_c )
+			else if( 'T' == c )
 			{
 				// days since 1900-01-01 and three-hundredths of a second since midnight
 				DateTime DateTime_n = Reader_ni.GetDateTime( i );
@@ -352,7 +352,7 @@ class sqlserver_l
 				Writer_n.Write( ( DateTime_n.Date - DATE1900_N ).Days );
 				Writer_n.Write( (int)Math.Min( Math.Round( DateTime_n.TimeOfDay.Ticks * 300.0 / TimeSpan.TicksPerSecond ), 300 * 86400 - 1 ) );
 			}
-			else if( 'D' == kind_c )
+			else if( 'D' == c )
 			{
 				int day_i = ( Reader_ni.GetDateTime( i ) - DateTime.MinValue ).Days;
 				Writer_n.Write( new byte[] { 3, (byte)day_i, (byte)( day_i >> 8 ), (byte)( day_i >> 16 ) } );
@@ -383,7 +383,7 @@ class sqlserver_l
 	void error_v( int number_i, int class_i, string message_s )
 	{
 		Writer_n.Write( (byte)0xAA );
-		Writer_n.Write( (short)( 15 + 2 * ( message_s.Length + Environment.MachineName.Length ) ) );
+		Writer_n.Write( (short)( 14 + 2 * ( message_s.Length + Environment.MachineName.Length ) ) );
 		Writer_n.Write( number_i );
 		Writer_n.Write( (byte)1 );	// state
 		Writer_n.Write( (byte)class_i );

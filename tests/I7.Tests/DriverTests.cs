@@ -71,23 +71,6 @@ public class DriverTests : IClassFixture<DriverTests.pg_fixture>
 		return z.sql_n.m_real_dbo_zzzz_s() + "_DRV_" + z.db_s;
 	}
 
-	// statements as the program runs them (section_l); its return code
-	static int run_i( z_l z, params string[] line_sx )
-	{
-		data_l data_n = new data_l( "SECTION", z );
-		data_n.section1_s = string.Join( Environment.NewLine, line_sx );
-		return z.program_n.section_n.section( "START", data_n );
-	}
-
-	// a variable's value
-	static string value_s( z_l z, string name_si )
-	{
-		string s = string.Empty;
-		char c = ' ';
-		Assert.True( z.program_n.set_data_b( ref s, ref c, name_si ) );
-		return s;
-	}
-
 	[Theory]
 	[InlineData( "P" )]
 	[InlineData( "X" )]
@@ -102,7 +85,7 @@ public class DriverTests : IClassFixture<DriverTests.pg_fixture>
 		z.path_s = Directory.CreateDirectory( Path.Combine( Path.GetTempPath(), "drv_" + Guid.NewGuid().ToString( "N" ) ) ).FullName;
 		// the table with the Z_ columns, a key, a timestamp and a date (NOT NULL, defaults now); a row with dates given, one with the
 		// defaults and a quote in its key, cancelled
-		Assert.True( 0 == run_i( z, "DBO_CREATE_TABLE{" + t + "}{WCK,C,4}{WED,T,WEE,DATE};",
+		Assert.True( 0 == test_l.run_i( z, "DBO_CREATE_TABLE{" + t + "}{WCK,C,4}{WED,T,WEE,DATE};",
 			"SET{WCK='A001'};SET{WED='20240102030405670'};SET{WEE='20240102'};DBO_PROGRAM{" + t + "}{WCK}{WED,WEE}{2};",
 			"SET{WCK='B\"02'};DBO_PROGRAM{" + t + "}{WCK}{}{2};DBO_PROGRAM{" + t + "}{WCK}{}{1};" ), z.err_s );
 		Assert.Equal( 1, z.db_affected_cnt );
@@ -133,23 +116,23 @@ public class DriverTests : IClassFixture<DriverTests.pg_fixture>
 		z_l z = z_v( db_s );
 		string t = table_s( z ) + "T";
 		ArrayList a = new ArrayList();
-		Assert.True( 0 == run_i( z, "DBO_CREATE_TABLE{" + t + "}{WCK,C,4}{};" ), z.err_s );
+		Assert.True( 0 == test_l.run_i( z, "DBO_CREATE_TABLE{" + t + "}{WCK,C,4}{};" ), z.err_s );
 
-		Assert.NotEqual( 0, run_i( z, "DBO_CREATE_TABLE{" + t + "}{WCK,C,4}{};" ) );
+		Assert.NotEqual( 0, test_l.run_i( z, "DBO_CREATE_TABLE{" + t + "}{WCK,C,4}{};" ) );
 		Assert.Equal( exist_s, z.db_i_error_s );
 		// a missing table: the drop of it is no error where the driver says NOT_EXIST
-		Assert.True( 0 == run_i( z, "DBO_DROP_TABLE{" + t + "_NONE}NOP{};SET{WCN='?_DB_I_ERROR?'};" ), z.err_s );
-		Assert.Equal( not_exist_s, value_s( z, "WCN" ) );
-		Assert.True( 0 == run_i( z, "SET{WCK='A001'};DBO_INSERT{" + t + "}{WCK};" ), z.err_s );
+		Assert.True( 0 == test_l.run_i( z, "DBO_DROP_TABLE{" + t + "_NONE}NOP{};SET{WCN='?_DB_I_ERROR?'};" ), z.err_s );
+		Assert.Equal( not_exist_s, test_l.value_s( z, "WCN" ) );
+		Assert.True( 0 == test_l.run_i( z, "SET{WCK='A001'};DBO_INSERT{" + t + "}{WCK};" ), z.err_s );
 		// the duplicate key as a statement's error handler (the next statement) sees it
-		Assert.True( 0 == run_i( z, "DBO_INSERT{" + t + "}{WCK}SET{WCE='?_DB_I_ERROR? ?_DB_ERROR?'};" ), z.err_s );
-		Assert.StartsWith( duplicate_s + " " + db_s, value_s( z, "WCE" ) );
+		Assert.True( 0 == test_l.run_i( z, "DBO_INSERT{" + t + "}{WCK}SET{WCE='?_DB_I_ERROR? ?_DB_ERROR?'};" ), z.err_s );
+		Assert.StartsWith( duplicate_s + " " + db_s, test_l.value_s( z, "WCE" ) );
 
 		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( "BEGIN TRAN" ), z.err_s );
-		Assert.True( 0 == run_i( z, "SET{WCK='B001'};DBO_PROGRAM{" + t + "}{WCK}{}{2};" ), z.err_s );
+		Assert.True( 0 == test_l.run_i( z, "SET{WCK='B001'};DBO_PROGRAM{" + t + "}{WCK}{}{2};" ), z.err_s );
 		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( "ROLLBACK TRAN" ), z.err_s );
 		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( "BEGIN TRAN" ), z.err_s );
-		Assert.True( 0 == run_i( z, "SET{WCK='C001'};DBO_PROGRAM{" + t + "}{WCK}{}{2};" ), z.err_s );
+		Assert.True( 0 == test_l.run_i( z, "SET{WCK='C001'};DBO_PROGRAM{" + t + "}{WCK}{}{2};" ), z.err_s );
 		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( "COMMIT TRAN" ), z.err_s );
 		z.sql_n.sql_close_v( z.COMMIT, 0 );
 		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( a, "SELECT WCK FROM " + t + " ORDER BY WCK" ), z.err_s );

@@ -20,26 +20,11 @@ public class SectionTests
 		return z;
 	}
 
-	static int run_i( z_l z, params string[] line_sx )
-	{
-		data_l data_n = new data_l( "SECTION", z );
-		data_n.section1_s = string.Join( Environment.NewLine, line_sx );
-		return z.program_n.section_n.section( "START", data_n );
-	}
-
-	static string value_s( z_l z, string name_si )
-	{
-		string s = string.Empty;
-		char c = ' ';
-		Assert.True( z.program_n.set_data_b( ref s, ref c, name_si ) );
-		return s;
-	}
-
 	[Fact]
 	public void L1_set_if_jump_back_compute_exit_and_error()
 	{
 		z_l z = z_n( 'F' );
-		Assert.Equal( 0, run_i( z,
+		Assert.Equal( 0, test_l.run_i( z,
 			"SET{WC='A'};SET{W0=0};",
 			"LOOP:COMPUTE{W0=W0+1};",
 			"IF{W0<3}BACK{LOOP};",
@@ -49,16 +34,16 @@ public class SectionTests
 			"SKIP:COMPUTE{W2=W0*2};",
 			"EXIT{};",
 			"SET{WC='Z'};" ) );
-		Assert.Equal( "3|A|6", value_s( z, "W0" ) + "|" + value_s( z, "WC" ) + "|" + value_s( z, "W2" ) );
+		Assert.Equal( "3|A|6", test_l.value_s( z, "W0" ) + "|" + test_l.value_s( z, "WC" ) + "|" + test_l.value_s( z, "W2" ) );
 		// a failing statement runs the next one of its group (its error handler)
-		Assert.Equal( 0, run_i( z, "READ2_OPEN{" + Path.Combine( dir, "NO.TXT" ) + "}{}SET{WC='H'};" ) );
-		Assert.Equal( "H", value_s( z, "WC" ) );
-		Assert.NotEqual( 0, run_i( z, "ERROR{stopped here};" ) );
+		Assert.Equal( 0, test_l.run_i( z, "READ2_OPEN{" + Path.Combine( dir, "NO.TXT" ) + "}{}SET{WC='H'};" ) );
+		Assert.Equal( "H", test_l.value_s( z, "WC" ) );
+		Assert.NotEqual( 0, test_l.run_i( z, "ERROR{stopped here};" ) );
 		Assert.Equal( "stopped here", z.err_s );
 		Assert.Equal( z.SW_ERROR, z.sw_err );
-		Assert.NotEqual( 0, run_i( z, "JUMP{NOWHERE};" ) );
+		Assert.NotEqual( 0, test_l.run_i( z, "JUMP{NOWHERE};" ) );
 		Assert.Equal( "TAG \"NOWHERE\" is not found", z.err_s );
-		Assert.NotEqual( 0, run_i( z, "NOTHING{1};" ) );
+		Assert.NotEqual( 0, test_l.run_i( z, "NOTHING{1};" ) );
 		Assert.Equal( "COMMAND[NOTHING] is not found", z.err_s );
 	}
 
@@ -67,7 +52,7 @@ public class SectionTests
 	{
 		z_l z = z_n( 'F' );
 		string file_s = Path.Combine( dir, "A.CSV" );
-		int rc = run_i( z,
+		int rc = test_l.run_i( z,
 			"WRITE1_OPEN{" + file_s + "}{}{UTF-8,U};",
 			"WRITE1{'a b','c'};WRITE1{'d','e'};WRITE1_CLOSE{};",
 			"READ1_OPEN{" + file_s + "}{UTF-8};",
@@ -81,7 +66,7 @@ public class SectionTests
 		Assert.Equal( 0, rc );
 		Assert.Equal( "a b\tc\nd\te\n", File.ReadAllText( Path.Combine( dir, "SUB", "B.CSV" ) ).Replace( ",", "\t" ).Replace( "\"", string.Empty ).TrimStart( '\uFEFF' ) );
 		Assert.False( File.Exists( file_s ) );
-		Assert.Equal( "a b|c|B.CSV|3", value_s( z, "WCA" ) + "|" + value_s( z, "WCB" ) + "|" + value_s( z, "WCD" ) + "|" + z.split_count );
+		Assert.Equal( "a b|c|B.CSV|3", test_l.value_s( z, "WCA" ) + "|" + test_l.value_s( z, "WCB" ) + "|" + test_l.value_s( z, "WCD" ) + "|" + z.split_count );
 	}
 
 	[Fact]
@@ -89,23 +74,23 @@ public class SectionTests
 	{
 		z_l z = z_n( 'F' );
 		string file_s = Path.Combine( dir, "C.TXT" );
-		int rc = run_i( z, "COMMAND{echo hello > " + file_s + "};", "EXE_WAIT{/bin/sh}{-c \"echo exe >> " + file_s + "\"};" );
+		int rc = test_l.run_i( z, "COMMAND{echo hello > " + file_s + "};", "EXE_WAIT{/bin/sh}{-c \"echo exe >> " + file_s + "\"};" );
 		Assert.Equal( 0, rc );
 		Assert.Equal( "hello\nexe\n", File.ReadAllText( file_s ) );
-		Assert.NotEqual( 0, run_i( z, "COMMAND{exit 3};" ) );
+		Assert.NotEqual( 0, test_l.run_i( z, "COMMAND{exit 3};" ) );
 	}
 
 	[Fact]
 	public void kind_restrictions_of_time_jobs_and_file_mode()
 	{
 		z_l z = z_n( 'T' );
-		Assert.NotEqual( 0, run_i( z, "MAKE_DIR{" + Path.Combine( dir, "T" ) + "};" ) );
+		Assert.NotEqual( 0, test_l.run_i( z, "MAKE_DIR{" + Path.Combine( dir, "T" ) + "};" ) );
 		Assert.Equal( "TIME JOB COMMAND \"MAKE_DIR\" is not right", z.err_s );
 		Assert.False( Directory.Exists( Path.Combine( dir, "T" ) ) );
-		Assert.NotEqual( 0, run_i( z, "SET{#A='1'};" ) );
+		Assert.NotEqual( 0, test_l.run_i( z, "SET{#A='1'};" ) );
 		Assert.Equal( "TIME JOB Data name \"#A\" is not right(#...)", z.err_s );
 		z = z_n( 'F' );
-		Assert.NotEqual( 0, run_i( z, "BAT_SERVER{X}{Y};" ) );
+		Assert.NotEqual( 0, test_l.run_i( z, "BAT_SERVER{X}{Y};" ) );
 		Assert.Equal( "FILE JOB COMMAND \"BAT_SERVER\" is not right", z.err_s );
 	}
 
@@ -114,7 +99,7 @@ public class SectionTests
 	public void L8_serial_port_statements_report_their_errors()
 	{
 		z_l z = z_n( 'F' );
-		Assert.NotEqual( 0, run_i( z, "SERIALPORT2_OPEN{/dev/ttyS0,9600,WRONG}{};" ) );
+		Assert.NotEqual( 0, test_l.run_i( z, "SERIALPORT2_OPEN{/dev/ttyS0,9600,WRONG}{};" ) );
 		Assert.Equal( "serialport(Parity=WRONG)(EVEN,MARK,NONE,ODD,SPACE) No good", z.err_s );
 	}
 }

@@ -45,6 +45,23 @@ static class test_l
 		Assert.Equal( 0, process_n.ExitCode );
 	}
 
+	// statements as the program runs them (section_l); its return code
+	public static int run_i( z_l z, params string[] line_sx )
+	{
+		data_l data_n = new data_l( "SECTION", z );
+		data_n.section1_s = string.Join( Environment.NewLine, line_sx );
+		return z.program_n.section_n.section( "START", data_n );
+	}
+
+	// a variable's value
+	public static string value_s( z_l z, string name_si )
+	{
+		string s = string.Empty;
+		char c = ' ';
+		Assert.True( z.program_n.set_data_b( ref s, ref c, name_si ) );
+		return s;
+	}
+
 	// I7MENU as `mono I7MENU.exe arg ...` started in the folder dir
 	public static sc_l start_n( out z_l z, string dir, params string[] arg_sx )
 	{
