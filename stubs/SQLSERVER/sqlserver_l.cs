@@ -38,6 +38,8 @@ class sqlserver_l
 	NpgsqlConnection	Connection_n;
 	NpgsqlTransaction	Transaction_n;
 	long	transaction_id_l;
+	char[]	kind_ca;
+	int[]	size_ia;
 	int	packet_size_i = 4096;
 
 	static void Main( string[] args_sx )
@@ -286,29 +288,26 @@ class sqlserver_l
 		done_v( 2, 0, 0 );
 	}
 
-	// the kind of a column: 'I' INTN, 'T' DATETIME, 'D' DATE, 'N' NVARCHAR(MAX)
-	static char kind_c( NpgsqlDataReader Reader_ni, int i )
-	{
-		Type Type_n = Reader_ni.GetFieldType( i );
-		if( typeof( short ) == Type_n || typeof( int ) == Type_n || typeof( long ) == Type_n )
-			return 'I';
-		if( typeof( DateTime ) == Type_n )
-			return "date" == Reader_ni.GetDataTypeName( i ) ? 'D' : 'T';
-		return 'N';
-	}
-
+	// the columns of a result, each of a kind kept in kind_ca for its rows: 'I' INTN of size_ia bytes, 'T' DATETIME, 'D' DATE,
+	// 'N' NVARCHAR(MAX)
 	void metadata_v( NpgsqlDataReader Reader_ni )
 	{
+		kind_ca = new char[Reader_ni.FieldCount];
+		size_ia = new int[Reader_ni.FieldCount];
 		Writer_n.Write( (byte)0x81 );
 		Writer_n.Write( (short)Reader_ni.FieldCount );
 		for( int i = 0; Reader_ni.FieldCount > i; i++ )
 		{
+			Type Type_n = Reader_ni.GetFieldType( i );
+			kind_ca[i] = typeof( short ) == Type_n || typeof( int ) == Type_n || typeof( long ) == Type_n ? 'I'
+				: typeof( DateTime ) != Type_n ? 'N' : "date" == Reader_ni.GetDataTypeName( i ) ? 'D' : 'T';
 			Writer_n.Write( 0 );	// user type
 			Writer_n.Write( (short)1 );	// nullable
-			switch( kind_c( Reader_ni, i ) )
+			switch( kind_ca[i] )
 			{
 			case 'I':
-				Writer_n.Write( new byte[] { 0x26, (byte)Marshal.SizeOf( Reader_ni.GetFieldType( i ) ) } );
+				size_ia[i] = Marshal.SizeOf( Type_n );
+				Writer_n.Write( new byte[] { 0x26, (byte)size_ia[i] } );
 				break;
 			case 'T':
 				Writer_n.Write( new byte[] { 0x6F, 8 } );
@@ -330,7 +329,7 @@ class sqlserver_l
 		Writer_n.Write( (byte)0xD1 );
 		for( int i = 0; Reader_ni.FieldCount > i; i++ )
 		{
-			char c = kind_c( Reader_ni, i );
+			char c = kind_ca[i];
 			if( Reader_ni.IsDBNull( i ) )
 			{
 				if( 'N' == c )
@@ -341,8 +340,8 @@ class sqlserver_l
 			else if( 'I' == c )
 			{
 				byte[] a = BitConverter.GetBytes( Convert.ToInt64( Reader_ni.GetValue( i ) ) );
-				Writer_n.Write( (byte)Marshal.SizeOf( Reader_ni.GetFieldType( i ) ) );
-				Writer_n.Write( a, 0, Marshal.SizeOf( Reader_ni.GetFieldType( i ) ) );
+				Writer_n.Write( (byte)size_ia[i] );
+				Writer_n.Write( a, 0, size_ia[i] );
 			}
 			else if( 'T' == c )
 			{
