@@ -2,7 +2,7 @@
 -- Run once by the administrator (a new system; DROP DATABASE i_<sys> and the roles i_<sys>_* to start again):
 --   psql -h localhost -U postgres -v sys=<sys lower> -v real_pw=<REAL password> -v test_pw=<TEST password> -f I7/schema.sql
 -- Names as the code builds them (db_l, sql_l.m_real_dbo_zzzz_s): table <M>_X = I_<SYS>_REAL_MAST_ZZZZ.ZZZZ_X, login
--- I_<SYS>_<REAL|TEST>_<DBO|INP|OUT>_ZZZZ, unquoted, so PostgreSQL keeps them in lower case.
+-- I_<SYS>_<REAL|TEST>_<DBO|INP|OUT|LNK>_ZZZZ, unquoted, so PostgreSQL keeps them in lower case.
 -- Types: CHAR where the code compares with blank-padded literals (Z_CANCEL=' ', ZZZZ_TEST IN(' ','TEST'), dates
 -- yyyyMMdd or ' '), VARCHAR for keys and texts read back and compared by value, INT for counters and lengths.
 \set ON_ERROR_STOP on
@@ -17,6 +17,8 @@
 \set t_dbo i_ :sys _test_dbo_zzzz
 \set t_inp i_ :sys _test_inp_zzzz
 \set t_out i_ :sys _test_out_zzzz
+\set r_lnk i_ :sys _real_lnk_zzzz
+\set t_lnk i_ :sys _test_lnk_zzzz
 -- the 8 audit columns (sql_l Z_NAME_SX, z_l.z_create_s); Z_LAST_COMPUTER holds a machine name (up to 63)
 \set z 'Z_CANCEL CHAR(1) NOT NULL DEFAULT \' \',Z_CANCEL_PERSON CHAR(8) DEFAULT \' \',Z_CHANGE CHAR(17) DEFAULT \' \',Z_CHANGE_PERSON CHAR(8) DEFAULT \' \',Z_ADD CHAR(17) DEFAULT \' \',Z_ADD_PERSON CHAR(8) DEFAULT \' \',Z_LAST_COMPUTER VARCHAR(63) DEFAULT \' \',Z_LAST_JOB CHAR(10) DEFAULT \' \''
 
@@ -26,6 +28,9 @@ CREATE ROLE :r_out LOGIN PASSWORD :'real_pw';
 CREATE ROLE :t_dbo LOGIN PASSWORD :'test_pw';
 CREATE ROLE :t_inp LOGIN PASSWORD :'test_pw';
 CREATE ROLE :t_out LOGIN PASSWORD :'test_pw';
+-- the link logins: sql_l.grant_all revokes from them (and grants to them for LINK)
+CREATE ROLE :r_lnk;
+CREATE ROLE :t_lnk;
 CREATE DATABASE :db;
 \connect :db
 CREATE SCHEMA :r_mast AUTHORIZATION :r_dbo;

@@ -75,7 +75,7 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 			test_l.pg_v( "postgres", "DROP DATABASE IF EXISTS i_mnu WITH (FORCE)" );
 			foreach( string s in new string[] { "real", "test" } )
 			{
-				test_l.pg_v( "postgres", "DROP ROLE IF EXISTS i_mnu_" + s + "_dbo_zzzz,i_mnu_" + s + "_inp_zzzz,i_mnu_" + s + "_out_zzzz" );
+				test_l.pg_v( "postgres", "DROP ROLE IF EXISTS i_mnu_" + s + "_dbo_zzzz,i_mnu_" + s + "_inp_zzzz,i_mnu_" + s + "_out_zzzz,i_mnu_" + s + "_lnk_zzzz" );
 			}
 		}
 	}

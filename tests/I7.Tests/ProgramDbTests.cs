@@ -22,8 +22,8 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 			test_l.tree_s();
 			Dispose();
 			test_l.schema_v( "prg", REAL_PW, TEST_PW );
-			// the other roles the code names: the link login GRANT revokes from, the logins of permission ABCD
-			test_l.pg_v( "postgres", "CREATE ROLE i_prg_real_lnk_zzzz;CREATE ROLE i_prg_real_lnk_abcd;CREATE ROLE i_prg_real_dbo_abcd;CREATE ROLE i_prg_real_inp_abcd;"
+			// the roles of permission ABCD the code names: its link login and logins
+			test_l.pg_v( "postgres", "CREATE ROLE i_prg_real_lnk_abcd;CREATE ROLE i_prg_real_dbo_abcd;CREATE ROLE i_prg_real_inp_abcd;"
 				+ "CREATE ROLE i_prg_real_out_abcd" );
 			// application tables with the 8 Z_ columns: items, orders that name an item (the reference check), a log without one
 			test_l.pg_v( "i_prg", "SET ROLE i_prg_real_dbo_zzzz;"

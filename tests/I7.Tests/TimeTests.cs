@@ -49,7 +49,7 @@ public class TimeTests : IClassFixture<TimeTests.pg_fixture>, IDisposable
 			test_l.pg_v( "postgres", "DROP DATABASE IF EXISTS i_tim WITH (FORCE)" );
 			foreach( string s in new string[] { "real", "test" } )
 			{
-				test_l.pg_v( "postgres", "DROP ROLE IF EXISTS i_tim_" + s + "_dbo_zzzz,i_tim_" + s + "_inp_zzzz,i_tim_" + s + "_out_zzzz" );
+				test_l.pg_v( "postgres", "DROP ROLE IF EXISTS i_tim_" + s + "_dbo_zzzz,i_tim_" + s + "_inp_zzzz,i_tim_" + s + "_out_zzzz,i_tim_" + s + "_lnk_zzzz" );
 			}
 		}
 	}

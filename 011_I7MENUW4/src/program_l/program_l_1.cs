@@ -668,17 +668,17 @@ public partial class program_l
             now_cnt = JUDGE;
             if (0 == CONTROL_IX[ControlSkipAddPages])
             {
-              now_n . check2_s = "2," + Context . lang_find_s("START_2");
+              now_n . check2_s = "2," + Context . lang_find_s("STOP_2");
               ((data_l) data_a[0]) . data_s = "2";
             }
             else if (0 == CONTROL_IX[C_3])
             {
-              now_n . check2_s = "3," + Context . lang_find_s("START_3");
+              now_n . check2_s = "3," + Context . lang_find_s("STOP_3");
               ((data_l)data_a[0]).data_s = "3";
             }
             else if (0 == CONTROL_IX[C_1])
             {
-              now_n . check2_s = "1," + Context . lang_find_s("START_1");
+              now_n . check2_s = "1," + Context . lang_find_s("STOP_1");
               ((data_l)data_a[0]).data_s = "1";
             }
             else ((data_l) data_a[0]) . data_s = "";
