@@ -60,12 +60,18 @@ public class sql_p_l // CLASS TO ACCESS TO DBMS (POSTGRESQL)
 		if (OFF != sw)
 		{
 			if (user_id_si != user_id_s)
+			{
+				if (0 != transaction(z_n.COMMIT))
+					r = 5;
 				close_v(z_n.COMMIT);
+			}
 		}
 		user_id_s        = user_id_si;
 
 		do
 		{
+			if (0 != r)
+				break;
 			if (OFF == sw)
 			{
 				user_id_si   = user_id_si.ToLower();
@@ -74,7 +80,7 @@ public class sql_p_l // CLASS TO ACCESS TO DBMS (POSTGRESQL)
 					Connection_n.ConnectionString = connection_s                   +
 						"Database="     + "i_"   + z_n.system_s.ToLower()                 +
 						";User ID="     + user_id_si.ToLower()                 + ";" +
-						"Password="     + passwd_si                   + ";" +
+						"Password="     + z_n.sql_char_s(passwd_si)   + ";" +
 						"Timeout="      + z_n.timeout_connect          + ";";
 				}
 				catch (Npgsql.NpgsqlException e1)
@@ -157,12 +163,14 @@ public class sql_p_l // CLASS TO ACCESS TO DBMS (POSTGRESQL)
 			}
 			if (sql_u_s.StartsWith("COMMIT "))
 			{
-				transaction(0);
+				if (0 != transaction(0))
+					r = 5;
 				break;
 			}
 			if (sql_u_s.StartsWith("ROLLBACK "))
 			{
-				transaction(1);
+				if (0 != transaction(1))
+					r = 5;
 				break;
 			}
 			z_n.sql_s     = sql_si;
@@ -299,6 +307,8 @@ public class sql_p_l // CLASS TO ACCESS TO DBMS (POSTGRESQL)
 					}
 				}
 			}
+			if (0 != r)
+				DataReader_n.Close();
 		} while (false);
 		if (5 == r)
 		{
