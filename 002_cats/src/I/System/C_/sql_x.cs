@@ -56,12 +56,18 @@ public class sql_x_l // CLASS TO ACCESS TO DBMS (ODBC)
 		if (OFF != sw)
 		{
 			if (user_id_si != user_id_s)
+			{
+				if (0 != transaction(z_n.COMMIT))
+					r = 5;
 				close_v(z_n.COMMIT);
+			}
 		}
 		user_id_s        = user_id_si;
 
 		do
 		{
+			if (0 != r)
+				break;
 			if (OFF == sw)
 			{
 				try
@@ -69,7 +75,7 @@ public class sql_x_l // CLASS TO ACCESS TO DBMS (ODBC)
 					Connection_n.ConnectionString = "Driver={PostgreSQL Unicode};" + connection_s +
 						"Database="     + "i_" + z_n.system_s.ToLower()                 +
 						";UID="     + user_id_si.ToLower()                 + ";" +
-						"PWD="     + passwd_si           + ";" +
+						"PWD={"    + passwd_si.Replace("}", "}}") + "};" +
 						"Connect Timeout="  + z_n.timeout_connect         + ";";
 				}
 				catch (System.Data.Odbc.OdbcException e1)
@@ -141,11 +147,14 @@ public class sql_x_l // CLASS TO ACCESS TO DBMS (ODBC)
 				}
 				if (sql_u_s.Substring(i).StartsWith("TRAN"))
 				{
-					Transaction_n = Connection_n.BeginTransaction();
-					Command_n.Transaction = Transaction_n;
+					if (ON == sw)
+					{
+						Transaction_n = Connection_n.BeginTransaction();
+						Command_n.Transaction = Transaction_n;
+					}
 					sw       = TRANSACTION;
+					break;
 				}
-				break;
 			}
 			if (sql_u_s.StartsWith("COMMIT "))
 			{
@@ -291,6 +300,8 @@ public class sql_x_l // CLASS TO ACCESS TO DBMS (ODBC)
 					}
 				}
 			}
+			if (! DataReader_n.IsClosed)
+				DataReader_n.Close();
 		} while (false);
 		if (5 == r)
 		{
