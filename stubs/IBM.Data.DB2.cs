@@ -123,6 +123,7 @@ namespace IBM.Data.DB2
 			try { return DataReader_n.NextResult(); } catch( NpgsqlException e_ti ) { throw new DB2Exception( e_ti ); }
 		}
 		public void Close() { DataReader_n.Close(); }
+		public bool IsClosed { get { return DataReader_n.IsClosed; } }
 		public bool IsDBNull( int i ) { return DataReader_n.IsDBNull( i ); }
 		public string GetDataTypeName( int i )
 		{

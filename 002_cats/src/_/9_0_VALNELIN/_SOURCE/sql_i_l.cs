@@ -39,7 +39,11 @@ public class sql_i_l
             data_ai.Clear();
 
         if (OFF != sw && user_id_si != user_id_s)
+        {
+            if (0 != transaction(z_n.COMMIT))
+                goto LABEL;
             close_v(z_n.COMMIT);
+        }
         user_id_s = user_id_si;
         if (OFF == sw)
         {
@@ -113,11 +117,14 @@ public class sql_i_l
             }
             if (work_s.Substring(i).StartsWith("TRAN"))
             {
-                Transaction_n = Connection_n.BeginTransaction();
-                Command_n.Transaction = Transaction_n;
+                if (ON == sw)
+                {
+                    Transaction_n = Connection_n.BeginTransaction();
+                    Command_n.Transaction = Transaction_n;
+                }
                 sw = TRANSACTION;
+                goto LABEL1;
             }
-            goto LABEL1;
         }
         else if (work_s.StartsWith("COMMIT "))
         {
@@ -265,6 +272,8 @@ public class sql_i_l
         }
         while (next_b);
     LABEL:
+        if (null != DataReader_n && !DataReader_n.IsClosed)
+            DataReader_n.Close();
         rt_ii = 5;
         if (0 == z_n.sw_cgi)
             z_n.err3_s = sql_si;
