@@ -42,7 +42,11 @@ public class sql_m_l
             data_ai.Clear();
 
         if (OFF != sw && user_id_si != user_id_s)
+        {
+            if (0 != transaction(z_n.COMMIT))
+                goto LABEL;
             close_v(z_n.COMMIT);
+        }
         user_id_s = user_id_si;
         if (OFF == sw)
         {
@@ -268,6 +272,8 @@ public class sql_m_l
         }
         while (next_b);
     LABEL:
+        if (null != DataReader_n && !DataReader_n.IsClosed)
+            DataReader_n.Close();
         rt_ii = 5;
         if (0 == z_n.sw_cgi)
             z_n.err3_s = sql_si;
