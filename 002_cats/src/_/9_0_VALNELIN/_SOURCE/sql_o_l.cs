@@ -39,14 +39,18 @@ public class sql_o_l
             data_ai.Clear();
 
         if (OFF != sw && user_id_si != user_id_s)
+        {
+            if (0 != transaction(z_n.COMMIT))
+                goto LABEL;
             close_v(z_n.COMMIT);
+        }
         user_id_s = user_id_si;
         if (OFF == sw)
         {
             try
             {
                 Connection_n.ConnectionString = connection_s +
-                    "User ID=" + user_id_si + ";Password=" + passwd_si + ";Connect Timeout=" + z_n.timeout_connect + ";";
+                    "User ID=" + user_id_si + ";Password=" + z_n.sql_char_s(passwd_si) + ";Connect Timeout=" + z_n.timeout_connect + ";";
             }
             catch (OracleException e_ti)
             {
@@ -110,7 +114,8 @@ public class sql_o_l
             }
             if (work_s.Substring(i).StartsWith("TRAN"))
             {
-                Transaction_n = Connection_n.BeginTransaction();
+                if (ON == sw)
+                    Transaction_n = Connection_n.BeginTransaction();
                 sw = TRANSACTION;
                 goto LABEL1;
             }
