@@ -3012,7 +3012,7 @@ public class section_l {
           if (0 < digit_i) {
             ix += 1 + digit_i;
           }
-          value_s = value_s.Substring(0, ix);
+          value_s = value_s.Substring(0, Math.Min(ix, value_s.Length));
         }
       }
     }
