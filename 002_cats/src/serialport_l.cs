@@ -31,8 +31,8 @@ public class serialport_l
               }
           try 
               { char[] a_i = new Char[i_ii] ;
-                SerialPort_n.Read (a_i,0,i_ii);
-                data_s = new String (a_i );
+                int n_i = SerialPort_n.Read (a_i,0,i_ii);
+                data_s = new String (a_i,0,n_i );
               }
           catch (Exception Exception_u)
               { z_n.err_s  ="serialport("+file_s+")"+Exception_u .Message ; 
