@@ -169,6 +169,12 @@ public class socket_l
       {
         try
           { rc_i = Socket_ni.Receive(buffer_ai, 1026, SocketFlags.None);
+            while (1 < rc_i && rc_i < 1025 && 0 < Socket_ni.Available)
+              { int more_i = Socket_ni.Receive(buffer_ai, rc_i, 1025 - rc_i, SocketFlags.None);
+                if (0 >= more_i)
+                    break;
+                rc_i += more_i;
+              }
             }
         catch (Exception Exception_u)
           { z_ni.err_s = Exception_u.Message;
@@ -176,7 +182,7 @@ public class socket_l
             goto mark1;
         }
 
-        if (SOH != buffer_ai[0])
+        if (0 == rc_i || SOH != buffer_ai[0])
           { if (1 < rc_i)
               { z_ni.err_s = Encoding.UTF8.GetString(buffer_ai, 1, rc_i - 1);
               }
