@@ -236,6 +236,7 @@ public class sql_l{
 				}
 			}
 		}catch(Exception e_ai){
+			sw_sql = 0;
 			z_n.err_s = "RDBMS(" + z_n.db_s + ")" + e_ai.Message;
 			return 5;
 		}
