@@ -743,10 +743,12 @@ public class keyboard_l {
                     && 0 < unicode) {    // 特殊文字
                     unicode--;
                 }
+                form_old = z_n.form_length((char)key_a[unicode]);
                 goto delete;
             }
 
             if (z_n.find_char_b(get_type_s(unicode), "MN")
+                && unicode < w_a.Count
                 && (((char)w_a[unicode] == '_')
                 || char.IsDigit((char)w_a[unicode]))) {
                 goto key_ok;    // ｱﾝﾀﾞｰﾊﾞｰ
