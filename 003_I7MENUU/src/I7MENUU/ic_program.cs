@@ -890,6 +890,10 @@ L4:
           }
           if(6<ak.Length && z.to_int(ref a,ak.Substring(6),'-')){
             if(1==a )group_by_s="GROUP BY ";
+            if(data_a.Count<=a ){
+              z.err_s="data count["+a+"]";
+              return false;
+            }
             if(data_a.Count>a && "G"!=((ic_data)data_a[a]).mark4_s){
               ai= string.Empty;
               goto L9;
