@@ -563,6 +563,12 @@ public partial class program_l
 				z_n.err_s = "\"" + data_s.Trim() + "\" is not right(not numeric)";
 				return false;
 			}
+			if (value2_i == 0
+			 && (s_si[index_i] == '/' || s_si[index_i] == '%'))
+			{
+				z_n.err_s = "\"" + s_si + "\" is not right(divide by zero)";
+				return false;
+			}
 			if (s_si[index_i] == '+')
 			{
 				 value1_i += value2_i;
