@@ -33,8 +33,8 @@ public class serialport_l {
 		}
 		try {
 			char[] ca = new char[i_ii];
-			SerialPort_n.Read(ca, 0, i_ii);
-			data_s = new string(ca);
+			int n_i = SerialPort_n.Read(ca, 0, i_ii);
+			data_s = new string(ca, 0, n_i);
 		} catch (Exception e_si) {
 			z_n.err_s = "serialport(" + file_s + ")" + e_si.Message;
 			close_v();
