@@ -456,7 +456,7 @@ public partial class program_l {
 				if(true == z_n.equal_b(w_s,"_GROUP##","_GROUP$$")) { s3_s=" "; group_by_s="GROUP BY "; goto L9; }
 				if(6<w_s.Length && true == z_n.to_int_b(ref a,w_s.Substring(6),'-')) {
 					if(1 == a) { group_by_s = "GROUP BY "; }
-					if((data_a.Count>a) && "G" != ((data_l)data_a[a]).mark4_s) { s3_s=string.Empty; goto L9; }
+					if(0>a || data_a.Count<=a || "G" != ((data_l)data_a[a]).mark4_s) { s3_s=string.Empty; goto L9; }
 					if(string.Empty == ((data_l)data_a[a]).select_s.Trim()) {
 						s3_s=((data_l)data_a[a]).name_s;
 					}
