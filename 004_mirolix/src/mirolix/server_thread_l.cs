@@ -47,7 +47,7 @@ class server_thread_l
         ret = 1;
         break;
       }
-      server_send_get_data_s = System.Text.Encoding.UTF8.GetString(get_yx,1,get_length - 1);
+      server_send_get_data_s = System.Text.Encoding.UTF8.GetString(get_yx,1,Math.Max(get_length - 1,0));
       if (server_send_get_data_s.Length < 15)
       {
         z_n.err_s = "Password No good(Length)";
