@@ -91,6 +91,13 @@ public class socket_l
       try
       {
         get_length = Socket_ni.Receive(get_yx,1024 + 1,SocketFlags.None);
+        while (1 < get_length && get_length < 1024 + 1 && 0 < Socket_ni.Available)
+        {
+          int more_length = Socket_ni.Receive(get_yx,get_length,1024 + 1 - get_length,SocketFlags.None);
+          if (0 >= more_length)
+            break;
+          get_length += more_length;
+        }
       }
       catch (Exception e)
       {
@@ -98,7 +105,7 @@ public class socket_l
         ret = 1;
         break;
       }
-      if (zero_y != get_yx[0])
+      if (0 == get_length || zero_y != get_yx[0])
       {
         if (1 < get_length)
         {
