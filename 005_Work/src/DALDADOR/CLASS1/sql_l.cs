@@ -184,6 +184,7 @@ public class sql_l
         catch (Exception e)
         {
             z_n.err_s = "RDBMS(" + z_n.db_s + ")" + e.Message;
+            sw_sql = 0;
             return 5;
         }
 
@@ -525,8 +526,8 @@ public class sql_l
 
         sql_s = "SELECT C.ZZZZ_DATA_NAME,C.ZZZZ_DEFAULT_TYPE"
             + (0 == sw_ii ? "" : ("P" != z_n.db_s ? ",C.ZZZZ_DEFAULT_LENGTH1,C.ZZZZ_DEFAULT_LENGTH2" : ",CASE WHEN C.ZZZZ_DEFAULT_LENGTH1>0 THEN C.ZZZZ_DEFAULT_LENGTH1 ELSE COALESCE(T.ZZZZ_DEFAULT_LENGTH1,0) END,"
-                  + "CASE WHEN C.ZZZZ_DEFAULT_LENGTH1>0 THEN C.ZZZZ_DEFAULT_LENGTH2 ELSE COALESCE(T.ZZZZ_DEFAULT_LENGTH2,0) END"))
-            + ",C.ZZZZ_DEFAULT,C.ZZZZ_NULL,I.ZZZZ_NO"
+                  + "CASE WHEN C.ZZZZ_DEFAULT_LENGTH1>0 THEN C.ZZZZ_DEFAULT_LENGTH2 ELSE COALESCE(T.ZZZZ_DEFAULT_LENGTH2,0) END")
+            + ",C.ZZZZ_DEFAULT,C.ZZZZ_NULL,I.ZZZZ_NO")
             + (2 != sw_ii ? "" : ",T.ZZZZ_TYPE1,T.ZZZZ_TYPE2,T.ZZZZ_LENGTH1,T.ZZZZ_LENGTH2,T" + (z_n.lang_s != z_n.lang_system_s ? "1" : "") + ".ZZZZ_TITLE,T"
                                + (z_n.lang_s != z_n.lang_system_s ? "1" : "") + ".ZZZZ_MESSAGE,T.ZZZZ_CHECK,T.ZZZZ_CHECK61,T.ZZZZ_CHECK62,T.ZZZZ_CHECK63,T.ZZZZ_CHECK64,T.ZZZZ_CHECK65,T.ZZZZ_CHECK66,T.ZZZZ_DEFAULT_TYPE,T.ZZZZ_DEFAULT_LENGTH1,T.ZZZZ_DEFAULT_LENGTH2")
             + " FROM "
