@@ -72,7 +72,8 @@ public class write_l
 
   public void close_v() {
     try { if(null!=StreamWriter_n) { StreamWriter_n.Close();
-     StreamWriter_n=null; } } catch(Exception) {}
+     StreamWriter_n=null; } } catch(Exception e4) {
+      z_n.err_s="WRITE?_CLOSE("+file_s+") is not right ("+e4.Message+")"; }
     try { if(null!=FileStream_n) { FileStream_n.Close(); FileStream_n=
      null; } } catch(Exception) {}
     sw=0;
