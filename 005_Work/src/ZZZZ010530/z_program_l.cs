@@ -802,9 +802,19 @@ left -= right;
 
 left *= right;
 
-} else {
+} else if( 0 == right ) {
+
+z_n.err_s = "\"" + s_si + "\" is not right(zero)";
+
+return       false;
+
+} else if( '/' == s_si[op_pos] ) {
 
 left /= right;
+
+} else {
+
+left %= right;
 
 }
 
@@ -5100,7 +5110,15 @@ goto L16;
 
 if( 1 == pos ) group_by_s = "GROUP BY ";
 
-if( data_a.Count > pos ) if( "G" != ((data_l)data_a[pos]).mark4_s ) {
+if( data_a.Count <= pos ) {
+
+z_n.err_s = "data count[" + pos + "]";
+
+return    false;
+
+}
+
+if( "G" != ((data_l)data_a[pos]).mark4_s ) {
 
 value_s = "";
 
