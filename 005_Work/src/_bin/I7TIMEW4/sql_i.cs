@@ -67,7 +67,11 @@ public class sql_i_l
 		z_n.db_i_error_s="";
 		if ("SQL" == command_si) data_ai.Clear();
 
-		if (OFF != sw && user_id_si != user_id_s) close_v(z_n.COMMIT);
+		if (OFF != sw && user_id_si != user_id_s)
+		{
+			if (0 !=transaction(z_n.COMMIT)) goto sql_end;
+			close_v(z_n.COMMIT);
+		}
 		user_id_s =user_id_si;
 
 		if (OFF == sw)
@@ -136,12 +140,16 @@ public class sql_i_l
 			for (i=6; sql_si.Length>i; i++) if (' ' != sql_si[i]) break;
 			if (data_s.Substring(i).StartsWith("TRAN"))
 			{
-				Transaction_n =Connection_n.BeginTransaction();
-				Command_n.Transaction =Transaction_n;
-				sw =TRANSACTION;
+				if (ON == sw)
+				{
+					Transaction_n =Connection_n.BeginTransaction();
+					Command_n.Transaction =Transaction_n;
+					sw =TRANSACTION;
+				}
+				goto sql_ok;
 			}
 		}
-		else if (data_s.StartsWith("COMMIT "))
+		if (data_s.StartsWith("COMMIT "))
 		{
 			if (0 !=transaction(0)) goto sql_end;
 		}
@@ -277,6 +285,7 @@ public class sql_i_l
 		goto sql_ok;
 		
 		sql_end:
+		if (null != DataReader_n && !DataReader_n.IsClosed) DataReader_n.Close();
 		err_ii =5;
 		if (0 ==z_n.sw_cgi) z_n.err3_s =sql_si;
 		else                z_n.err3_s ="";
