@@ -71,7 +71,11 @@ public class sql_m_l
 		z_n.db_i_error_s="";
 		if ("SQL" == command_si) data_ai.Clear();
 
-		if (OFF != sw && user_id_si != user_id_s) close_v(z_n.COMMIT);
+		if (OFF != sw && user_id_si != user_id_s)
+		{
+			if (0 !=transaction(z_n.COMMIT)) goto sql_end;
+			close_v(z_n.COMMIT);
+		}
 		user_id_s =user_id_si;
 
 		if (OFF == sw)
@@ -281,6 +285,7 @@ public class sql_m_l
 		goto sql_ok;
 		
 		sql_end:
+		if (null != DataReader_n && !DataReader_n.IsClosed) DataReader_n.Close();
 		err_ii =5;
 		if (0 ==z_n.sw_cgi) z_n.err3_s =sql_si;
 		else                z_n.err3_s ="";
