@@ -68,7 +68,11 @@ public class sql_o_l
 		z_n.db_i_error_s="";
 		if ("SQL" == command_si) data_ai.Clear();
 
-		if (OFF != sw && user_id_si != user_id_s) close_v(z_n.COMMIT);
+		if (OFF != sw && user_id_si != user_id_s)
+		{
+			if (0 !=transaction(z_n.COMMIT)) goto sql_end;
+			close_v(z_n.COMMIT);
+		}
 		user_id_s =user_id_si;
 
 		if (OFF == sw)
@@ -78,7 +82,7 @@ public class sql_o_l
 				Connection_n.ConnectionString 
 				 =connection_s       +
 				 "User ID=" +user_id_si +";"+
-				 "Password=" +passwd_si +";"+
+				 "Password=" +z_n.sql_char_s(passwd_si) +";"+
 				 "Connect Timeout=" +z_n.timeout_connect +";";
 			}
 			catch(OracleException o_ti)
@@ -135,7 +139,8 @@ public class sql_o_l
 			for (i=6; sql_si.Length>i; i++) if (' ' != sql_si[i]) break;
 			if (data_s.Substring(i).StartsWith("TRAN"))
 			{
-				Transaction_n =Connection_n.BeginTransaction();
+				if (ON ==sw)
+					Transaction_n =Connection_n.BeginTransaction();
 				sw =TRANSACTION;
 				goto sql_ok;
 			}
