@@ -40,8 +40,8 @@ public class serialport_l {
 
     try {
       char[] arr=new char[i_ii];
-      SerialPort_n.Read(arr,0,i_ii);
-      data_s=new string(arr);
+      int n_i=SerialPort_n.Read(arr,0,i_ii);
+      data_s=new string(arr,0,n_i);
     }
     catch(Exception e){
       z_n.err_s="serialport("+file_s+")"+e.Message;
