@@ -174,6 +174,11 @@ public class socket_l {
     for(;;){
       try {
         bytes_i=Socket_ni.Receive(receive_bytes_i,1026,SocketFlags.None);
+        while(1<bytes_i && bytes_i<1025 && 0<Socket_ni.Available){
+          int more_i=Socket_ni.Receive(receive_bytes_i,bytes_i,1025-bytes_i,SocketFlags.None);
+          if(0>=more_i) break;
+          bytes_i+=more_i;
+        }
       }
       catch(Exception e){
         z_ni.err_s=e.Message;
@@ -181,7 +186,7 @@ public class socket_l {
         break;
       }
 
-      if(end_i!=receive_bytes_i[0]){
+      if(0==bytes_i || end_i!=receive_bytes_i[0]){
         if(1<bytes_i)
           z_ni.err_s=System.Text.Encoding.UTF8.GetString(receive_bytes_i,1,bytes_i-1);
         else
