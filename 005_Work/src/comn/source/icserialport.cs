@@ -48,8 +48,8 @@ public class ic_serialport
 		try
 		{
 			char[] chars_sx = new char[i_i];
-			sp_o.Read(chars_sx, 0, i_i);
-			data_s = new string(chars_sx);
+			int n = sp_o.Read(chars_sx, 0, i_i);
+			data_s = new string(chars_sx, 0, n);
 		}catch(Exception e)
 		{
 			z.err_s = "serialport(" + file_s + ")" + e.Message;
