@@ -63,7 +63,10 @@ sql_p_l {
 
     if ("SQL" == command_si) data_ai.Clear ();
 
-    if (OFF != sw && user_id_si != user_id_s) close_v (z_n.COMMIT);
+    if (OFF != sw && user_id_si != user_id_s) {
+      if (0 != transaction (z_n.COMMIT)) goto FINISH;
+      close_v (z_n.COMMIT);
+    }
 
     user_id_s = user_id_si;
 
@@ -77,7 +80,7 @@ sql_p_l {
         + "Database=i_" + z_n.system_s.ToLower () + ";"     
 
         + "User ID="    + user_id_si.ToLower () + ";"
-        + "Password="   + passwd_si + ";"
+        + "Password="   + z_n .sql_char_s (passwd_si) + ";"
 
         + "Encoding="   + "UNICODE"                + ";"
         + "Timeout="    + z_n.timeout_connect + ";"
@@ -129,9 +132,9 @@ sql_p_l {
       }
     }
 
-    if (txt_s.StartsWith ("COMMIT ")) { transaction (0); goto END;
+    if (txt_s.StartsWith ("COMMIT ")) { if (0 != transaction (0)) goto FINISH; goto END;
 
-    } else if (txt_s.StartsWith ("ROLLBACK ")) { transaction (1); goto END;
+    } else if (txt_s.StartsWith ("ROLLBACK ")) { if (0 != transaction (1)) goto FINISH; goto END;
 
     } else {
 
@@ -225,6 +228,7 @@ sql_p_l {
 
     FINISH:
 
+    if (null != DataReader_n && !DataReader_n.IsClosed) DataReader_n.Close ();
     return_i = 5;
     if (0 == z_n.sw_cgi) z_n.err3_s = sql_si;
     else z_n.err3_s = "";
