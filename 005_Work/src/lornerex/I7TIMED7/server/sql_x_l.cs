@@ -61,7 +61,10 @@ sql_x_l {
 
     if ("SQL" == command_si) data_ai.Clear ();
 
-    if (OFF != sw && user_id_si != user_id_s) close_v (z_n.COMMIT);
+    if (OFF != sw && user_id_si != user_id_s) {
+      if (0 != transaction (z_n.COMMIT)) goto FINISH;
+      close_v (z_n.COMMIT);
+    }
 
     user_id_s = user_id_si;
 
@@ -110,12 +113,14 @@ sql_x_l {
 
     string txt_s = sql_si.ToUpper ();
 
-    if (txt_s.StartsWith ("BEGIN ")) {
+    if (txt_s.StartsWith ("BEGIN ") && txt_s.Substring (6).TrimStart (' ').StartsWith ("TRAN")) {
 
       for (i = 6; i < sql_si.Length; ++i) if (' ' != sql_si [i]) break;
       if (txt_s.Substring (i).StartsWith ("TRAN")) {
-        Transaction_n = Connection_n.BeginTransaction ();
-        Command_n.Transaction = Transaction_n;
+        if (ON == sw) {
+          Transaction_n = Connection_n.BeginTransaction ();
+          Command_n.Transaction = Transaction_n;
+        }
         sw = TRANSACTION;
       }
       goto END;
@@ -215,6 +220,7 @@ sql_x_l {
 
     FINISH:
 
+    if (null != DataReader_n && !DataReader_n.IsClosed) DataReader_n.Close ();
     return_i = 5;
     if (0 == z_n.sw_cgi) z_n.err3_s = sql_si;
     else z_n.err3_s = "";
