@@ -1324,7 +1324,11 @@ L5:
 			) {
 				if (1 == ix) group_by_s = "GROUP BY ";
 
-				if (data_a.Count > ix)
+				if (data_a.Count <= ix) {
+					Context.err_s = "data count[" + ix + "]";
+					return false;
+				}
+
 				if ("G" != ((data_l)data_a[ix]).mark4_s) {
 					value_s = "";
 					goto L18;
