@@ -280,6 +280,10 @@ public partial class program_l {
         Context.err_s = "\"" + s_data.Trim() + "\" is not right(not numeric)";
         return false;
       }
+      else if (0 == data2_i && ('/' == s_si[i] || '%' == s_si[i])) {
+        Context.err_s = "\"" + s_si + "\" is not right(divide by zero)";
+        return false;
+      }
 
       if ('+' == s_si[i])
         data1_i += data2_i;
