@@ -355,6 +355,7 @@ void display_err() {
       }
       unicode--; form -= z_n.form_length((char)key_a[unicode]);
       if (char.IsSurrogate((char)key_a[unicode])) if (0 < unicode) unicode--;
+      form_old = z_n.form_length((char)key_a[unicode]);
       goto case System.Windows.Forms.Keys.Delete;
 
     case System.Windows.Forms.Keys.Left:
