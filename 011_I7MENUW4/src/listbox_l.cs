@@ -86,7 +86,7 @@ else if(Keys.Prior == Keys_ni) {
     }
 else {
     if(Keys.Enter == Keys_ni || Keys.Tab == Keys_ni || Keys.Down == Keys_ni) return set_b(Keys_ni);
-    listbox_n.SetSelected(0, false);
+    if(0 < listbox_n.Items.Count) listbox_n.SetSelected(0, false);
     goto L0;
     }
 if("\0" != (string)data_a[now_cnt]) listbox_n.SetSelected(now_cnt, true);
