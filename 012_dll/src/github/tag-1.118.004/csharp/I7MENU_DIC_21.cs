@@ -1160,8 +1160,8 @@ L5:;
  && z.to_int(ref i,s.Substring(6),'-')){
  if(1==i)
  group_by_s="GROUP BY ";
- if(data_a.Count>i) {
- if("G"!=((ic_data)data_a[i]).mark4_s){
+ {
+ if(data_a.Count<=i || "G"!=((ic_data)data_a[i]).mark4_s){
  work_s="";
  goto L18;
  }
