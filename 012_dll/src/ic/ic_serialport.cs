@@ -39,8 +39,8 @@ public class ic_serialport {
 		}
 		try {
             char[] a_c = new char[i_i];
-            sp_o.Read(a_c, 0, i_i);
-            data_s = new String(a_c);
+            int n_i = sp_o.Read(a_c, 0, i_i);
+            data_s = new String(a_c, 0, n_i);
 		}
         catch (Exception e) {
             z.err_s = "serialport(" + file_s + ")" + e.Message;
