@@ -287,7 +287,8 @@ public void close_v()                                 //### 閉じる           
 {
   try                  { if( null != StreamWriter_n ) { StreamWriter_n.Close();
                                                         StreamWriter_n = null; } }
-  catch( Exception ) { }
+  catch( Exception e ) { z_n.err_s = "WRITE?_CLOSE(" + file_s +
+                                     ") is not right (" + e.Message + ")"; }
   try                  { if( null != FileStream_n )   {   FileStream_n.Close();
                                                           FileStream_n = null; } }
   catch( Exception ) { }
