@@ -85,8 +85,8 @@ public class ic_serialport
 		try
 		{
 			char[] data_c = new char[i_i];
-			sp_o.Read(data_c, 0, i_i);
-			data_s = new string(data_c);
+			int read_i = sp_o.Read(data_c, 0, i_i);
+			data_s = new string(data_c, 0, read_i);
 		}
 		catch (Exception e)
 		{
