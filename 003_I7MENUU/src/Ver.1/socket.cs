@@ -280,12 +280,19 @@ public class socket_l {
 		while (true) {
 			try {
 				length = Socket_ni.Receive(buffer, 1026, SocketFlags.None);
+				while (1 < length && length < 1025 && 0 < Socket_ni.Available) {
+					int more_i = Socket_ni.Receive(buffer, length, 1025 - length, SocketFlags.None);
+					if (0 >= more_i) {
+						break;
+					}
+					length += more_i;
+				}
 			} catch (Exception e_si) {
 				z_ni.err_s = e_si.Message;
 				rc = 1;
 				break;
 			}
-			if (buffer[0] != b) {
+			if (0 == length || buffer[0] != b) {
 				if (1 < length) {
 					z_ni.err_s = Encoding.UTF8.GetString(buffer, 1, length-1);
 				} else {
