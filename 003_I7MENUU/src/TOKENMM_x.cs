@@ -116,7 +116,8 @@ public class listbox_l
    || Keys_ni== Keys.Down)
    return set_b(Keys_ni);
   else
-   {listbox_n.SetSelected(0,false);
+   {if (0< listbox_n.Items.Count)
+     listbox_n.SetSelected(0,false);
     return set_b(Keys.None);
    }
   if ("\0"!= (string) data_a[now_cnt])
