@@ -228,6 +228,12 @@ class sqlserver_l
 		}
 		catch( NpgsqlException e_ti )
 		{
+			if( 5 != request_i )	// a commit that fails has ended the transaction, as a rollback does
+			{
+				Transaction_n = null;
+				Writer_n.Write( new byte[] { 0xE3, 11, 0, 10, 0, 8 } );
+				Writer_n.Write( transaction_id_l );
+			}
 			pg_error_v( e_ti, string.Empty );
 		}
 	}
