@@ -127,16 +127,25 @@ public class DriverTests : IClassFixture<DriverTests.pg_fixture>
 		// the duplicate key as a statement's error handler (the next statement) sees it
 		Assert.True( 0 == test_l.run_i( z, "DBO_INSERT{" + t + "}{WCK}SET{WCE='?_DB_I_ERROR? ?_DB_ERROR?'};" ), z.err_s );
 		Assert.StartsWith( duplicate_s + " " + db_s, test_l.value_s( z, "WCE" ) );
+		// a batch whose second result fails leaves the connection to the next statement
+		Assert.NotEqual( 0, z.sql_n.sql_dbo_zzzz( a, "SELECT WCK FROM " + t + ";SELECT 1/0" ) );
+		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( a, "SELECT WCK FROM " + t ), z.err_s );
 
 		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( "BEGIN TRAN" ), z.err_s );
 		Assert.True( 0 == test_l.run_i( z, "SET{WCK='B001'};DBO_PROGRAM{" + t + "}{WCK}{}{2};" ), z.err_s );
 		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( "ROLLBACK TRAN" ), z.err_s );
+		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( "BEGIN TRAN" ), z.err_s );
 		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( "BEGIN TRAN" ), z.err_s );
 		Assert.True( 0 == test_l.run_i( z, "SET{WCK='C001'};DBO_PROGRAM{" + t + "}{WCK}{}{2};" ), z.err_s );
 		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( "COMMIT TRAN" ), z.err_s );
 		z.sql_n.sql_close_v( z.COMMIT, 0 );
 		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( a, "SELECT WCK FROM " + t + " ORDER BY WCK" ), z.err_s );
 		Assert.Equal( new object[] { "A001", "C001" }, a.ToArray() );
+		// a commit that fails (a deferred unique key) is an error
+		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( "CREATE TABLE " + t + "D(K INT UNIQUE DEFERRABLE INITIALLY DEFERRED)" ), z.err_s );
+		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( "BEGIN TRAN" ), z.err_s );
+		Assert.True( 0 == z.sql_n.sql_dbo_zzzz( "INSERT INTO " + t + "D(K) VALUES(1);INSERT INTO " + t + "D(K) VALUES(1)" ), z.err_s );
+		Assert.NotEqual( 0, z.sql_n.sql_dbo_zzzz( "COMMIT TRAN" ) );
 		z.sql_n.sql_close_v( z.COMMIT, 0 );
 	}
 }

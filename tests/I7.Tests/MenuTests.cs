@@ -123,6 +123,12 @@ public class MenuTests
 		test_l.key_v( sc_n, Keys.Return );
 		Assert.Equal( "30", data_s( z, "AGE" ) );
 		Assert.Equal( "KIND", ( (data_l)z.program_n.data_a[z.program_n.now_cnt] ).name_s );
+		// Backspace at the end of the text deletes its last character
+		sc_n = a_n( out z, out out_s );
+		test_l.key_v( sc_n, Keys.End );
+		test_l.key_v( sc_n, Keys.Back );
+		test_l.key_v( sc_n, Keys.Return );
+		Assert.Equal( "4", data_s( z, "AGE" ) );
 	}
 
 	[Fact]

@@ -35,6 +35,11 @@ public class SectionTests
 			"EXIT{};",
 			"SET{WC='Z'};" ) );
 		Assert.Equal( "3|A|6", test_l.value_s( z, "W0" ) + "|" + test_l.value_s( z, "WC" ) + "|" + test_l.value_s( z, "W2" ) );
+		// COMPUTE_CUT to more decimals than the result has; a divide by zero in a [from;length] part
+		Assert.Equal( 0, test_l.run_i( z, "SET{W1A=3};SET{W1B=2};COMPUTE_CUT{W3X=W1A/W1B};" ) );
+		Assert.Equal( "1.5", test_l.value_s( z, "W3X" ) );
+		Assert.NotEqual( 0, test_l.run_i( z, "SET{WD=0};SET{WC='?WC[W0/WD;1]?'};" ) );
+		Assert.Equal( "\"W0/WD\" is not right(divide by zero)", z.err_s );
 		// a failing statement runs the next one of its group (its error handler)
 		Assert.Equal( 0, test_l.run_i( z, "READ2_OPEN{" + Path.Combine( dir, "NO.TXT" ) + "}{}SET{WC='H'};" ) );
 		Assert.Equal( "H", test_l.value_s( z, "WC" ) );

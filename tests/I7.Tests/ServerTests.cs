@@ -23,7 +23,7 @@ public class server_fixture : IDisposable
 		info_n.WorkingDirectory = dir_s;
 		info_n.UseShellExecute = false;
 		process_n = Process.Start( info_n );
-		// ready when it answers: a bare connect would end the server (server_thread_l.cs:50), a short request does not
+		// ready when it answers a short request
 		for( int i = 0; ; i++ )
 		{
 			try
@@ -162,6 +162,19 @@ public class ServerTests : IClassFixture<server_fixture>, IDisposable
 		File.WriteAllBytes( Path.Combine( client_dir_s, name_s ), y );
 		Assert.Equal( 0, z.socket_n.client( "SERVER_PUT", "TMP", name_s, z ) );
 		Assert.Equal( y, File.ReadAllBytes( Path.Combine( "/home/I/TMP", name_s ) ) );
+		// a client that ends the connection after one frame leaves no file
+		string b_s = "0SERVER_PUT TMP " + z.computer_s + " EN REAL SYS ZZZZ000000 " + name_s + "_HALF";
+		using( TcpClient client_n = new TcpClient( "127.0.0.1", 65400 ) )
+		{
+			client_n.Client.Send( Encoding.UTF8.GetBytes( "0" + password_s( z, b_s ) + b_s ) );
+			Assert.Equal( 1, client_n.Client.Receive( y ) );
+			y[0] = (byte)'0';
+			client_n.Client.Send( y, 1025, SocketFlags.None );
+			Assert.Equal( 1, client_n.Client.Receive( y ) );
+			client_n.Client.Shutdown( SocketShutdown.Send );
+			while( 0 < client_n.Client.Receive( y ) );
+		}
+		Assert.False( File.Exists( Path.Combine( "/home/I/TMP", name_s + "_HALF" ) ) );
 	}
 
 	[Fact]
@@ -203,6 +216,13 @@ public class ServerTests : IClassFixture<server_fixture>, IDisposable
 		string short_s = "0SERVER_GET TMP " + z.computer_s + " EN REAL SYS " + name_s;
 		Assert.Equal( "9" + short_s.Substring( 2 ), raw_s( "127.0.0.1", "0" + password_s( z, short_s ) + short_s ) );
 		Assert.Equal( "9" + b_s.Substring( 2 ), raw_s( "127.0.0.1", "9" + password_s( z, b_s ) + b_s ) );
+		// a client that sends nothing
+		using( TcpClient client_n = new TcpClient( "127.0.0.1", 65400 ) )
+		{
+			client_n.Client.Shutdown( SocketShutdown.Send );
+			byte[] y = new byte[1025];
+			Assert.Equal( "9Password No good(Length)", Encoding.UTF8.GetString( y, 0, client_n.Client.Receive( y ) ) );
+		}
 		// the server is still there: a right request of the same text
 		Assert.Equal( "0x", raw_s( "127.0.0.1", "0" + password_s( z, b_s ) + b_s ) );
 	}
