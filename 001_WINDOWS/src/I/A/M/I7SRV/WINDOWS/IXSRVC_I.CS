@@ -204,7 +204,7 @@ public class write_l {
           }catch(Exception er_i){z_n.err_s="WRITE?_OPEN{"+file_s+"} is not right ("+er_i.Message+")";
               close_v();return false;}
       sw=1;return true;}
-  public void close_v(){try{if(!(null==StreamWriter_n)){StreamWriter_n.Close();StreamWriter_n=null;}}catch(Exception){}
+  public void close_v(){try{if(!(null==StreamWriter_n)){StreamWriter_n.Close();StreamWriter_n=null;}}catch(Exception er_i){z_n.err_s="WRITE?_CLOSE("+file_s+") is not right ("+er_i.Message+")";}
       try{if(!(null==FileStream_n)){FileStream_n.Close();FileStream_n=null;}}catch(Exception){}
       sw=0;}
   }
@@ -302,9 +302,10 @@ public class socket_l {
       bool writable_b=false;
       while(true){
           //読む
-          try{s_i=Socket_ni.Receive(b0_bx,1026,SocketFlags.None);}
+          try{s_i=Socket_ni.Receive(b0_bx,1026,SocketFlags.None);
+              while(1<s_i&&s_i<1025&&0<Socket_ni.Available){int m_i=Socket_ni.Receive(b0_bx,s_i,1025-s_i,SocketFlags.None);if(0>=m_i)break;s_i+=m_i;}}
           catch(Exception ex){z_ni.err_s=ex.Message;rc_i=1;break;}
-          if(!eot.Equals(b0_bx[0])){if(1<s_i)z_ni.err_s=Encoding.UTF8.GetString(b0_bx,1,s_i-1)
+          if(0==s_i||!eot.Equals(b0_bx[0])){if(1<s_i)z_ni.err_s=Encoding.UTF8.GetString(b0_bx,1,s_i-1)
                   ;else z_ni.err_s="";rc_i=1;break;}
           //ファイルをオープン
           if(null==FileStream_i){
