@@ -117,8 +117,9 @@ public class write_l
 				StreamWriter_n = null;
 			}
 		}
-		catch( System.Exception )
+		catch( System.Exception e )
 		{
+			z_n.err_s = "WRITE?_CLOSE(" + file_s + ") is not right (" + e.Message + ")";
 		}
 
 		try
