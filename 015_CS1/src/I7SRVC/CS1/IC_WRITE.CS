@@ -107,7 +107,7 @@ public class	ic_write
 						stream_writer_o = null;
 					}
 			}
-		catch(Exception)	{}
+		catch(Exception err)	{z.err_s = "write(" + file_s + ")" + err.Message;}
 
 		try	{
 				if(null != fs)
