@@ -88,8 +88,9 @@ public class write_l
         StreamWriter_n = null;
       }
     }
-    catch (Exception)
+    catch (Exception e)
     {
+      z_n.err_s = "WRITE?_CLOSE(" + file_s + ") is not right (" + e.Message + ")";
     }
     try
     {
