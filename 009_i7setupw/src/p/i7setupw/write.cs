@@ -72,7 +72,7 @@ public class write_l {
           StreamWriter_n=null;
         }
       }
-      catch (Exception) {}
+      catch (Exception e) { z_n.err_s="WRITE?_CLOSE("+file_s+") is not right ("+e.Message+")"; }
       try
       { if (null!=FileStream_n)
         { FileStream_n.Close();
