@@ -80,7 +80,8 @@ public class ic_write {
                 stream_writer_o = null ;
             }
         }
-        catch ( Exception ) {
+        catch ( Exception e ) {
+            z.err_s = "write(" + file_s + ")" + e.Message ;
         }
         try {
             if ( fs != null ) {
