@@ -53,7 +53,7 @@ public class DriverTests : IClassFixture<DriverTests.pg_fixture>
 	}
 
 	// a context as the option file leaves it (system DRV, driver db_si, the REAL password stored encoded) with a job's program
-	static z_l z_v( string db_si )
+	static z_l z_n( string db_si )
 	{
 		z_l z = new z_l();
 		z.program_list_n = new program_list_l( z );
@@ -77,9 +77,9 @@ public class DriverTests : IClassFixture<DriverTests.pg_fixture>
 	[InlineData( "O" )]
 	[InlineData( "I" )]
 	[InlineData( "M" )]
-	public void D1_connect_create_insert_select_dates_and_csv_file( string db_s )
+	public void connect_create_insert_select_dates_and_csv_file( string db_s )
 	{
-		z_l z = z_v( db_s );
+		z_l z = z_n( db_s );
 		string t = table_s( z );
 		ArrayList a = new ArrayList();
 		z.path_s = Directory.CreateDirectory( Path.Combine( Path.GetTempPath(), "drv_" + Guid.NewGuid().ToString( "N" ) ) ).FullName;
@@ -111,9 +111,9 @@ public class DriverTests : IClassFixture<DriverTests.pg_fixture>
 	[InlineData( "O", "DUPLICATE_KEY", "NOT_EXIST", "EXIST" )]
 	[InlineData( "I", "DUPLICATE_KEY", "NOT_EXIST", "EXIST" )]
 	[InlineData( "M", "DUPLICATE_KEY", "NOT_EXIST", "EXIST" )]
-	public void D2_errors_mapped_and_transactions_rolled_back_or_committed( string db_s, string duplicate_s, string not_exist_s, string exist_s )
+	public void errors_mapped_and_transactions_rolled_back_or_committed( string db_s, string duplicate_s, string not_exist_s, string exist_s )
 	{
-		z_l z = z_v( db_s );
+		z_l z = z_n( db_s );
 		string t = table_s( z ) + "T";
 		ArrayList a = new ArrayList();
 		Assert.True( 0 == test_l.run_i( z, "DBO_CREATE_TABLE{" + t + "}{WCK,C,4}{};" ), z.err_s );

@@ -50,7 +50,7 @@ public class I7SRVCXTests
 	}
 
 	[Fact]
-	public void X1_add_creates_and_starts_the_service()
+	public void add_creates_and_starts_the_service()
 	{
 		string scm = scm_s(), output;
 		Assert.Equal( 0, run_i( "", out output, "ADD" ) );
@@ -64,7 +64,7 @@ public class I7SRVCXTests
 	}
 
 	[Fact]
-	public void X2_remove_stops_and_deletes_the_service()
+	public void remove_stops_and_deletes_the_service()
 	{
 		string scm = scm_s(), output;
 		run_i( "", out output, "ADD" );
@@ -80,7 +80,7 @@ public class I7SRVCXTests
 	}
 
 	[Fact]
-	public void X3_no_argument_reads_the_mode_from_standard_input()
+	public void no_argument_reads_the_mode_from_standard_input()
 	{
 		string scm = scm_s(), output;
 		string head = "I7SRVCXW service=(I7SRVC) program=[" + PROGRAM_S + "]\n[ADD,REMOVE]\n";
@@ -97,7 +97,7 @@ public class I7SRVCXTests
 	}
 
 	[Fact]
-	public void X4_errors_are_reported_by_their_windows_code()
+	public void errors_are_reported_by_their_windows_code()
 	{
 		string scm = scm_s(), output;
 		run_i( "", out output, "ADD" );
@@ -116,7 +116,7 @@ public class I7SRVCXTests
 	}
 
 	[Fact]
-	public void R1_ic_write_modes_record_ends_and_encodings()
+	public void ic_write_modes_record_ends_and_encodings()
 	{
 		ic_z z = new ic_z();
 		ic_write w = new ic_write( z );
@@ -145,7 +145,7 @@ public class I7SRVCXTests
 	}
 
 	[Fact]
-	public void R2_ic_read_lines_end_and_missing_file()
+	public void ic_read_lines_end_and_missing_file()
 	{
 		ic_z z = new ic_z();
 		ic_read r = new ic_read( z );
@@ -169,7 +169,7 @@ public class I7SRVCXTests
 	}
 
 	[Fact]
-	public void R3_ic_dir_and_ic_dir_dir_list_names_in_a_folder()
+	public void ic_dir_and_ic_dir_dir_list_names_in_a_folder()
 	{
 		ic_z z = new ic_z();
 		string dir = dir_s();

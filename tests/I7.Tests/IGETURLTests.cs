@@ -21,7 +21,7 @@ public class IGETURLTests
 	}
 
 	[Fact]
-	public void G1_download_writes_the_body_and_ok_status()
+	public void download_writes_the_body_and_ok_status()
 	{
 		int port = 18000 + new Random().Next( 1000 );
 		HttpListener listener = new HttpListener();
@@ -46,7 +46,7 @@ public class IGETURLTests
 	}
 
 	[Fact]
-	public void G2_refused_url_and_missing_arguments_write_the_failure()
+	public void refused_url_and_missing_arguments_write_the_failure()
 	{
 		string dir = dir_s();
 		run_v( Path.Combine( dir, "OUT.HTML" ), "http://127.0.0.1:1/", Path.Combine( dir, "STATUS.TXT" ) );

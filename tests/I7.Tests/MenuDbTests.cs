@@ -6,8 +6,8 @@ using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
-// I7MENU against the database: menu mode M4, job mode M5, login M6, ZZZZ_ARG_PASS M7, keep values M16, F1-F4 and retry M17.
-// M4/M5 from form_l's start end at the licence check. Everything else from just behind it (behind_n): I7MENU started in
+// I7MENU against the database: menu mode, job mode, login, ZZZZ_ARG_PASS, keep values, F1-F4 and retry.
+// Menu and job mode from form_l's start end at the licence check. Everything else from just behind it (behind_n): I7MENU started in
 // file mode with a one-line definition, given what option_b sets from a good option file, then the rest of SC_L.CS
 // on_load_v. Database i_mnu, made by I7/schema.sql and dropped at the end. The programs I7MENU starts (z_l.process_i:
 // `mono I7MENU.exe ...`) meet a stand-in `mono` on PATH that writes down their arguments.
@@ -254,7 +254,7 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 	}
 
 	[Fact]
-	public void M4_M5_from_the_start_end_at_the_licence_check()
+	public void menu_and_job_mode_from_the_start_end_at_the_licence_check()
 	{
 		string option_s = Path.Combine( test_l.root_s, "BIN", HOST + "_MNL.I" );
 		File.WriteAllText( option_s, "EN\t" + HOST + "\tMNL\tP\t" + SETUP + "\t\tLicence\tx\tx\tx\t" + new string( 'A', 32 ) + "\r\n" );
@@ -271,7 +271,7 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 	}
 
 	[Fact]
-	public void M4_menu_lists_its_entries_and_a_number_runs_that_job()
+	public void menu_lists_its_entries_and_a_number_runs_that_job()
 	{
 		z_l z;
 		sc_l sc_n = behind_n( out z, arg_sx( "MNUA000000" ) );
@@ -298,7 +298,7 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 	}
 
 	[Fact]
-	public void M5_job_mode_runs_the_job_after_the_version_check()
+	public void job_mode_runs_the_job_after_the_version_check()
 	{
 		z_l z;
 		sc_l sc_n = behind_n( out z, arg_sx( "MNUA000001" ) );
@@ -312,7 +312,7 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 	}
 
 	[Fact]
-	public void M6_login_with_person_and_password()
+	public void login_with_person_and_password()
 	{
 		z_l z;
 		sc_l sc_n = behind_n( out z, arg_sx( "MNUA000002" ) );
@@ -338,7 +338,7 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 	}
 
 	[Fact]
-	public void M7_the_pass_token_logs_the_started_program_in()
+	public void the_pass_token_logs_the_started_program_in()
 	{
 		z_l z;
 		sc_l sc_n = behind_n( out z, arg_sx( "MNUA000002" ) );
@@ -373,7 +373,7 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 	}
 
 	[Fact]
-	public void M16_keep_values_per_computer()
+	public void keep_values_per_computer()
 	{
 		sql_v( "INSERT INTO " + M + "_KEEP_TABLE(ZZZZ_COMPUTER,ZZZZ_NAME,ZZZZ_KEEP) VALUES(" + quote_s( new z_l().computer_s ) + ",'CITY','Oslo'),('OTHER_PC','CITY','Rome')" );
 		z_l z;
@@ -399,7 +399,7 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 	}
 
 	[Fact]
-	public void M17_F1_to_F4_and_the_retry_start_this_program_with_a_command_line_it_parses()
+	public void F1_to_F4_and_the_retry_start_this_program_with_a_command_line_it_parses()
 	{
 		z_l z;
 		sc_l sc_n = behind_n( out z, arg_sx( "MNUA000002" ) );
@@ -443,7 +443,7 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 	}
 
 	[Fact]
-	public void M6_wrong_passwords_count_up_to_the_lock_at_5()
+	public void wrong_passwords_count_up_to_the_lock_at_5()
 	{
 		z_l z;
 		sc_l sc_n = behind_n( out z, arg_sx( "MNUA000002" ) );
@@ -464,7 +464,7 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 	}
 
 	[Fact]
-	public void M6_date_windows_and_the_forced_change_refuse_the_login()
+	public void date_windows_and_the_forced_change_refuse_the_login()
 	{
 		string yesterday_s = DateTime.Now.AddDays( -1 ).ToString( "yyyyMMdd" ), tomorrow_s = DateTime.Now.AddDays( 1 ).ToString( "yyyyMMdd" );
 		foreach( string set_s in new string[] { "ZZZZ_END_DATE='" + yesterday_s + "'", "ZZZZ_BEGIN_DATE='" + tomorrow_s + "'", "ZZZZ_PASSWORD_LIMIT_DATE='" + yesterday_s + "'" } )
@@ -482,7 +482,7 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 	}
 
 	[Fact]
-	public void M6_job_rights_of_the_person_the_job_table_and_the_groups()
+	public void job_rights_of_the_person_the_job_table_and_the_groups()
 	{
 		string yesterday_s = DateTime.Now.AddDays( -1 ).ToString( "yyyyMMdd" );
 		z_l z = null;
@@ -512,7 +512,7 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 	}
 
 	[Fact]
-	public void M5_version_rows_out_of_range_refuse_the_job()
+	public void version_rows_out_of_range_refuse_the_job()
 	{
 		z_l z;
 		try

@@ -60,7 +60,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M1_version_writes_the_version_file()
+	public void version_writes_the_version_file()
 	{
 		test_l.tree_s();
 		Assert.Equal( 0, form_l.Main( new string[] { "VERSION", "VERSION" } ) );
@@ -68,27 +68,26 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M2_file_mode_shows_the_defined_screen_and_takes_input()
+	public void file_mode_shows_the_defined_screen_and_takes_input()
 	{
 		z_l z;
 		string out_s;
 		sc_l sc_n = a_n( out z, out out_s );
 		Assert.Equal( 'F', z.program_c );
-		string screen_s = MenuTests.screen_s( z );
-		Assert.Contains( "4,1:Name\n4,6:ABC\n5,1:Age\n5,6:42\n6,1:Kind\n6,6:\n", screen_s );
+		Assert.Contains( "4,1:Name\n4,6:ABC\n5,1:Age\n5,6:42\n6,1:Kind\n6,6:\n", screen_s( z ) );
 		Assert.Equal( "AGE", ( (data_l)z.program_n.data_a[z.program_n.now_cnt] ).name_s );
 		test_l.key_v( sc_n, Keys.Back );
 		test_l.type_v( sc_n, "7" );
 		test_l.key_v( sc_n, Keys.Return );
 		Assert.Equal( "72", data_s( z, "AGE" ) );
-		Assert.Contains( "5,6: 72\n", MenuTests.screen_s( z ) );
+		Assert.Contains( "5,6: 72\n", screen_s( z ) );
 		test_l.key_v( sc_n, Keys.Escape );
 		Assert.Null( z.program_n );
 		Assert.False( z.form_n.Visible );
 	}
 
 	[Fact]
-	public void M13_choice_list_takes_only_its_values()
+	public void choice_list_takes_only_its_values()
 	{
 		z_l z;
 		string out_s;
@@ -107,7 +106,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M14_field_input_checks_type_and_range()
+	public void field_input_checks_type_and_range()
 	{
 		z_l z;
 		string out_s;
@@ -132,7 +131,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M15_sections_run_through_section_l()
+	public void sections_run_through_section_l()
 	{
 		z_l z;
 		string out_s;
@@ -145,7 +144,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M19_errors_go_to_the_abort_file_when_asked()
+	public void errors_go_to_the_abort_file_when_asked()
 	{
 		string dir = dir_s();
 		string abort_s = Path.Combine( test_l.root_s, "TMP", "ZZZZ_ABORT.TXT" );
@@ -161,7 +160,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M3_setup_mode_allows_the_setup_names_only_with_its_first_line()
+	public void setup_mode_allows_the_setup_names_only_with_its_first_line()
 	{
 		string dir = dir_s();
 		Directory.CreateDirectory( Path.Combine( dir, "I_SERVER" ) );
@@ -180,7 +179,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M3_write_system_refuses_a_wrong_key()
+	public void write_system_refuses_a_wrong_key()
 	{
 		string dir = dir_s();
 		Directory.CreateDirectory( Path.Combine( dir, "I_SERVER" ) );
@@ -196,7 +195,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M18_copy_paste_and_print_of_the_screen()
+	public void copy_paste_and_print_of_the_screen()
 	{
 		z_l z;
 		string out_s;
@@ -235,7 +234,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M20_udp_message_and_auto_enter_timer_press_enter()
+	public void udp_message_and_auto_enter_timer_press_enter()
 	{
 		string dir = dir_s();
 		File.WriteAllLines( Path.Combine( dir, "U.TXT" ), new string[] { "PROGRAM=NOT", "DATA=A{3}A", "DATA=B{3}B", "DATA=C{3}C", "BEGIN", "=RECEIVE{07};" } );
@@ -262,7 +261,7 @@ public class MenuTests
 
 	// the wire is a socat pseudo terminal pair, the port its one end; I7MENU runs as its own program, with the serial device stand-in preloaded
 	[Fact]
-	public void M21_serial_ports_talk_to_the_far_end_and_report_a_missing_port()
+	public void serial_ports_talk_to_the_far_end_and_report_a_missing_port()
 	{
 		string dir = dir_s(), port_s = Path.Combine( dir, "COM1" ), far_s = Path.Combine( dir, "COM1_FAR" ), out_s = Path.Combine( dir, "OUT.TXT" );
 		File.WriteAllLines( Path.Combine( dir, "S.TXT" ), new string[] { "PROGRAM=NOT", "DATA={O}ANSWER{4}Answer", "DATA={O}ERROR{120}Error", "BEGIN",

@@ -8,7 +8,7 @@ using Npgsql;
 using Xunit;
 
 // I7MENU's three program kinds against this machine's PostgreSQL (database i_prg made by I7/schema.sql, dropped at the end):
-// M8-M12 as jobs from just behind the licence check (start_n), the statement language L2-L4 in setup mode (setup_z)
+// the three program kinds as jobs from just behind the licence check (start_n), the statement language in setup mode (setup_n)
 public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 {
 	const string	REAL_PW = "prgReal7", TEST_PW = "prgTest7", M = "I_PRG_REAL_MAST_ZZZZ.", PERSON = "PRG1";
@@ -194,7 +194,7 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 		int line_i = -1;
 		foreach( DictionaryEntry e in line_a )
 		{
-			s += ( -1 == line_i ? "" : (int)e.Key / 1000 == line_i ? "|" : "\n" ) + (string)e.Value;
+			s += ( -1 == line_i ? "" : (int)e.Key / 1000 == line_i ? "|" : "\n" ) + e.Value;
 			line_i = (int)e.Key / 1000;
 		}
 		return s;
@@ -203,7 +203,7 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 	const string	SQL_S = "SQL=?_SELECT1??_SELECT2??_SELECT3? ?_FROM1??_WHERE1??_WHERE_AND? A.Z_CANCEL=' ' ?_ORDER1?";
 
 	[Fact]
-	public void M8_output_program_lists_its_search_in_pages()
+	public void output_program_lists_its_search_in_pages()
 	{
 		job_v( "PRGA010101", "OUTPUT", "PROGRAM=OUTPUT,&A," + ITEM, "LINE=2",
 			"SET={L}SA.ITEM_CODE{4}Code", "SET={>=}SA.ITEM_PRICE{7,0,+}Price from",
@@ -228,7 +228,7 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 	}
 
 	[Fact]
-	public void M9_input_program_adds_changes_and_cancels_rows_of_its_list()
+	public void input_program_adds_changes_and_cancels_rows_of_its_list()
 	{
 		job_v( "PRGA010201", "INPUT", "PROGRAM=INPUT,&A," + ITEM, "LINE=4", "SET={L}SA.ITEM_CODE{4}Code",
 			"DATA={K}ITEM_CODE{4}Code", "DATA=ITEM_NAME{20}Name", "DATA=ITEM_PRICE{7,0,+}Price", SQL_S );
@@ -277,7 +277,7 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 	}
 
 	[Fact]
-	public void M10_not_program_judges_add_change_and_cancel_in_a_transaction()
+	public void not_program_judges_add_change_and_cancel_in_a_transaction()
 	{
 		job_v( "PRGA010301", "NOT", not_sx( "" ) );
 		job_v( "PRGA010302", "NOT", not_sx( ",2" ) );
@@ -331,7 +331,7 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 	}
 
 	[Fact]
-	public void M11_program_chain_takes_the_parent_values_and_exits_up_and_down()
+	public void program_chain_takes_the_parent_values_and_exits_up_and_down()
 	{
 		job_v( "PRGA010401", "OUTPUT", "PROGRAM=OUTPUT,&A," + ITEM, "CONTROL=0", "SET={L}SA.ITEM_CODE{4}Code",
 			"DATA={K}ITEM_CODE{4}Code", "DATA=ITEM_NAME{20}Name", "SQL=?_SELECT1??_SELECT2? ?_FROM1??_WHERE1? ?_ORDER1?",
@@ -369,7 +369,7 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 	}
 
 	[Fact]
-	public void M12_reference_check_refuses_to_cancel_a_row_other_tables_use()
+	public void reference_check_refuses_to_cancel_a_row_other_tables_use()
 	{
 		job_v( "PRGA010501", "INPUT", reference_sx( "CONTROL=1_TABLE" ) );
 		z_l z;
@@ -388,7 +388,7 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 	}
 
 	[Fact]
-	public void L2_queries_cursors_and_output_rows_in_setup_mode()
+	public void queries_cursors_and_output_rows_in_setup_mode()
 	{
 		Assert.Equal( "A001,Apple\nA002,Apricot\nA003,Avocado\nFIRST,A001\nCOUNT,2\nBanana,80\nA001,A002\nTEST,1\n", setup_s(
 			"SQL{INSERT INTO " + ITEM + "(ITEM_CODE,ITEM_NAME,ITEM_PRICE) VALUES('L201','Lemon',60),('L202','Lime',70)};",
@@ -414,7 +414,7 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 	}
 
 	[Fact]
-	public void L3_tables_indexes_objects_and_grants_in_setup_mode()
+	public void tables_indexes_objects_and_grants_in_setup_mode()
 	{
 		string t = M + "ZZZZ_L3_TABLE", c = M + "ZZZZ_L3_COPY", a = M + "ABCD_L3_TABLE";
 		Assert.Equal( "VIEW,one\nCOPY,X1,2\n", setup_s(
@@ -440,7 +440,7 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 	}
 
 	[Fact]
-	public void L4_table_maintenance_in_setup_mode()
+	public void table_maintenance_in_setup_mode()
 	{
 		string s = M + "ZZZZ_L4_SRC", d = M + "ZZZZ_L4_DST", p2 = M + "ZZZZ_L4_P2";
 		string csv_s = Path.Combine( Path.GetTempPath(), "l4_" + Guid.NewGuid().ToString( "N" ) + ".CSV" );

@@ -21,7 +21,7 @@ public class SectionTests
 	}
 
 	[Fact]
-	public void L1_set_if_jump_back_compute_exit_and_error()
+	public void set_if_jump_back_compute_exit_and_error()
 	{
 		z_l z = z_n( 'F' );
 		Assert.Equal( 0, test_l.run_i( z,
@@ -53,7 +53,7 @@ public class SectionTests
 	}
 
 	[Fact]
-	public void L5_files_write_read_dir_copy_erase_split()
+	public void files_write_read_dir_copy_erase_split()
 	{
 		z_l z = z_n( 'F' );
 		string file_s = Path.Combine( dir, "A.CSV" );
@@ -75,7 +75,7 @@ public class SectionTests
 	}
 
 	[Fact]
-	public void L6_command_and_exe_wait_run_programs()
+	public void command_and_exe_wait_run_programs()
 	{
 		z_l z = z_n( 'F' );
 		string file_s = Path.Combine( dir, "C.TXT" );
@@ -99,9 +99,9 @@ public class SectionTests
 		Assert.Equal( "FILE JOB COMMAND \"BAT_SERVER\" is not right", z.err_s );
 	}
 
-	// a wrong setting is refused before any port is opened (a port that opens, or does not exist: MenuTests M21)
+	// a wrong setting is refused before any port is opened (a port that opens, or does not exist: MenuTests serial_ports_talk_to_the_far_end_and_report_a_missing_port)
 	[Fact]
-	public void L8_serial_port_statements_report_their_errors()
+	public void serial_port_statements_report_their_errors()
 	{
 		z_l z = z_n( 'F' );
 		Assert.NotEqual( 0, test_l.run_i( z, "SERIALPORT2_OPEN{/dev/ttyS0,9600,WRONG}{};" ) );

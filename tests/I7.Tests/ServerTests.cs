@@ -46,7 +46,7 @@ public class server_fixture : IDisposable
 	}
 }
 
-// V1-V5 of ixsrvc_i through the client socket_l.client; L7 SERVER_GET run by a section_l statement
+// ixsrvc_i through the client socket_l.client; SERVER_GET run by a section_l statement
 public class ServerTests : IClassFixture<server_fixture>, IDisposable
 {
 	readonly server_fixture	server_n;
@@ -116,7 +116,7 @@ public class ServerTests : IClassFixture<server_fixture>, IDisposable
 	}
 
 	[Fact]
-	public void V1_listens_on_IPv4_and_IPv6_and_logs_begin_and_start()
+	public void listens_on_IPv4_and_IPv6_and_logs_begin_and_start()
 	{
 		Assert.Equal( 65400, new z_l().SERVICE_PORT_NO );
 		Assert.Equal( "9Password No good(Length)", raw_s( "127.0.0.1", "0SHORT" ) );
@@ -129,7 +129,7 @@ public class ServerTests : IClassFixture<server_fixture>, IDisposable
 	}
 
 	[Fact]
-	public void V2_get_sends_a_file_from_TMP_REAL_and_SHARE()
+	public void get_sends_a_file_from_TMP_REAL_and_SHARE()
 	{
 		z_l z = client_z();
 		// TMP: three frames and a short one; a multiple of 1024 still ends with the lone '0'; an empty file
@@ -155,7 +155,7 @@ public class ServerTests : IClassFixture<server_fixture>, IDisposable
 	}
 
 	[Fact]
-	public void V3_put_receives_a_file_into_TMP()
+	public void put_receives_a_file_into_TMP()
 	{
 		z_l z = client_z();
 		byte[] y = bytes_y( 2 * 1024 + 500 );
@@ -164,7 +164,7 @@ public class ServerTests : IClassFixture<server_fixture>, IDisposable
 		Assert.Equal( y, File.ReadAllBytes( Path.Combine( "/home/I/TMP", name_s ) ) );
 		// a client that ends the connection after one frame leaves no file
 		string b_s = "0SERVER_PUT TMP " + z.computer_s + " EN REAL SYS ZZZZ000000 " + name_s + "_HALF";
-		using( TcpClient client_n = new TcpClient( "127.0.0.1", 65400 ) )
+		using( TcpClient client_n = new TcpClient( "127.0.0.1", z.SERVICE_PORT_NO ) )
 		{
 			client_n.Client.Send( Encoding.UTF8.GetBytes( "0" + password_s( z, b_s ) + b_s ) );
 			Assert.Equal( 1, client_n.Client.Receive( y ) );
@@ -178,7 +178,7 @@ public class ServerTests : IClassFixture<server_fixture>, IDisposable
 	}
 
 	[Fact]
-	public void V4_bat_runs_the_program_and_answers_when_it_ends()
+	public void bat_runs_the_program_and_answers_when_it_ends()
 	{
 		z_l z = client_z();
 		string bat_s = Path.Combine( "/home/I/BAT", name_s + ".SH" ), out_s = Path.Combine( "/home/I/TMP", name_s + ".TXT" );
@@ -193,7 +193,7 @@ public class ServerTests : IClassFixture<server_fixture>, IDisposable
 	}
 
 	[Fact]
-	public void V5_refusals_answer_9_and_the_reason()
+	public void refusals_answer_9_and_the_reason()
 	{
 		z_l z = client_z();
 		File.WriteAllText( Path.Combine( "/home/I/TMP", name_s ), "x" );
@@ -217,7 +217,7 @@ public class ServerTests : IClassFixture<server_fixture>, IDisposable
 		Assert.Equal( "9" + short_s.Substring( 2 ), raw_s( "127.0.0.1", "0" + password_s( z, short_s ) + short_s ) );
 		Assert.Equal( "9" + b_s.Substring( 2 ), raw_s( "127.0.0.1", "9" + password_s( z, b_s ) + b_s ) );
 		// a client that sends nothing
-		using( TcpClient client_n = new TcpClient( "127.0.0.1", 65400 ) )
+		using( TcpClient client_n = new TcpClient( "127.0.0.1", z.SERVICE_PORT_NO ) )
 		{
 			client_n.Client.Shutdown( SocketShutdown.Send );
 			byte[] y = new byte[1025];
@@ -227,10 +227,8 @@ public class ServerTests : IClassFixture<server_fixture>, IDisposable
 		Assert.Equal( "0x", raw_s( "127.0.0.1", "0" + password_s( z, b_s ) + b_s ) );
 	}
 
-	// program_l gives EtcItems, data_a, set_a (its constructor, p_struct.cs:14,16,27) and text_sx, opt_org_sx
-	// (section_l.cs:247-248) no initial value yet: they are given here, then program_l's own constructor runs
 	[Fact]
-	public void L7_SERVER_GET_statement_of_a_time_job_fetches_the_file()
+	public void SERVER_GET_statement_of_a_time_job_fetches_the_file()
 	{
 		z_l z = client_z();
 		z.program_list_n = new program_list_l( z );

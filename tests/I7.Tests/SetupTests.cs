@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Text;
 using Xunit;
 
-// i7setupw (S1, S2) and the file classes it and every program rest on: read_l, write_l, dir_l, dir_dir_l
+// i7setupw and the file classes it and every program rest on: read_l, write_l, dir_l, dir_dir_l
 public class SetupTests
 {
 	static string run_s( string input_s, params string[] arg_sx )
@@ -35,7 +35,7 @@ public class SetupTests
 	}
 
 	[Fact]
-	public void S1_setup_key_file_is_written()
+	public void setup_key_file_is_written()
 	{
 		string dir = dir_s();
 		string out_s = run_s( string.Empty, "CHANGE_ME", dir, "SRV", "SET" );
@@ -48,7 +48,7 @@ public class SetupTests
 	}
 
 	[Fact]
-	public void S2_refusals_print_the_error_and_wait_for_a_line()
+	public void refusals_print_the_error_and_wait_for_a_line()
 	{
 		string dir = dir_s();
 		Assert.Equal( "ERROR 4!=arg_sxi.Length" + Environment.NewLine + "PAUSE " + Environment.NewLine, run_s( "\n", "CHANGE_ME", dir ) );

@@ -5,7 +5,7 @@ using System.IO;
 using System.Reflection;
 using Xunit;
 
-// I7TIME. T1 and the licence refusal from time_l.Main itself; T2-T5 from just behind the licence check: a z_l given
+// I7TIME. The version file and the licence refusal from time_l.Main itself; the runs from just behind the licence check: a z_l given
 // what option_b sets from the option file, then the steps time_l.Main takes after option_b (005 time_l.cs:68-227,
 // transcribed in after_option_s) through the program's own classes, on this machine's PostgreSQL (database i_tim,
 // made by I7/schema.sql and dropped at the end)
@@ -72,7 +72,7 @@ public class TimeTests : IClassFixture<TimeTests.pg_fixture>, IDisposable
 	}
 
 	// time_l.Main up to option_b (lines 25-31, 54-61; CGI 34-36), then what option_b sets from a good option file
-	static z_l z_v( string lang_s, string test_s )
+	static z_l z_n( string lang_s, string test_s )
 	{
 		z_l z = new z_l();
 		z.jobg_begin_time_s = z.datetime_s( DateTime.Now, 0 );
@@ -192,7 +192,7 @@ public class TimeTests : IClassFixture<TimeTests.pg_fixture>, IDisposable
 
 	static ArrayList log_a( string job_s )
 	{
-		z_l z = z_v( "EN", "REAL" );
+		z_l z = z_n( "EN", "REAL" );
 		ArrayList a = new ArrayList();
 		Assert.Equal( 0, z.sql_n.sql_dbo_zzzz( a, "SELECT ZZZZ_KIND,ZZZZ_TEXT FROM " + M + "_I_LOG_TABLE WHERE ZZZZ_JOB LIKE '" + job_s + "%' ORDER BY ZZZZ_DATE17" ) );
 		z.sql_n.sql_close_v( z.COMMIT, 0 );
@@ -201,20 +201,20 @@ public class TimeTests : IClassFixture<TimeTests.pg_fixture>, IDisposable
 
 	static string[] status_sx( string hh_s, string mm_s )
 	{
-		z_l z = z_v( "EN", "REAL" );
+		z_l z = z_n( "EN", "REAL" );
 		Assert.Equal( 0, z.sql_n.sql_dbo_zzzz( "SELECT ZZZZ_STATUS,ZZZZ_MESSAGE,ZZZZ_STATUS_DATE17 FROM " + M + "_I_TIME_TABLE WHERE ZZZZ_HH='" + hh_s + "' AND ZZZZ_MIN='" + mm_s + "'" ) );
 		z.sql_n.sql_close_v( z.COMMIT, 0 );
 		return (string[])z.sql_n.sql_a.ToArray( typeof( string ) );
 	}
 
 	[Fact]
-	public void T1_version_and_the_licence_refusal_from_the_start()
+	public void version_and_the_licence_refusal_from_the_start()
 	{
 		File.Delete( Path.Combine( tmp_s, "VERSION_TIME.TXT" ) );
 		main_v( "VERSION", "VERSION" );
 		Assert.Equal( "7\t38", File.ReadAllText( Path.Combine( tmp_s, "VERSION_TIME.TXT" ) ).Trim( '\uFEFF', '\n' ) );
 
-		// T2-T5 from the start end at the licence check: an option file whose field 11 is no licence, or none at all
+		// the runs from the start end at the licence check: an option file whose field 11 is no licence, or none at all
 		string dir = Directory.CreateDirectory( Path.Combine( Path.GetTempPath(), "time_" + Guid.NewGuid().ToString( "N" ) ) ).FullName;
 		Directory.SetCurrentDirectory( dir );
 		string host_s = Environment.MachineName.ToUpper(), option_s = Path.Combine( test_l.root_s, "BIN", host_s + "_TLC.I" );
@@ -238,11 +238,11 @@ public class TimeTests : IClassFixture<TimeTests.pg_fixture>, IDisposable
 	}
 
 	[Fact]
-	public void T2_batch_run_of_a_job_group_logs_each_step_and_sets_the_status()
+	public void batch_run_of_a_job_group_logs_each_step_and_sets_the_status()
 	{
 		string file_s = Path.Combine( tmp_s, "TIMA5001010530.CSV" );
 		File.Delete( file_s );
-		Assert.Equal( "", after_option_s( z_v( "EN", "REAL" ), batch_sx( "05", "30", "TIMA5001", "ALL", "-" ) ) );
+		Assert.Equal( "", after_option_s( z_n( "EN", "REAL" ), batch_sx( "05", "30", "TIMA5001", "ALL", "-" ) ) );
 		Assert.Equal( new string[] { "ZZZZ_VERSION1,7", "ZZZZ_VERSION2,38" }, File.ReadAllLines( file_s ) );
 		Assert.Equal( new object[] { "BEGIN", "ALL", "START", "list the versions", "", "step one", "USE", "list the versions", "STOP", "list the versions",
 			"START", "second step", "", "step two 12", "USE", "second step", "STOP", "second step", "END", "ALL" }, log_a( "TIMA5001" ).ToArray() );
@@ -253,16 +253,16 @@ public class TimeTests : IClassFixture<TimeTests.pg_fixture>, IDisposable
 	}
 
 	[Fact]
-	public void T3_time_slot_finds_the_group_of_HH_MM_and_runs_one_step()
+	public void time_slot_finds_the_group_of_HH_MM_and_runs_one_step()
 	{
-		Assert.Equal( "", after_option_s( z_v( "EN", "REAL" ), batch_sx( "05", "30", "/", "ONE", "-" ) ) );
+		Assert.Equal( "", after_option_s( z_n( "EN", "REAL" ), batch_sx( "05", "30", "/", "ONE", "-" ) ) );
 		Assert.Equal( new object[] { "BEGIN", "ONE", "START", "list the versions" }, log_a( "TIMA5001" ).GetRange( 0, 4 ).ToArray() );
 		Assert.Equal( "STOP", log_a( "TIMA5001" )[8] );
 		Assert.Equal( "", status_sx( "05", "30" )[0] );
 	}
 
 	[Fact]
-	public void T4_cgi_page_with_get_and_post_parameters()
+	public void cgi_page_with_get_and_post_parameters()
 	{
 		TextWriter out_save = Console.Out;
 		TextReader in_save = Console.In;
@@ -273,7 +273,7 @@ public class TimeTests : IClassFixture<TimeTests.pg_fixture>, IDisposable
 			{
 				// POST: the page named by PATH_INFO; GET: another one, and _JOB names the page
 				// time_l.Main with one argument: option_b, then cgi_l.begin_b reads PATH_INFO and the parameters
-				z_l z = z_v( "EN", "REAL" );
+				z_l z = z_n( "EN", "REAL" );
 				z.job_s = "CGI";
 				Environment.SetEnvironmentVariable( "REQUEST_METHOD", method_s );
 				Environment.SetEnvironmentVariable( "QUERY_STRING", "NAME=Bo+Ek&CITY=%C3%85s&_JOB=tima800001" );
@@ -299,7 +299,7 @@ public class TimeTests : IClassFixture<TimeTests.pg_fixture>, IDisposable
 	}
 
 	[Fact]
-	public void T5_client_notice_goes_to_MSG()
+	public void client_notice_goes_to_MSG()
 	{
 		string msg_s = Path.Combine( tmp_s, "MSG_" + Guid.NewGuid().ToString( "N" ) + ".TXT" ), path_s = Environment.GetEnvironmentVariable( "PATH" );
 		string stubs_s = Path.GetFullPath( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "stubs" ) );
@@ -307,8 +307,8 @@ public class TimeTests : IClassFixture<TimeTests.pg_fixture>, IDisposable
 		Environment.SetEnvironmentVariable( "I7_MSG_FILE", msg_s );
 		try
 		{
-			Assert.Equal( "", after_option_s( z_v( "EN", "REAL" ), batch_sx( "05", "30", "TIMA500102", "TRACE", "?client7" ) ) );
-			after_option_s( z_v( "EN", "REAL" ), batch_sx( "05", "30", "TIMA500102", "NEVER", "/CLIENT7" ) );
+			Assert.Equal( "", after_option_s( z_n( "EN", "REAL" ), batch_sx( "05", "30", "TIMA500102", "TRACE", "?client7" ) ) );
+			after_option_s( z_n( "EN", "REAL" ), batch_sx( "05", "30", "TIMA500102", "NEVER", "/CLIENT7" ) );
 		}
 		finally
 		{
@@ -323,25 +323,25 @@ public class TimeTests : IClassFixture<TimeTests.pg_fixture>, IDisposable
 	}
 
 	[Fact]
-	public void T6_refusals_end_with_the_error_and_the_status()
+	public void refusals_end_with_the_error_and_the_status()
 	{
-		Assert.Equal( "OPTION(NEVER) No good  ", after_option_s( z_v( "EN", "REAL" ), batch_sx( "05", "30", "TIMA5001", "NEVER", "-" ) ) );
+		Assert.Equal( "OPTION(NEVER) No good  ", after_option_s( z_n( "EN", "REAL" ), batch_sx( "05", "30", "TIMA5001", "NEVER", "-" ) ) );
 		Assert.Equal( new string[] { "ERROR", "OPTION(NEVER) No good" }, new string[] { status_sx( "05", "30" )[0], status_sx( "05", "30" )[1] } );
-		Assert.Equal( "STATUS(RUN) No good  ", after_option_s( z_v( "EN", "REAL" ), batch_sx( "05", "30", "TIMA5001", "RUN", "-" ) ) );
-		Assert.Equal( "TIME (07:00) No good  ", after_option_s( z_v( "EN", "REAL" ), batch_sx( "07", "00", "/", "ALL", "-" ) ) );
-		Assert.Equal( "TIME (08:15) No good  ", after_option_s( z_v( "EN", "REAL" ), batch_sx( "08", "15", "/", "ALL", "-" ) ) );
-		Assert.Equal( "JOB NOT FOUND(TIMA5009  )  ", after_option_s( z_v( "EN", "REAL" ), batch_sx( "05", "30", "TIMA5009", "ALL", "-" ) ) );
-		Assert.StartsWith( "TIME JOB COMMAND \"COMMAND\" is not right", after_option_s( z_v( "EN", "REAL" ), batch_sx( "05", "30", "TIMA5003", "ALL", "-" ) ) );
-		Assert.Equal( "menu1<'50'  ", after_option_s( z_v( "EN", "REAL" ), batch_sx( "05", "30", "TIMA4001", "ALL", "-" ) ) );
+		Assert.Equal( "STATUS(RUN) No good  ", after_option_s( z_n( "EN", "REAL" ), batch_sx( "05", "30", "TIMA5001", "RUN", "-" ) ) );
+		Assert.Equal( "TIME (07:00) No good  ", after_option_s( z_n( "EN", "REAL" ), batch_sx( "07", "00", "/", "ALL", "-" ) ) );
+		Assert.Equal( "TIME (08:15) No good  ", after_option_s( z_n( "EN", "REAL" ), batch_sx( "08", "15", "/", "ALL", "-" ) ) );
+		Assert.Equal( "JOB NOT FOUND(TIMA5009  )  ", after_option_s( z_n( "EN", "REAL" ), batch_sx( "05", "30", "TIMA5009", "ALL", "-" ) ) );
+		Assert.StartsWith( "TIME JOB COMMAND \"COMMAND\" is not right", after_option_s( z_n( "EN", "REAL" ), batch_sx( "05", "30", "TIMA5003", "ALL", "-" ) ) );
+		Assert.Equal( "menu1<'50'  ", after_option_s( z_n( "EN", "REAL" ), batch_sx( "05", "30", "TIMA4001", "ALL", "-" ) ) );
 		// a step that fails: its SQL error is the status of its time slot (06:00) and an ERROR row of the log
-		string error_s = after_option_s( z_v( "EN", "REAL" ), batch_sx( "06", "00", "/", "ALL", "-" ) );
+		string error_s = after_option_s( z_n( "EN", "REAL" ), batch_sx( "06", "00", "/", "ALL", "-" ) );
 		Assert.Contains( "no_table", error_s );
 		Assert.Equal( new string[] { "ERROR", error_s.Trim() }, new string[] { status_sx( "06", "00" )[0], status_sx( "06", "00" )[1] } );
 		Assert.Equal( new object[] { "ERROR", error_s.Trim() }, log_a( "TIMA5002" ).GetRange( 4, 2 ).ToArray() );
 		// the version rows of the ETC table (TEST master in a TEST run) out of range
 		test_l.pg_v( "i_tim", "UPDATE I_TIM_TEST_MAST_ZZZZ.ZZZZ_ETC_TABLE SET ZZZZ_ETC='39' WHERE ZZZZ_KEY2='ZZZZ_VERSION2'" );
-		Assert.Equal( "@ZZZZ_VERSION2(39) > 38OLD VERSION(ZZZZ010121,ZZZZ010137,ZZZZ010511,ZZZZ010531 OK)", after_option_s( z_v( "EN", "TEST" ), batch_sx( "05", "30", "TIMA5001", "ALL", "-" ) ) );
+		Assert.Equal( "@ZZZZ_VERSION2(39) > 38OLD VERSION(ZZZZ010121,ZZZZ010137,ZZZZ010511,ZZZZ010531 OK)", after_option_s( z_n( "EN", "TEST" ), batch_sx( "05", "30", "TIMA5001", "ALL", "-" ) ) );
 		test_l.pg_v( "i_tim", "UPDATE I_TIM_TEST_MAST_ZZZZ.ZZZZ_ETC_TABLE SET ZZZZ_ETC='6' WHERE ZZZZ_KEY2='ZZZZ_VERSION1'" );
-		Assert.Equal( "@ZZZZ_VERSION1(6) != 7 UNMATCH", after_option_s( z_v( "EN", "TEST" ), batch_sx( "05", "30", "TIMA5001", "ALL", "-" ) ) );
+		Assert.Equal( "@ZZZZ_VERSION1(6) != 7 UNMATCH", after_option_s( z_n( "EN", "TEST" ), batch_sx( "05", "30", "TIMA5001", "ALL", "-" ) ) );
 	}
 }
