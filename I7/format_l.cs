@@ -12,7 +12,7 @@ public static class format_l
 		program_l p = z_ni.program_n;
 		bool list_b = !( 'M' == z_ni.program_c || "NOT" == p.program_s );
 		int line_i = 0, title_i = 0, i;
-		int column_i = ( "INPUT" == p.program_s ? 14 : "OUTPUT" == p.program_s && 1 == p.CONTROL_IX[p.ControlOutputMarker] ? 3 : 1 );
+		int column_i = ( "INPUT" == p.program_s ? 14 : "OUTPUT" == p.program_s && 1 == p.CONTROL_IX[p.C_0] ? 3 : 1 );
 
 		for( i = 1; i < p.data_a.Count; i++ )
 		{

@@ -79,7 +79,7 @@ INSERT INTO :r_mast.ZZZZ_ETC_TABLE(ZZZZ_KEY1,ZZZZ_KEY2,ZZZZ_ETC) VALUES('ZZZZ_@'
 	('ZZZZ_@','ZZZZ_DATE_EN','Y-'),('ZZZZ_@','ZZZZ_DATE_JA','Y/');
 INSERT INTO :t_mast.ZZZZ_ETC_TABLE SELECT * FROM :r_mast.ZZZZ_ETC_TABLE;
 
--- table metadata views ZZZZ_SYS_<MAST|WORK>_ZZZZ_<COLUMN|INDEX|OBJECT>_VIEW (sql_l.get_table, get_index, program_l.CheckTables),
+-- table metadata views ZZZZ_SYS_<MAST|WORK>_ZZZZ_<COLUMN|INDEX|OBJECT>_VIEW (sql_l.get_table, get_index, program_l.table_1),
 -- in the master schema of the same REAL/TEST side, over the schema I_<SYS>_<REAL|TEST>_<MAST|WORK>_ZZZZ; names in upper case.
 -- ZZZZ_DEFAULT_TYPE in the code's words, lengths 0 where the type has none (get_table then takes the dictionary's)
 \set column_view 'SELECT UPPER(TABLE_NAME::TEXT) ZZZZ_NAME,UPPER(TABLE_SCHEMA::TEXT) ZZZZ_USER,UPPER(COLUMN_NAME::TEXT) ZZZZ_DATA_NAME,CASE DATA_TYPE WHEN \'character\' THEN \'CHAR\' WHEN \'character varying\' THEN \'VARCHAR\' WHEN \'text\' THEN \'VARCHAR\' WHEN \'numeric\' THEN \'DECIMAL\' WHEN \'integer\' THEN \'INT\' WHEN \'smallint\' THEN \'INT\' WHEN \'bigint\' THEN \'INT\' WHEN \'double precision\' THEN \'FLOAT\' WHEN \'real\' THEN \'FLOAT\' WHEN \'date\' THEN \'DATE\' ELSE \'TIMESTAMP\' END ZZZZ_DEFAULT_TYPE,COALESCE(CHARACTER_MAXIMUM_LENGTH,CASE DATA_TYPE WHEN \'numeric\' THEN NUMERIC_PRECISION END,0) ZZZZ_DEFAULT_LENGTH1,CASE DATA_TYPE WHEN \'numeric\' THEN NUMERIC_SCALE ELSE 0 END ZZZZ_DEFAULT_LENGTH2,COLUMN_DEFAULT::TEXT ZZZZ_DEFAULT,CASE IS_NULLABLE WHEN \'YES\' THEN \'1\' ELSE \'0\' END ZZZZ_NULL,ORDINAL_POSITION ZZZZ_SEQ FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_SCHEMA='

@@ -7,8 +7,8 @@ public partial class program_l {
 
   void form_high_v(int i_ii) {
     if (0 == CONTROL_IX[C_HIGH]) {
-      if (Context.form_y_desktop < i_ii) {
-        form_y_max = Context.form_y_desktop;
+      if (z_n.form_y_desktop < i_ii) {
+        form_y_max = z_n.form_y_desktop;
         sw_resize_b = true;
       } else {
         form_y_max = i_ii;
@@ -21,8 +21,8 @@ public partial class program_l {
 
   void form_width_v(int i_ii) {
     if (0 == CONTROL_IX[C_WIDTH]) {
-      if (Context.form_x_desktop < i_ii) {
-        form_x_max = Context.form_x_desktop;
+      if (z_n.form_x_desktop < i_ii) {
+        form_x_max = z_n.form_x_desktop;
         sw_resize_b = true;
       } else {
         form_x_max = i_ii;
@@ -41,7 +41,7 @@ public partial class program_l {
         display_v(((data_l)form_data_a[joinIndex]).data_s,
                 line_ii + ((data_l)form_data_a[joinIndex]).line,
                 ((data_l)form_data_a[joinIndex]).column,
-                Context.form_length(((data_l)form_data_a[joinIndex]).data_s), 'N');
+                z_n.form_length(((data_l)form_data_a[joinIndex]).data_s), 'N');
       } // if (((data_l)form_data_a[joinIndex]).line >= begin_ii &&
     } // for ();
   } // void form_display_v(int begin_ii, int end_ii, int line_ii)
@@ -49,15 +49,15 @@ public partial class program_l {
   public void begin2_v() {
     line = begin_line;
     if (0 != section("BEGIN", BEGIN)) {
-      Context.sw_err =  Context.SW_ABORT;
+      z_n.sw_err =  z_n.SW_ABORT;
       return;
     }
 
-    if (0 <= Context.sw_program && Context.sw_program != Context.program_list_n.a.Count) {
+    if (0 <= z_n.sw_program && z_n.sw_program != z_n.program_list_n.a.Count) {
       return;
     }
 
-    if ('M' == Context.program_c || "NOT" == program_s) {
+    if ('M' == z_n.program_c || "NOT" == program_s) {
       begin_data_v();
       data_save_v("DATA");
       for (int i = 1; data_a.Count > i; i++) display_v(2, (data_l) data_a[i], now_kind_s);
@@ -72,7 +72,7 @@ public partial class program_l {
     /* For Edit At Next */
     main_v((Keys) (CONTROL_IX[C_BEGIN_ENTER] != 0 ||
                  ("NOT" != program_s &&
-                  1 != Context.program_list_n.a.Count &&
+                  1 != z_n.program_list_n.a.Count &&
                   -1 == set_input_end_cnt) ?  (int) Keys.Enter : 0),
            false, 0);
     return;
@@ -106,13 +106,13 @@ public partial class program_l {
     if ("CANCEL" != s_si) {
       set_s = sql_data_all_s(",", ' ', 1, s_si);
       if ("CHANGE" == s_si && "" == set_s) {
-        sw_msg =  Context.txt_ng_same;
+        sw_msg =  z_n.txt_ng_same;
         return "";
       } // if ("CHANGE" == s_si && "" == set_s)
     } // if ("CANCEL" != s_si)
     return " UPDATE " + table_edit_s +
                  " SET " + set_s +
-                 program_name_data_s2 + Context.z_update_s(s_si, "") +
+                 program_name_data_s2 + z_n.z_update_s(s_si, "") +
                  " WHERE " + sql_data_all_s(" AND ", 'K', 1, "");
   } // string update_s(string s_si)
 
@@ -123,8 +123,8 @@ public partial class program_l {
     if ("INPUT" == program_s && 0 == sw_ii) {
       for (rec = 1, col = 1; rec < data_a.Count; rec++) {
         if (' ' == ((data_l)data_a[rec]).mark1_c) {
-          if (!((data_l)data_a[rec]).compare_save_b((string)Context.sql_n.sql_a[col++], Context)) {
-            sw_msg =  Context.txt_ng_data;
+          if (!((data_l)data_a[rec]).compare_save_b((string)z_n.sql_n.sql_a[col++], z_n)) {
+            sw_msg =  z_n.txt_ng_data;
             return 1;
           }
         }
@@ -138,22 +138,22 @@ public partial class program_l {
         return 1;
       } // if (0 == sw_ii)
     } else { // if (-1 != sw_msg)
-      a =  Context.sql_n.sql_usr(sql_s, Context.inp_out_s);
+      a =  z_n.sql_n.sql_usr(sql_s, z_n.inp_out_s);
     } // else if (-1 != sw_msg)
     if (0 == a) {
-      sw_msg =  Context.txt_ok_3;
+      sw_msg =  z_n.txt_ok_3;
       return 0;
     } // if (0 == a)
-    sw_msg =  Context.txt_ng_xxxx;
+    sw_msg =  z_n.txt_ng_xxxx;
     return a;
   } // int program_change(int sw_ii)
 
   int program_cancel() {
-    int sw_i =  Context.sql_n.sql_usr(update_s("CANCEL"), UserName);
+    int sw_i =  z_n.sql_n.sql_usr(update_s("CANCEL"), usr_s);
     if (0 == sw_i) {
-      sw_msg =  Context.txt_ok_1;
+      sw_msg =  z_n.txt_ok_1;
     } else { // if (0 == sw_i)
-      sw_msg =  Context.txt_ng_xxxx;
+      sw_msg =  z_n.txt_ng_xxxx;
     } // else if (0 == sw_i)
     return sw_i;
   } // int program_cancel()
@@ -162,40 +162,40 @@ public partial class program_l {
     int x;
     string program_name_data_s2 = program_name_data_sep_s,
            sql_s =
-      0 == Context.db_record_cnt ? "INSERT INTO " + table_edit_s +
+      0 == z_n.db_record_cnt ? "INSERT INTO " + table_edit_s +
         "(" + program_name_key_s +
         program_name_data_s2 + program_name_data_s +
-                  "," + Context.z_insert_name_s() + ")VALUES(" +
+                  "," + z_n.z_insert_name_s() + ")VALUES(" +
         sql_data_all_s(",", 'K', 0, "") + program_name_data_s2 +
         sql_data_all_s(",", ' ', 0, "") + "," +
-        Context.z_insert_value_s() + ")" : update_s("ADD");
-    x = Context.sql_n.sql_usr(sql_s, Context.inp_out_s);
+        z_n.z_insert_value_s() + ")" : update_s("ADD");
+    x = z_n.sql_n.sql_usr(sql_s, z_n.inp_out_s);
     if (0 == x) {
-      sw_msg =  Context.txt_ok_2;
+      sw_msg =  z_n.txt_ok_2;
     } else { // if (0 == x)
-      sw_msg =  Context.txt_ng_xxxx;
+      sw_msg =  z_n.txt_ng_xxxx;
     } // else if (0 == x)
     return x;
   } // int program_add_v()
 
   int program_b(int sw_ii) {
-    bool sw_tran_bool = false;
+    bool sw_tran_b = false;
     int sw_i;
     int end_i = 0; // 0: commit, 1: rollback with message, 2: rollback
     string sel_s, diff_s = ((data_l)data_a[0]).data_s;
-    Context.err_s =  "";
-    if ("" != ((data_l)EtcItems[STOP_BEFORE]).section1_s ||
-        "" != ((data_l)EtcItems[STOP_BEFORE]).section2_s) {
-      if (0 != Context.sql_n.sql_usr("BEGIN TRANSACTION", Context.inp_out_s)) {
+    z_n.err_s =  "";
+    if ("" != ((data_l)etc_a[STOP_BEFORE]).section1_s ||
+        "" != ((data_l)etc_a[STOP_BEFORE]).section2_s) {
+      if (0 != z_n.sql_n.sql_usr("BEGIN TRANSACTION", z_n.inp_out_s)) {
         end_i =  2;
-      } else { // if (0 != Context.sql_n.sql_usr("BEGIN TRANSACTION", Context.inp_out_s))
-        sw_tran_bool =  true;
+      } else { // if (0 != z_n.sql_n.sql_usr("BEGIN TRANSACTION", z_n.inp_out_s))
+        sw_tran_b =  true;
         if (0 != section("STOP_BEFORE", STOP_BEFORE)) {
-          sw_msg =  Context.txt_ng_xxxx;
+          sw_msg =  z_n.txt_ng_xxxx;
           end_i =  2;
         } // if (0 != section("STOP_BEFORE", STOP_BEFORE))
-      } // else if (0 != Context.sql_n.sql_usr("BEGIN TRANSACTION", Context.inp_out_s))
-    } // if ("" != ((data_l)EtcItems[STOP_BEFORE]).section1_s ||
+      } // else if (0 != z_n.sql_n.sql_usr("BEGIN TRANSACTION", z_n.inp_out_s))
+    } // if ("" != ((data_l)etc_a[STOP_BEFORE]).section1_s ||
 
     if (0 == end_i &&
         "" != table_s && "" != program_name_key_s &&
@@ -203,32 +203,32 @@ public partial class program_l {
         !(CONTROL_IX[C_1_PROGRAM] != 0 && "1" == diff_s) &&
         !(CONTROL_IX[C_2_PROGRAM] != 0 && "2" == diff_s) &&
         !(CONTROL_IX[C_3_PROGRAM] != 0 && "3" == diff_s)) {
-      if (!sw_tran_bool &&
-          0 != Context.sql_n.sql_usr("BEGIN TRANSACTION", Context.inp_out_s)) {
+      if (!sw_tran_b &&
+          0 != z_n.sql_n.sql_usr("BEGIN TRANSACTION", z_n.inp_out_s)) {
         end_i =  2;
-      } else { // if (!sw_tran_bool && ...)
-        sw_tran_bool =  true;
+      } else { // if (!sw_tran_b && ...)
+        sw_tran_b =  true;
 
         sel_s = get_sql_select_s("Z_CANCEL" + ("3" != diff_s ||
                                  "" == program_name_data_s ? "" :
                       "," + program_name_data_s), 1);
 
-        if (0 != Context.sql_n.sql_same(sel_s) && 0 == sw_ii) {
+        if (0 != z_n.sql_n.sql_same(sel_s) && 0 == sw_ii) {
           end_i =  2;
-        } else { // if (0 != Context.sql_n.sql_same(sel_s) && 0 == sw_ii)
+        } else { // if (0 != z_n.sql_n.sql_same(sel_s) && 0 == sw_ii)
           bool sw_commit_b = false;
           if ("2" == diff_s) {
-            if (0 != Context.db_record_cnt && 0 < Context.sql_n.sql_a.Count &&
-                    "" == (string) Context.sql_n.sql_a[0]) {
+            if (0 != z_n.db_record_cnt && 0 < z_n.sql_n.sql_a.Count &&
+                    "" == (string) z_n.sql_n.sql_a[0]) {
               if (0 == sw_ii) {
-                sw_msg =  Context.txt_ng_find;
+                sw_msg =  z_n.txt_ng_find;
                 end_i =  1;
               } // if (0 == sw_ii)
             } // if (0 != db_record_cnt && 0 < sql_a.Count && "") {
 
-          } else if (Context.equal_b(0, Context.db_record_cnt, Context.sql_n.sql_a.Count)) {
+          } else if (z_n.equal_b(0, z_n.db_record_cnt, z_n.sql_n.sql_a.Count)) {
             if (0 == sw_ii) {
-              sw_msg =  Context.txt_ng_none;
+              sw_msg =  z_n.txt_ng_none;
               end_i =  1;
             } else if ("1" == diff_s) {
               sw_commit_b =  true;
@@ -237,9 +237,9 @@ public partial class program_l {
             } else {
               diff_s = "";
             } // else if ("3" == diff_s)
-          } else if ("" != (string) Context.sql_n.sql_a[0]) {
+          } else if ("" != (string) z_n.sql_n.sql_a[0]) {
             if (0 == sw_ii) {
-              sw_msg =  Context.txt_ng_1;
+              sw_msg =  z_n.txt_ng_1;
               end_i =  1;
             } else if ("1" == diff_s) {
               sw_commit_b =  true;
@@ -248,7 +248,7 @@ public partial class program_l {
             } else {
               diff_s =  "";
             } // else if ("3" == diff_s)
-          } // else if ("" != (string) Context.sql_n.sql_a[0]) {
+          } // else if ("" != (string) z_n.sql_n.sql_a[0]) {
 
           if (0 == end_i && !sw_commit_b) {
             if ("3" == diff_s) {
@@ -262,49 +262,49 @@ public partial class program_l {
             } // else if ("1" == diff_s)
             if (0 != sw_i) end_i =  1;
           } // if (0 == end_i && !sw_commit_b)
-        } // else if (0 != Context.sql_n.sql_same(sel_s) && 0 == sw_ii)
-      } // else if (!sw_tran_bool && ...)
+        } // else if (0 != z_n.sql_n.sql_same(sel_s) && 0 == sw_ii)
+      } // else if (!sw_tran_b && ...)
     } // if (0 == end_i && "" != table_s && ...)
 
     if (0 == end_i) {
       if ("2" == ((data_l)data_a[0]).data_s) {
-        sw_msg =  Context.txt_ok_2;
+        sw_msg =  z_n.txt_ok_2;
       } else if ("3" == ((data_l)data_a[0]).data_s) {
-        sw_msg =  Context.txt_ok_3;
+        sw_msg =  z_n.txt_ok_3;
       } else if ("1" == ((data_l)data_a[0]).data_s) {
-        sw_msg =  Context.txt_ok_1;
+        sw_msg =  z_n.txt_ok_1;
       } else if ("0" == ((data_l)data_a[0]).data_s) {
-        sw_msg =  Context.txt_ok_0;
+        sw_msg =  z_n.txt_ok_0;
       } // else if ("1" == ((data_l)data_a[0]).data_s)
-      if ("" != ((data_l)EtcItems[STOP_AFTER]).section1_s ||
-          "" != ((data_l)EtcItems[STOP_AFTER]).section2_s) {
-        if (!sw_tran_bool &&
-            0 != Context.sql_n.sql_usr("BEGIN TRANSACTION", Context.inp_out_s)) {
+      if ("" != ((data_l)etc_a[STOP_AFTER]).section1_s ||
+          "" != ((data_l)etc_a[STOP_AFTER]).section2_s) {
+        if (!sw_tran_b &&
+            0 != z_n.sql_n.sql_usr("BEGIN TRANSACTION", z_n.inp_out_s)) {
           end_i =  2;
-        } else { // if (!sw_tran_bool && ...)
-          sw_tran_bool =  true;
+        } else { // if (!sw_tran_b && ...)
+          sw_tran_b =  true;
           if (0 != section("STOP_AFTER", STOP_AFTER)) {
-            sw_msg =  Context.txt_ng_xxxx;
+            sw_msg =  z_n.txt_ng_xxxx;
             end_i =  2;
           } // if (0 != section("STOP_AFTER", STOP_AFTER))
-        } // else if (!sw_tran_bool && ...)
-      } // if ("" != ((data_l)EtcItems[STOP_AFTER]).section1_s || ...
+        } // else if (!sw_tran_b && ...)
+      } // if ("" != ((data_l)etc_a[STOP_AFTER]).section1_s || ...
     } // if (0 == end_i)
 
     if (0 == end_i) {
-      if (true == sw_tran_bool) {
-        Context.sql_n.sql_same("COMMIT TRANSACTION");
-      } // if (true == sw_tran_bool)
+      if (true == sw_tran_b) {
+        z_n.sql_n.sql_same("COMMIT TRANSACTION");
+      } // if (true == sw_tran_b)
       data_to_sql0_v();
       return 0;
     } // if (0 == end_i)
 
-    if (1 == end_i && "" == Context.err_s) {
-      Context.err_s =  ((string) Context.lang_a[sw_msg]).Substring(1);
-    } // if (1 == end_i && "" == Context.err_s)
-    if (true == sw_tran_bool) {
-      Context.sql_n.sql_same("ROLLBACK TRANSACTION");
-    } // if (true == sw_tran_bool)
+    if (1 == end_i && "" == z_n.err_s) {
+      z_n.err_s =  ((string) z_n.lang_a[sw_msg]).Substring(1);
+    } // if (1 == end_i && "" == z_n.err_s)
+    if (true == sw_tran_b) {
+      z_n.sql_n.sql_same("ROLLBACK TRANSACTION");
+    } // if (true == sw_tran_b)
     data_to_sql0_v();
     return 1;
   } // int program_b(int sw_ii)
@@ -328,12 +328,12 @@ public partial class program_l {
     where_and_s =  "WHERE";
     order_by_s =  "ORDER BY ";
     group_by_s =  "GROUP BY ";
-    Context.sql_limit =  sql_limit_org;
+    z_n.sql_limit =  sql_limit_org;
     sql_limit_org =  0;
-    if (!Context.edit_b(ref h_s, sql_s)) {
-      Context.sw_err =  Context.SW_ERROR;
+    if (!z_n.edit_b(ref h_s, sql_s)) {
+      z_n.sw_err =  z_n.SW_ERROR;
       return false;
-    } // if (!Context.edit_b(ref h_s, sql_s))
+    } // if (!z_n.edit_b(ref h_s, sql_s))
 
     for (;;) {
       ew = h_s.IndexOf(Environment.NewLine, c);
@@ -349,41 +349,41 @@ public partial class program_l {
     sql_cnt_ix[0] =  0;
     if (0 == output_record_cnt) {
       display_time_v();
-      display_msg_v((string) Context.lang_a[Context.txt_run]);
-      if (0 != Context.sql_n.sql_sel(sql0_a, SelectColumns, sel_test_s, t_s)) {
+      display_msg_v((string) z_n.lang_a[z_n.txt_run]);
+      if (0 != z_n.sql_n.sql_sel(sql0_a, sel_s, sel_test_s, t_s)) {
         if (0 == CONTROL_IX[C_ERROR_SQL]) {
-          Context.sw_err =  Context.SW_ABORT;
+          z_n.sw_err =  z_n.SW_ABORT;
         } else {
-          Context.sw_err =  Context.SW_ERROR;
+          z_n.sw_err =  z_n.SW_ERROR;
         }
-      } // if (0 != Context.sql_n.sql_sel(sql0_a, SelectColumns, sel_test_s, t_s))
+      } // if (0 != z_n.sql_n.sql_sel(sql0_a, sel_s, sel_test_s, t_s))
     } else { // if (0 == output_record_cnt)
-      Context.db_record_cnt =  output_record_cnt;
-      Context.db_column_cnt =  output_column_cnt;
-      Context.db_affected_cnt =  0;
-      Context.db_cancel =  -1;
+      z_n.db_record_cnt =  output_record_cnt;
+      z_n.db_column_cnt =  output_column_cnt;
+      z_n.db_affected_cnt =  0;
+      z_n.db_cancel =  -1;
     } // else if (0 == output_record_cnt)
     display_msg_v("");
-    if (Context.SW_OFF != Context.sw_err) {
+    if (z_n.SW_OFF != z_n.sw_err) {
       return false;
-    } // if (Context.SW_OFF != Context.sw_err)
+    } // if (z_n.SW_OFF != z_n.sw_err)
 
-    sql_record_cnt_ix[0] =  Context.db_record_cnt;
-    sql_column_cnt_ix[0] =  Context.db_column_cnt;
-    Context.sql_count_123 =  Context.db_affected_cnt;
+    sql_record_cnt_ix[0] =  z_n.db_record_cnt;
+    sql_column_cnt_ix[0] =  z_n.db_column_cnt;
+    z_n.sql_count_123 =  z_n.db_affected_cnt;
     page_now =  1;
     line_now =  1;
-    page_max =  Context.db_record_cnt / form_max;
+    page_max =  z_n.db_record_cnt / form_max;
     msg_a.Clear();
     msg_a.Add(0);
-    cancel =  Context.db_cancel;
+    cancel =  z_n.db_cancel;
     record_cnt = record_start_cnt = 1;
-    if (0 != Context.db_record_cnt % form_max) page_max++;
-    record_limit = record_down_limit =  record_max = Context.db_record_cnt;
+    if (0 != z_n.db_record_cnt % form_max) page_max++;
+    record_limit = record_down_limit =  record_max = z_n.db_record_cnt;
     ew =  form_max - record_max % form_max;
     record_limit +=  ew;
     column_cnt = line_cnt = 1;
-    if ("INPUT" == program_s && 0 == CONTROL_IX[ControlSkipAddPages]
+    if ("INPUT" == program_s && 0 == CONTROL_IX[C_2]
                              && 0 == CONTROL_IX[C_MAX]) {
       record_limit +=  form_max;
       record_down_limit =  record_limit;
@@ -401,8 +401,8 @@ public partial class program_l {
     if ("" == page_s) page_s =  "PAGE";
     y_largechange = 2 > page_max ? 1 : form_max;
     y_maximum = (1 > page_max ? 1 : page_max) * y_largechange - 1;
-    Context.sc_n.ybar_n.Maximum =  y_maximum;
-    Context.sc_n.ybar_n.LargeChange =  y_largechange;
+    z_n.sc_n.ybar_n.Maximum =  y_maximum;
+    z_n.sc_n.ybar_n.LargeChange =  y_largechange;
     return true;
   } // bool run_sql_b() 
 
@@ -424,8 +424,8 @@ public partial class program_l {
 
   public void scroll_x_check_b(int i_ii) {
     if (scroll_x_offset + form_x_max + 1 <=
-        Context.sc_n.xbar_n.Maximum) {
-      int x = Context.sc_n.xbar_n.Maximum - form_x_max;
+        z_n.sc_n.xbar_n.Maximum) {
+      int x = z_n.sc_n.xbar_n.Maximum - form_x_max;
       scroll_x_v( i_ii < x ? i_ii : x);
     } // if ($$
   } // public void scroll_x_check_b()
@@ -434,12 +434,12 @@ public partial class program_l {
     if (0 == sw_x_scroll) return;
     if (0 > i_ii) {
       i_ii =  0;
-    } else if (Context.sc_n.xbar_n.Maximum < i_ii) {
-      i_ii =  Context.sc_n.xbar_n.Maximum;
-    } // else if (Context.sc_n.xbar_n.Maximum < i_ii)
+    } else if (z_n.sc_n.xbar_n.Maximum < i_ii) {
+      i_ii =  z_n.sc_n.xbar_n.Maximum;
+    } // else if (z_n.sc_n.xbar_n.Maximum < i_ii)
     if (i_ii != scroll_x_offset) {
-      scroll_x_offset = Context.sc_n.xbar_n.Value =  i_ii;
-      paint_list_n.on_paint_v(Context);
+      scroll_x_offset = z_n.sc_n.xbar_n.Value =  i_ii;
+      paint_list_n.on_paint_v(z_n);
     } // if
   } // public void scroll_x_v(int i_ii)
 
@@ -460,7 +460,7 @@ public partial class program_l {
   } // public void scroll_y_line_up_v()
 
   public void scroll_y_v(int i_ii, int sw_ii) {
-    if (0 == sw_y_scroll || 0 == Context.sc_n.ybar_n.Maximum) return;
+    if (0 == sw_y_scroll || 0 == z_n.sc_n.ybar_n.Maximum) return;
     if (1 > i_ii) {
       i_ii =  1;
     } // if (1 > i_ii)
@@ -468,11 +468,11 @@ public partial class program_l {
     int y = i_ii - 1;
     if (0 > y) {
       y =  0;
-    } else if (y > Context.sc_n.ybar_n.Maximum
-                 - Context.sc_n.ybar_n.LargeChange + 1) {
-      y =  Context.sc_n.ybar_n.Maximum
-         - Context.sc_n.ybar_n.LargeChange + 1;
-    } // else if (y > Context.sc_n.ybar_n.Maximum - ...)
+    } else if (y > z_n.sc_n.ybar_n.Maximum
+                 - z_n.sc_n.ybar_n.LargeChange + 1) {
+      y =  z_n.sc_n.ybar_n.Maximum
+         - z_n.sc_n.ybar_n.LargeChange + 1;
+    } // else if (y > z_n.sc_n.ybar_n.Maximum - ...)
     if (record_start_cnt == y + 1) return;
     if (2 == sw_ii && "START" == now_kind_s) {
       main_v(Keys.Left, false, 1);
@@ -480,8 +480,8 @@ public partial class program_l {
     record_start_cnt =  y + 1;
 
     if (1 == sw_y_scroll) {
-      scroll_y_offset =  Context.sc_n.ybar_n.Value =  y;
-      Context.sc_n.Refresh();
+      scroll_y_offset =  z_n.sc_n.ybar_n.Value =  y;
+      z_n.sc_n.Refresh();
     } else { // else if (1 == sw_y_scroll)
       if (0 != sw_ii) {
         record_cnt =  record_start_cnt;
@@ -496,7 +496,7 @@ public partial class program_l {
       line_now =  record_start_cnt - form_max * (page_now - 1);
       form_data_b(1);
       display_page_v();
-      Context.sc_n.ybar_n.Value =  y;
+      z_n.sc_n.ybar_n.Value =  y;
     } // else if (1 == sw_y_scroll)
     return;
   } // public void scroll_y_v()
@@ -511,7 +511,7 @@ public partial class program_l {
     int save_line = line;
     int save_column = column;
     ArrayList save_now_a = new ArrayList(now_a);
-    Context.page_sw_s =  "";
+    z_n.page_sw_s =  "";
     for (x = column = 0;
          column_occurs > x;
          x++, column += column_offset) {
@@ -526,14 +526,14 @@ public partial class program_l {
           } else if (-1 != cancel &&
                      !(sql0_clm_cnt_i + cancel >= sql0_a.Count) &&
                      "" != (string) sql0_a[sql0_clm_cnt_i + cancel]) {
-            msg_x =  Context.txt_xx_1;
+            msg_x =  z_n.txt_xx_1;
           } else if (record_max < sql0_rec_cnt_i) {
             msg_x =  -1;
           } else {
             msg_x =  -2;
           } // else if (record_max < sql0_rec_cnt_i)
           display_v(0 > msg_x ? "" :
-              ((string) Context.lang_a[msg_x]).Substring(1),
+              ((string) z_n.lang_a[msg_x]).Substring(1),
               line + ((data_l)data_a[0]).line, 1 + column, 10, 'L');
           if (msg_a.Count <= sql0_rec_cnt_i) {
             msg_a.Add(msg_x);
@@ -542,7 +542,7 @@ public partial class program_l {
                   column + 12, 1, 'W');
         } // if ("INPUT" == program_s)
 
-        if ("OUTPUT" == program_s && 0 != CONTROL_IX[ControlOutputMarker]) {
+        if ("OUTPUT" == program_s && 0 != CONTROL_IX[C_0]) {
           display_v("", line + ((data_l)data_a[0]).line, column + 1, 1, 'W');
         } // if ("OUTPUT" == program_s)
 
@@ -580,9 +580,9 @@ public partial class program_l {
 
   bool data_set_b(ref string s_sr) {
     char type_c =  ' ';
-    Context.prog_word_b(ref s_sr, "\t");
+    z_n.prog_word_b(ref s_sr, "\t");
     if ("" == s_sr) return true;
-    if (!Context.edit_b(ref s_sr, s_sr)) return false;
+    if (!z_n.edit_b(ref s_sr, s_sr)) return false;
     if ("" == s_sr) return true;
     if ('$' == s_sr[0]) {
       if (!set_data_b(ref s_sr, ref type_c, s_sr)) return false;
@@ -627,13 +627,13 @@ public partial class program_l {
 
   public bool exit_b(string s_si, string cmd_si) {
     int x =  now_cnt;
-    if (Context.equal_b(now_kind_s, "SET", "DATA", "START") &&
+    if (z_n.equal_b(now_kind_s, "SET", "DATA", "START") &&
         find_name_b(ref x, ref now_n, s_si, now_a) &&
         (x != now_cnt || "EXIT" == cmd_si)) {
       exit_cnt =  x;
       return true;
     } // if (
-    Context.err_s =  cmd_si + "[" + s_si + "] Error";
+    z_n.err_s =  cmd_si + "[" + s_si + "] Error";
     return false;
   } // public bool exit_b(string s_si, string cmd_si)
 

@@ -1282,9 +1282,9 @@ private void mouse_up_v(object o_i,MouseEventArgs e_i)
     else if(z_n.program_n.click_data_bottom == y_mouse_down)
     {
         if(("OUTPUT" == z_n.program_n.program_s 
-       && 0 != z_n.program_n.CONTROL_IX[z_n.program_n.ControlOutputMarker]
+       && 0 != z_n.program_n.CONTROL_IX[z_n.program_n.C_0]
            || ("INPUT" == z_n.program_n.program_s 
-       && 0 != z_n.program_n.CONTROL_IX[z_n.program_n.ControlSkipAddPages]))
+       && 0 != z_n.program_n.CONTROL_IX[z_n.program_n.C_2]))
            && z_n.program_n.line_now
               + z_n.program_n.page_now * z_n.program_n.form_max + 1
             > z_n.program_n.record_max)
@@ -1309,9 +1309,9 @@ private void mouse_up_v(object o_i,MouseEventArgs e_i)
     }
     cnt = line_cnt + (column_cnt - 1) *z_n.program_n.line_occurs;
     if(("OUTPUT" == z_n.program_n.program_s 
-         && 0 != z_n.program_n.CONTROL_IX[z_n.program_n.ControlOutputMarker] 
+         && 0 != z_n.program_n.CONTROL_IX[z_n.program_n.C_0] 
      || ("INPUT" == z_n.program_n.program_s 
-         && 0 != z_n.program_n.CONTROL_IX[z_n.program_n.ControlSkipAddPages])
+         && 0 != z_n.program_n.CONTROL_IX[z_n.program_n.C_2])
         ) 
         && cnt + (z_n.program_n.page_now-1) * z_n.program_n.form_max
            > z_n.program_n.record_max)
@@ -1328,7 +1328,7 @@ private void mouse_up_v(object o_i,MouseEventArgs e_i)
     {
        if(z_n.program_n.set_input_start != z_n.program_n.now_cnt
          || ("OUTPUT" == z_n.program_n.program_s
-          && 0 == z_n.program_n.CONTROL_IX[z_n.program_n.ControlOutputMarker]))
+          && 0 == z_n.program_n.CONTROL_IX[z_n.program_n.C_0]))
        {
            goto L4;
        }
@@ -1343,7 +1343,7 @@ private void mouse_up_v(object o_i,MouseEventArgs e_i)
         key_down_single_v(Keys.None,false,false,false);
     }
     else if("INPUT" == z_n.program_n.program_s
-        && 0 != z_n.program_n.CONTROL_IX[z_n.program_n.ControlOutputMarker])
+        && 0 != z_n.program_n.CONTROL_IX[z_n.program_n.C_0])
     {
         key_press_v('0');
         goto L4;

@@ -14,9 +14,9 @@ public partial class program_l {
       ----------------*/
 
     public bool fetch_b() {
-        string p_title_s = "";
-        char delim_c = ' ';
-        char delim2_c = ' ';
+        string dot_name_s = "";
+        char dummy_type_c = ' ';
+        char old_type_c = ' ';
         int j = 0;
         int tmp_i = 0;
 
@@ -39,14 +39,14 @@ public partial class program_l {
         data_start = 1; // output(skip START)
         set_start = 0;
 
-        char[] c_split = { '+', '-' };
+        char[] sign_cx = { '+', '-' };
         string kind_s = "";
         string s1_s = "";
         string s2_s = "";
         string s3_s = "";
-        int i92 = 0;
+        int title_length_i = 0;
 
-        Context.prog_save_s = "";
+        z_n.prog_save_s = "";
 
         sw_data = SW_NON;
         sw_comment = 0;
@@ -80,8 +80,8 @@ public partial class program_l {
         sw_set_key_input_b = false;
         page_now = page_max = 0;
         line_now = 1;
-        line_max = form_y_max = Context.Y_MAX;
-        scroll_cnt_max = form_right_max = form_x_max = column_max = Context.X_MAX;
+        line_max = form_y_max = z_n.Y_MAX;
+        scroll_cnt_max = form_right_max = form_x_max = column_max = z_n.X_MAX;
 
         program_s = "";
         w_data_dummy_s = "";
@@ -91,95 +91,95 @@ public partial class program_l {
         jan_s = "";
         full_size_s = "";
         page_s = "";
-        Context.sw_program = -1;
+        z_n.sw_program = -1;
 
-        if (Context.equal_b(Context.program_c, 'M', 'T')) {
+        if (z_n.equal_b(z_n.program_c, 'M', 'T')) {
             program_no = 1;
             program_s = "NOT";
         }
         else program_no = 0;
 
-        if ('T' == Context.program_c) {
-            job_permission_default_s = job_permission_s = sql_permission_s = Context.menu_permission_s;
+        if ('T' == z_n.program_c) {
+            job_permission_default_s = job_permission_s = sql_permission_s = z_n.menu_permission_s;
             sw_data = SW_ETC;
-            section_data_n = w_data_n = (data_l)EtcItems[BEGIN];
+            section_data_n = w_data_n = (data_l)etc_a[BEGIN];
             program_s = "NOT";
         }
 
     TOP:;
         j = 0;
 
-        if (0 == copy_end_a.Count && program_cnt >= Context.program_a_max) {
+        if (0 == copy_end_a.Count && program_cnt >= z_n.program_a_max) {
             if ("" != join_cmd_s) join_after_v();
-            Context.prog_s = seq_s = file_no_s = "";
+            z_n.prog_s = seq_s = file_no_s = "";
             goto MAIN;
         }
 
-        file_no_s = (string)Context.program_a[program_cnt];
+        file_no_s = (string)z_n.program_a[program_cnt];
 
         seq_s = ((string)
-                 Context.program_a[program_cnt + 1]).Trim();
-        Context.prog_s = ((string)
-                     Context.program_a[program_cnt + 2]).Trim();
+                 z_n.program_a[program_cnt + 1]).Trim();
+        z_n.prog_s = ((string)
+                     z_n.program_a[program_cnt + 2]).Trim();
 
         if (0 != repeat0_cnt) {
-            Context.prog_s = Context.prog_s.Replace("$$", repeat0_cnt.ToString())
+            z_n.prog_s = z_n.prog_s.Replace("$$", repeat0_cnt.ToString())
                                 .Replace("$-", (repeat0_cnt - 1).ToString())
                                 .Replace("$+", (repeat0_cnt + 1).ToString());
         }
         else if (0 != repeat2_cnt) {
-            Context.prog_s = Context.prog_s.Replace("$$", repeat2_cnt.ToString())
+            z_n.prog_s = z_n.prog_s.Replace("$$", repeat2_cnt.ToString())
                                 .Replace("$-", (repeat2_cnt - 1).ToString())
                                 .Replace("$+", (repeat2_cnt + 1).ToString());
         }
         if (0 != repeat_cnt) {
-            Context.prog_s = Context.prog_s.Replace("##", repeat_cnt.ToString())
+            z_n.prog_s = z_n.prog_s.Replace("##", repeat_cnt.ToString())
                                 .Replace("#-", (repeat_cnt - 1).ToString())
                                 .Replace("#+", (repeat_cnt + 1).ToString());
         }
-        Context.prog_s = Context.prog_s.Replace("~~", Context.menu_permission_s);
+        z_n.prog_s = z_n.prog_s.Replace("~~", z_n.menu_permission_s);
 
-        Context.prog = 0;
+        z_n.prog = 0;
 
         for (; ; ) {
-            if (Context.prog_left_b("*")) goto NEXT_PROGRAM;
+            if (z_n.prog_left_b("*")) goto NEXT_PROGRAM;
 
-            if (Context.prog_left_b("COMMENT_BEGIN")) {
+            if (z_n.prog_left_b("COMMENT_BEGIN")) {
                 sw_comment = 1;
                 goto NEXT_PROGRAM;
             }
-            if (Context.prog_left_b("COMMENT_END")) {
+            if (z_n.prog_left_b("COMMENT_END")) {
                 sw_comment = 0;
                 goto NEXT_PROGRAM;
             }
 
-            if (1 != sw_comment && Context.prog_left_b("=")) {
+            if (1 != sw_comment && z_n.prog_left_b("=")) {
 
                 if ("" == program_s) goto NEXT_PROGRAM;
 
                 if (SW_NON == sw_data) {
 
-                    Context.err_s = "Not after DATA=,SET=,SQL=,START,STOP_BEFORE,STOP_AFTER,BEGIN_END,END";
+                    z_n.err_s = "Not after DATA=,SET=,SQL=,START,STOP_BEFORE,STOP_AFTER,BEGIN_END,END";
                     goto ERROR;
                 }
 
-                section_data_n.section2_s += Context.prog_s.Substring(Context.prog) + Environment.NewLine;
+                section_data_n.section2_s += z_n.prog_s.Substring(z_n.prog) + Environment.NewLine;
 
                 if (SW_BEGIN_END == sw_data) {
-                    data_l data_n = (data_l)EtcItems[END];
-                    data_n.section2_s += Context.prog_s.Substring(Context.prog) + Environment.NewLine;
+                    data_l data_n = (data_l)etc_a[END];
+                    data_n.section2_s += z_n.prog_s.Substring(z_n.prog) + Environment.NewLine;
                 }
 
                 goto NEXT_PROGRAM;
             }
 
-            if (Context.prog_left_b("%")) {
+            if (z_n.prog_left_b("%")) {
                 data_l data_n = null;
 
-                i = Context.prog_s.IndexOfAny(c_split, Context.prog);
-                if (Context.equal_b(i, -1, Context.prog)) goto ERROR;
-                kind_s = Context.prog_s.Substring(Context.prog, i - Context.prog);
-                if (Context.get_name_b(ref data_n, Context.sw_a, kind_s)) {
+                i = z_n.prog_s.IndexOfAny(sign_cx, z_n.prog);
+                if (z_n.equal_b(i, -1, z_n.prog)) goto ERROR;
+                kind_s = z_n.prog_s.Substring(z_n.prog, i - z_n.prog);
+                if (z_n.get_name_b(ref data_n, z_n.sw_a, kind_s)) {
                     kind_s = data_n.data_s;
                     if ("-" != kind_s) kind_s = "+";
                 }
@@ -187,68 +187,68 @@ public partial class program_l {
                     kind_s = "+";
                 }
 
-                Context.prog = i + 1;
+                z_n.prog = i + 1;
 
-                if (Context.prog_s[i] == kind_s[0]) goto MATCH;
+                if (z_n.prog_s[i] == kind_s[0]) goto MATCH;
 
                 goto UNMATCH;
             }
 
             // #Check
-            i = Context.prog;
-            for (; Context.prog_s.Length > i
-                  && '0' <= Context.prog_s[i]
-                  && '9' >= Context.prog_s[i]; i++) ;
-            if (i != Context.prog) {
-                if (2 == (i = sw_check_b(i - Context.prog,
-                                           repeat_cnt.ToString("D" + (i - Context.prog)) ?? "", ""))) goto MATCH;
+            i = z_n.prog;
+            for (; z_n.prog_s.Length > i
+                  && '0' <= z_n.prog_s[i]
+                  && '9' >= z_n.prog_s[i]; i++) ;
+            if (i != z_n.prog) {
+                if (2 == (i = sw_check_b(i - z_n.prog,
+                                           repeat_cnt.ToString("D" + (i - z_n.prog)) ?? "", ""))) goto MATCH;
                 if (1 == i) goto UNMATCH;
             }
 
             // $Check
-            if (Context.prog_left_b("$")) {
-                i = Context.prog;
-                for (; Context.prog_s.Length > i
-                        && '0' <= Context.prog_s[i]
-                        && '9' >= Context.prog_s[i]; i++) ;
-                if (i != Context.prog) {
+            if (z_n.prog_left_b("$")) {
+                i = z_n.prog;
+                for (; z_n.prog_s.Length > i
+                        && '0' <= z_n.prog_s[i]
+                        && '9' >= z_n.prog_s[i]; i++) ;
+                if (i != z_n.prog) {
                     if (0 != repeat0_cnt) {
-                        if (2 == (i = sw_check_b(i - Context.prog,
-                                                   repeat0_cnt.ToString("D" + (i - Context.prog)) ?? "", ""))) goto MATCH;
-                    } else if (2 == (i = sw_check_b(i - Context.prog,
-                                                    repeat2_cnt.ToString("D" + (i - Context.prog)) ?? "", ""))) goto MATCH;
+                        if (2 == (i = sw_check_b(i - z_n.prog,
+                                                   repeat0_cnt.ToString("D" + (i - z_n.prog)) ?? "", ""))) goto MATCH;
+                    } else if (2 == (i = sw_check_b(i - z_n.prog,
+                                                    repeat2_cnt.ToString("D" + (i - z_n.prog)) ?? "", ""))) goto MATCH;
                     if (1 == i) goto UNMATCH;
                 }
             }
 
-            if (2 == (i = sw_check_b(1, Context.OS_S, Context.db_s))) goto MATCH;
+            if (2 == (i = sw_check_b(1, z_n.OS_S, z_n.db_s))) goto MATCH;
             if (1 == i) goto UNMATCH;
-            if (2 == (i = sw_check_b(2, Context.lang_s, ""))) goto MATCH;
+            if (2 == (i = sw_check_b(2, z_n.lang_s, ""))) goto MATCH;
             if (1 == i) goto UNMATCH;
             if (2 == (i = sw_check_b(3, program_s, ""))) goto MATCH;
             if (1 == i) goto UNMATCH;
-            if (2 == (i = sw_check_b(4, Context.test_s, ""))) goto MATCH;
+            if (2 == (i = sw_check_b(4, z_n.test_s, ""))) goto MATCH;
             if (1 == i) goto UNMATCH;
             if (2 == (i = sw_check_b(5, program_s, ""))) goto MATCH;
             if (1 == i) goto UNMATCH;
             if (2 == (i = sw_check_b(6, program_s, ""))) goto MATCH;
             if (1 == i) goto UNMATCH;
 
-            if (2 == (i = sw_check_b(10, "MENU_" + Context.menu_kind_s, ""))) goto MATCH;
+            if (2 == (i = sw_check_b(10, "MENU_" + z_n.menu_kind_s, ""))) goto MATCH;
             if (1 == i) goto UNMATCH;
-            if (2 == (i = sw_check_b(11, "MENU_" + Context.menu_kind_s, ""))) goto MATCH;
+            if (2 == (i = sw_check_b(11, "MENU_" + z_n.menu_kind_s, ""))) goto MATCH;
             if (1 == i) goto UNMATCH;
 
             if (1 == sw_comment || 1 == j) goto NEXT_PROGRAM;
             goto COMMAND;
 
         MATCH:;
-            if (Context.prog_left_b("|")) j = 2;
+            if (z_n.prog_left_b("|")) j = 2;
             else j = 0;
             continue;
 
         UNMATCH:;
-            if (Context.prog_left_b("|")) {
+            if (z_n.prog_left_b("|")) {
                 if (0 == j) j = 1;
             }
             else {
@@ -260,45 +260,45 @@ public partial class program_l {
 
     COMMAND:;
         if ("" != program_s) {
-            if (Context.prog_left_b("START")) {
+            if (z_n.prog_left_b("START")) {
                 sw_data = SW_START;
                 section_data_n = w_data_n = (data_l)data_a[START];
                 goto NEXT_PROGRAM;
             }
-            else if (Context.prog_left_b("STOP_BEFORE")) {
+            else if (z_n.prog_left_b("STOP_BEFORE")) {
                 sw_data = SW_ETC;
-                section_data_n = w_data_n = (data_l)EtcItems[STOP_BEFORE];
+                section_data_n = w_data_n = (data_l)etc_a[STOP_BEFORE];
                 goto NEXT_PROGRAM;
             }
-            else if (Context.prog_left_b("STOP_AFTER") || Context.prog_left_b("STOP")) {
+            else if (z_n.prog_left_b("STOP_AFTER") || z_n.prog_left_b("STOP")) {
                 sw_data = SW_ETC;
-                section_data_n = w_data_n = (data_l)EtcItems[STOP_AFTER];
+                section_data_n = w_data_n = (data_l)etc_a[STOP_AFTER];
                 goto NEXT_PROGRAM;
             }
 
-            else if (Context.prog_left_b("BEGIN_END")) {
+            else if (z_n.prog_left_b("BEGIN_END")) {
                 sw_data = SW_BEGIN_END;
-                section_data_n = w_data_n = (data_l)EtcItems[BEGIN];
+                section_data_n = w_data_n = (data_l)etc_a[BEGIN];
                 goto NEXT_PROGRAM;
             }
-            else if (Context.prog_left_b("BEGIN")) {
+            else if (z_n.prog_left_b("BEGIN")) {
                 sw_data = SW_ETC;
-                section_data_n = w_data_n = (data_l)EtcItems[BEGIN];
+                section_data_n = w_data_n = (data_l)etc_a[BEGIN];
                 goto NEXT_PROGRAM;
             }
-            else if (Context.prog_left_b("END")) {
+            else if (z_n.prog_left_b("END")) {
                 sw_data = SW_ETC;
-                section_data_n = w_data_n = (data_l)EtcItems[END];
+                section_data_n = w_data_n = (data_l)etc_a[END];
                 goto NEXT_PROGRAM;
             }
-            else if (Context.prog_left_b("COLOR")) {
+            else if (z_n.prog_left_b("COLOR")) {
                 sw_data = SW_ETC;
-                section_data_n = w_data_n = (data_l)EtcItems[COLOR];
+                section_data_n = w_data_n = (data_l)etc_a[COLOR];
                 goto NEXT_PROGRAM;
             }
         }
 
-        if (!Context.prog_word_b(ref cmd_s, "=")) {
+        if (!z_n.prog_word_b(ref cmd_s, "=")) {
             if ("" == program_s) goto NEXT_PROGRAM;
         }
         else {
@@ -308,13 +308,13 @@ public partial class program_l {
             if ("JOIN_KEY" == cmd_s) {
                 if ("" == program_s) goto NEXT_PROGRAM;
                 if ("" == join_cmd_s || "COMMA" == join_cmd_s) {
-                    Context.err_s = "\"INNER=,LEFT=,RIGHT=,FULL=\" is not found";
+                    z_n.err_s = "\"INNER=,LEFT=,RIGHT=,FULL=\" is not found";
                     goto ERROR;
                 }
-                join_key_s += Context.prog_s.Substring(Context.prog).Trim();
-                Lines = join_key_s.Split(',');
-                if (Lines.Length > join_key_my_a.Count) {
-                    Context.err_s = "INDEX COUNT(" + join_key_my_a.Count + ") OVER";
+                join_key_s += z_n.prog_s.Substring(z_n.prog).Trim();
+                sx = join_key_s.Split(',');
+                if (sx.Length > join_key_my_a.Count) {
+                    z_n.err_s = "INDEX COUNT(" + join_key_my_a.Count + ") OVER";
                     goto ERROR;
                 }
                 goto NEXT_PROGRAM;
@@ -322,10 +322,10 @@ public partial class program_l {
             else if ("JOIN_ON" == cmd_s || "JOIN_WHERE" == cmd_s) {
                 if ("" == program_s) goto NEXT_PROGRAM;
                 if ("" == join_cmd_s || "COMMA" == join_cmd_s) {
-                    Context.err_s = "\"INNER=,LEFT=,RIGHT=,FULL=\" is not found";
+                    z_n.err_s = "\"INNER=,LEFT=,RIGHT=,FULL=\" is not found";
                     goto ERROR;
                 }
-                join_on_s += ("" == join_on_s ? "" : Environment.NewLine) + Context.prog_s.Substring(Context.prog);
+                join_on_s += ("" == join_on_s ? "" : Environment.NewLine) + z_n.prog_s.Substring(z_n.prog);
                 goto NEXT_PROGRAM;
             }
 
@@ -334,43 +334,43 @@ public partial class program_l {
             switch (cmd_s) {
 
                 case "COPY":
-                    Context.edit_b(ref Context.prog_s, Context.prog_s);
+                    z_n.edit_b(ref z_n.prog_s, z_n.prog_s);
                     if (!data_set_b(ref name_copy_s)) goto ERROR;
-                    Context.space_cut_v(ref name_copy_s);
+                    z_n.space_cut_v(ref name_copy_s);
                     if (-1 == (i = name_a.IndexOf(name_copy_s))) {
                         if (name_copy_s.StartsWith("@")) {
-                            if (-1 == (i = Context.copy_etc_name_a.IndexOf(name_copy_s))) {
+                            if (-1 == (i = z_n.copy_etc_name_a.IndexOf(name_copy_s))) {
 
-                                if (0 != Context.sql_n.sql_dbo_zzzz("SELECT '9'," + Context.db_n.substr_s
+                                if (0 != z_n.sql_n.sql_dbo_zzzz("SELECT '9'," + z_n.db_n.substr_s
                                                               + "(ZZZZ_KEY2,26,5),ZZZZ_ETC FROM "
-                                                              + Context.sql_n.m_real_dbo_zzzz_s()
+                                                              + z_n.sql_n.m_real_dbo_zzzz_s()
                                                               + "_ETC_TABLE WHERE ZZZZ_KEY1='ZZZZ_COPY' AND RTRIM("
-                                                              + Context.db_n.substr_s
+                                                              + z_n.db_n.substr_s
                                                               + "(ZZZZ_KEY2,1,25))='"
                                                               + name_copy_s.Substring(1).Replace("'", "''") + "' AND Z_CANCEL=' ' ORDER BY 2")) {
-                                    Context.err_s = "REAL ZZZZ_ETC_TABLE(ZZZZ_COPY)\"" + name_copy_s.Substring(1) + "\" is program error";
+                                    z_n.err_s = "REAL ZZZZ_ETC_TABLE(ZZZZ_COPY)\"" + name_copy_s.Substring(1) + "\" is program error";
                                     goto ERROR;
                                 }
 
-                                if (0 == Context.sql_n.sql_a.Count) {
-                                    Context.err_s = "REAL ZZZZ_ETC_TABLE(ZZZZ_COPY)\"" + name_copy_s.Substring(1) + "\" is not found";
+                                if (0 == z_n.sql_n.sql_a.Count) {
+                                    z_n.err_s = "REAL ZZZZ_ETC_TABLE(ZZZZ_COPY)\"" + name_copy_s.Substring(1) + "\" is not found";
                                     goto ERROR;
                                 }
 
-                                Context.copy_etc_name_a.Add(name_copy_s);
-                                Context.copy_etc_start_a.Add(Context.program_a.Count);
-                                for (i = 0; i < Context.sql_n.sql_a.Count; i++) Context.program_a.Add(Context.sql_n.sql_a[i]);
-                                Context.sql_n.sql_a.Clear();
-                                Context.copy_etc_end_a.Add(Context.program_a.Count);
-                                i = Context.copy_etc_end_a.Count - 1;
+                                z_n.copy_etc_name_a.Add(name_copy_s);
+                                z_n.copy_etc_start_a.Add(z_n.program_a.Count);
+                                for (i = 0; i < z_n.sql_n.sql_a.Count; i++) z_n.program_a.Add(z_n.sql_n.sql_a[i]);
+                                z_n.sql_n.sql_a.Clear();
+                                z_n.copy_etc_end_a.Add(z_n.program_a.Count);
+                                i = z_n.copy_etc_end_a.Count - 1;
                             }
-                            name_a.Add(Context.copy_etc_name_a[i]);
-                            name_start_a.Add(Context.copy_etc_start_a[i]);
-                            name_end_a.Add(Context.copy_etc_end_a[i]);
+                            name_a.Add(z_n.copy_etc_name_a[i]);
+                            name_start_a.Add(z_n.copy_etc_start_a[i]);
+                            name_end_a.Add(z_n.copy_etc_end_a[i]);
                             i = name_end_a.Count - 1;
                         }
                         else {
-                            Context.err_s = "\"NAME=" + name_copy_s + "\" is not found";
+                            z_n.err_s = "\"NAME=" + name_copy_s + "\" is not found";
                             goto ERROR;
                         }
                     }
@@ -382,9 +382,9 @@ public partial class program_l {
 
                 case "DICTIONARY":
                     if ("" == program_s) goto NEXT_PROGRAM;
-                    Context.edit_b(ref Context.prog_s, Context.prog_s);
+                    z_n.edit_b(ref z_n.prog_s, z_n.prog_s);
                     if (!data_set_b(ref kind_s)) goto ERROR;
-                    if (0 != Context.sql_n.set_dictionary(table_a, kind_s)) goto ERROR;
+                    if (0 != z_n.sql_n.set_dictionary(table_a, kind_s)) goto ERROR;
                     goto NEXT_PROGRAM;
 
                 case "FORM0":
@@ -394,25 +394,25 @@ public partial class program_l {
 
                 case "FORM1":
                     if ("" == program_s) goto NEXT_PROGRAM;
-                    form_a.Add(Context.prog_s.Substring(Context.prog));
+                    form_a.Add(z_n.prog_s.Substring(z_n.prog));
                     sw_form = 1;
                     goto NEXT_PROGRAM;
 
                 case "FORM2":
                     if ("" == program_s) goto NEXT_PROGRAM;
                     if (1 != sw_form) {
-                        Context.err_s = "Not after FORM0,FORM1 =";
+                        z_n.err_s = "Not after FORM0,FORM1 =";
                         goto ERROR;
                     }
-                    form_a[form_a.Count - 1] = (string)form_a[form_a.Count - 1] + Context.prog_s.Substring(Context.prog);
+                    form_a[form_a.Count - 1] = (string)form_a[form_a.Count - 1] + z_n.prog_s.Substring(z_n.prog);
                     sw_form = 0;
                     goto NEXT_PROGRAM;
 
                 case "LINE":
                     if ("" == program_s) goto NEXT_PROGRAM;
-                    Context.edit_b(ref Context.prog_s, Context.prog_s);
+                    z_n.edit_b(ref z_n.prog_s, z_n.prog_s);
                     if (!data_set_b(ref kind_s)) goto ERROR;
-                    if (!Context.to_int_b(ref i, kind_s, '0')) goto ERROR;
+                    if (!z_n.to_int_b(ref i, kind_s, '0')) goto ERROR;
                     line_default = i;
                     goto NEXT_PROGRAM;
 
@@ -420,7 +420,7 @@ public partial class program_l {
 
                     if (0 != name2_start) {
                         if (name2_start == program_cnt) {
-                            Context.err_s = "NAME=" + name2_name_s + " is Space";
+                            z_n.err_s = "NAME=" + name2_name_s + " is Space";
                             goto ERROR;
                         }
                         name_a.Add(name2_name_s);
@@ -430,7 +430,7 @@ public partial class program_l {
                     }
                     if (0 != name_start) {
                         if (name_start == program_cnt) {
-                            Context.err_s = "NAME=" + name_name_s + " is Space";
+                            z_n.err_s = "NAME=" + name_name_s + " is Space";
                             goto ERROR;
                         }
                         name_a.Add(name_name_s);
@@ -438,11 +438,11 @@ public partial class program_l {
                         name_end_a.Add(program_cnt);
                         name_start = 0;
                     }
-                    Context.edit_b(ref Context.prog_s, Context.prog_s);
+                    z_n.edit_b(ref z_n.prog_s, z_n.prog_s);
                     if (!data_set_b(ref name_name_s)) goto ERROR;
-                    Context.space_cut_v(ref name_name_s);
+                    z_n.space_cut_v(ref name_name_s);
                     if (-1 != name_a.IndexOf(name_name_s)) {
-                        Context.err_s = "Same NAME=" + name_name_s + " is found";
+                        z_n.err_s = "Same NAME=" + name_name_s + " is found";
                         goto ERROR;
                     }
                     if ("" != name_name_s) name_start = program_cnt + 3;
@@ -453,7 +453,7 @@ public partial class program_l {
 
                     if (0 != name2_start) {
                         if (name2_start == program_cnt) {
-                            Context.err_s = "NAME=" + name2_name_s + " is Space";
+                            z_n.err_s = "NAME=" + name2_name_s + " is Space";
                             goto ERROR;
                         }
                         name_a.Add(name2_name_s);
@@ -461,11 +461,11 @@ public partial class program_l {
                         name_end_a.Add(program_cnt);
                         name2_start = 0;
                     }
-                    Context.edit_b(ref Context.prog_s, Context.prog_s);
+                    z_n.edit_b(ref z_n.prog_s, z_n.prog_s);
                     if (!data_set_b(ref name2_name_s)) goto ERROR;
-                    Context.space_cut_v(ref name2_name_s);
+                    z_n.space_cut_v(ref name2_name_s);
                     if (-1 != name_a.IndexOf(name2_name_s) || "" != name2_name_s && name_name_s == name2_name_s) {
-                        Context.err_s = "Same name=" + name2_name_s + " is found";
+                        z_n.err_s = "Same name=" + name2_name_s + " is found";
                         goto ERROR;
                     }
                     if ("" != name2_name_s) name2_start = program_cnt + 3;
@@ -474,61 +474,61 @@ public partial class program_l {
                 case "PERMISSION":
                 case "JOB_PERMISSION":
                     if ("" == program_s) goto NEXT_PROGRAM;
-                    if ('M' == Context.program_c) {
-                        Context.err_s = "menu not use";
+                    if ('M' == z_n.program_c) {
+                        z_n.err_s = "menu not use";
                         goto ERROR;
                     }
-                    Context.edit_b(ref Context.prog_s, Context.prog_s);
+                    z_n.edit_b(ref z_n.prog_s, z_n.prog_s);
                     if (!data_set_b(ref kind_s)) goto ERROR;
                     if (4 != kind_s.Length) {
-                        Context.err_s = "JOB_PERMISSION \"" + kind_s + "\"is not right(Length!=4)";
+                        z_n.err_s = "JOB_PERMISSION \"" + kind_s + "\"is not right(Length!=4)";
                         goto ERROR;
                     }
-                    if (!Context.menu_check_b("JOB_PERMISSION=", 0)) goto ERROR;
+                    if (!z_n.menu_check_b("JOB_PERMISSION=", 0)) goto ERROR;
                     job_permission_default_s = job_permission_s = sql_permission_s = kind_s;
                     goto NEXT_PROGRAM;
 
                 case "PROGRAM":
-                    if ('M' == Context.program_c) {
-                        Context.err_s = "menu not use";
+                    if ('M' == z_n.program_c) {
+                        z_n.err_s = "menu not use";
                         goto ERROR;
                     }
-                    if (program_no == Context.program_list_n.a.Count) {
+                    if (program_no == z_n.program_list_n.a.Count) {
                         sw_program_next = 1;
                         goto MAIN;
                     }
                     program_no++;
-                    if (program_no < Context.program_list_n.a.Count) goto NEXT_PROGRAM;
+                    if (program_no < z_n.program_list_n.a.Count) goto NEXT_PROGRAM;
 
-                    job_permission_default_s = job_permission_s = sql_permission_s = Context.menu_permission_s;
-                    Lines = Context.prog_s.Substring(Context.prog).Split(',');
+                    job_permission_default_s = job_permission_s = sql_permission_s = z_n.menu_permission_s;
+                    sx = z_n.prog_s.Substring(z_n.prog).Split(',');
 
-                    program_s = Lines[0].Trim().ToUpper();
-                    if ("" == program_s) program_s = Context.menu_kind_s;
+                    program_s = sx[0].Trim().ToUpper();
+                    if ("" == program_s) program_s = z_n.menu_kind_s;
                     if (program_s != "OUTPUT" && program_s != "INPUT" && program_s != "NOT") {
-                        Context.err_s = "Not in['OUTPUT','INPUT','NOT']";
+                        z_n.err_s = "Not in['OUTPUT','INPUT','NOT']";
                         goto ERROR;
                     }
                     if (program_s == ("INPUT")) data_start = 0;
 
                     sw_data = SW_ETC;
-                    section_data_n = w_data_n = (data_l)EtcItems[BEGIN];
-                    SelectColumns = Context.inp_out_s;
-                    Context.set_name_data_b(Context.sw_a, "Z_CANCEL_SELECT", ("OUTPUT" == program_s) ? "-" : "+");
-                    Context.set_name_data_b(Context.sw_a, "Z_CANCEL_WHERE", ("OUTPUT" == program_s) ? "+" : "-");
-                    Context.set_name_data_b(Context.sw_a, "ZZZZ_SQL_SELECT", "+");
-                    Context.set_name_data_b(Context.sw_a, "ZZZZ_SQL_FROM", "+");
-                    Context.set_name_data_b(Context.sw_a, "ZZZZ_SQL_LEFT", "+");
-                    Context.set_name_data_b(Context.sw_a, "ZZZZ_SQL_WHERE", "+");
-                    Context.set_name_data_b(Context.sw_a, "ZZZZ_SQL_GROUP", "+");
-                    Context.set_name_data_b(Context.sw_a, "ZZZZ_SQL_HAVING", "+");
-                    Context.set_name_data_b(Context.sw_a, "ZZZZ_SQL_ORDER", "+");
+                    section_data_n = w_data_n = (data_l)etc_a[BEGIN];
+                    sel_s = z_n.inp_out_s;
+                    z_n.set_name_data_b(z_n.sw_a, "Z_CANCEL_SELECT", ("OUTPUT" == program_s) ? "-" : "+");
+                    z_n.set_name_data_b(z_n.sw_a, "Z_CANCEL_WHERE", ("OUTPUT" == program_s) ? "+" : "-");
+                    z_n.set_name_data_b(z_n.sw_a, "ZZZZ_SQL_SELECT", "+");
+                    z_n.set_name_data_b(z_n.sw_a, "ZZZZ_SQL_FROM", "+");
+                    z_n.set_name_data_b(z_n.sw_a, "ZZZZ_SQL_LEFT", "+");
+                    z_n.set_name_data_b(z_n.sw_a, "ZZZZ_SQL_WHERE", "+");
+                    z_n.set_name_data_b(z_n.sw_a, "ZZZZ_SQL_GROUP", "+");
+                    z_n.set_name_data_b(z_n.sw_a, "ZZZZ_SQL_HAVING", "+");
+                    z_n.set_name_data_b(z_n.sw_a, "ZZZZ_SQL_ORDER", "+");
 
-                    if (2 < Lines.Length) {
-                        table_alias_s = Context.alias_s(Lines[1].Trim());
-                        table_s = Lines[2].Trim();
+                    if (2 < sx.Length) {
+                        table_alias_s = z_n.alias_s(sx[1].Trim());
+                        table_s = sx[2].Trim();
                         if (table_alias_s.StartsWith("S")) {
-                            Context.err_s = "\"" + table_alias_s + "\" is not right(S...)";
+                            z_n.err_s = "\"" + table_alias_s + "\" is not right(S...)";
                             goto ERROR;
                         }
                         join_alias_my_a.Add(table_alias_s);
@@ -537,8 +537,8 @@ public partial class program_l {
 
                         keep_alias_a.Add(table_alias_s);
                         keep_table_a.Add(table_s);
-                        if (0 != Context.sql_n.set_table(table_a, "&" + table_alias_s, Context.edit_s(table_s), UserName)) goto ERROR;
-                        if ("0" == Context.sql_n.z_value_sx[0]) Context.set_name_data_b(Context.sw_a, "Z_CANCEL_WHERE", "-");
+                        if (0 != z_n.sql_n.set_table(table_a, "&" + table_alias_s, z_n.edit_s(table_s), usr_s)) goto ERROR;
+                        if ("0" == z_n.sql_n.z_value_sx[0]) z_n.set_name_data_b(z_n.sw_a, "Z_CANCEL_WHERE", "-");
                     }
                     goto NEXT_PROGRAM;
 
@@ -547,14 +547,14 @@ public partial class program_l {
                     repeat2_cnt = repeat2_max = repeat2_start = 0;
                     if (repeat_cnt < repeat_max) goto REPEAT;
                     repeat_cnt = repeat_max = repeat_start = 0;
-                    Context.edit_b(ref Context.prog_s, Context.prog_s);
+                    z_n.edit_b(ref z_n.prog_s, z_n.prog_s);
                     if (!data_set_b(ref kind_s)) goto ERROR;
-                    Context.space_cut_v(ref kind_s);
+                    z_n.space_cut_v(ref kind_s);
 
-                    Lines = kind_s.Split(',');
+                    sx = kind_s.Split(',');
                     i = 0; k = 1;
-                    if (0 < Lines.Length && !compute_b(ref i, Lines[0])) goto ERROR;
-                    if (1 < Lines.Length && !compute_b(ref k, Lines[1])) goto ERROR;
+                    if (0 < sx.Length && !compute_b(ref i, sx[0])) goto ERROR;
+                    if (1 < sx.Length && !compute_b(ref k, sx[1])) goto ERROR;
                     if (!(i < k)) {
                         repeat_max = i;
                         repeat_cnt = k;
@@ -569,14 +569,14 @@ public partial class program_l {
                     repeat_cnt = repeat_max = repeat_start = 0;
                     if (repeat0_cnt < repeat0_max) goto REPEAT0;
                     repeat0_cnt = repeat0_max = repeat0_start = 0;
-                    Context.edit_b(ref Context.prog_s, Context.prog_s);
+                    z_n.edit_b(ref z_n.prog_s, z_n.prog_s);
                     if (!data_set_b(ref kind_s)) goto ERROR;
-                    Context.space_cut_v(ref kind_s);
+                    z_n.space_cut_v(ref kind_s);
 
-                    Lines = kind_s.Split(',');
+                    sx = kind_s.Split(',');
                     i = 0; k = 1;
-                    if (0 < Lines.Length && !compute_b(ref i, Lines[0])) goto ERROR;
-                    if (1 < Lines.Length && !compute_b(ref k, Lines[1])) goto ERROR;
+                    if (0 < sx.Length && !compute_b(ref i, sx[0])) goto ERROR;
+                    if (1 < sx.Length && !compute_b(ref k, sx[1])) goto ERROR;
                     if (!(i < k)) {
                         repeat0_max = i;
                         repeat0_cnt = k;
@@ -587,14 +587,14 @@ public partial class program_l {
                 case "REPEAT2":
                     if (repeat2_cnt < repeat2_max) goto REPEAT2;
                     repeat2_cnt = repeat2_max = repeat2_start = 0;
-                    Context.edit_b(ref Context.prog_s, Context.prog_s);
+                    z_n.edit_b(ref z_n.prog_s, z_n.prog_s);
                     if (!data_set_b(ref kind_s)) goto ERROR;
-                    Context.space_cut_v(ref kind_s);
+                    z_n.space_cut_v(ref kind_s);
 
-                    Lines = kind_s.Split(',');
+                    sx = kind_s.Split(',');
                     i = 0; k = 1;
-                    if (0 < Lines.Length && !compute_b(ref i, Lines[0])) goto ERROR;
-                    if (1 < Lines.Length && !compute_b(ref k, Lines[1])) goto ERROR;
+                    if (0 < sx.Length && !compute_b(ref i, sx[0])) goto ERROR;
+                    if (1 < sx.Length && !compute_b(ref k, sx[1])) goto ERROR;
                     if (!(i < k)) {
                         repeat2_max = i;
                         repeat2_cnt = k;
@@ -614,54 +614,54 @@ public partial class program_l {
                     if ("" == program_s) goto NEXT_PROGRAM;
                     join_cmd_s = cmd_s;
                     if ("" == table_alias_s) {
-                        Context.err_s = "\"PROGRAM=...TABLE\" is not found";
+                        z_n.err_s = "\"PROGRAM=...TABLE\" is not found";
                         goto ERROR;
                     }
                     goto case "TABLE";
 
                 case "TABLE":
                     if ("" == program_s) goto NEXT_PROGRAM;
-                    Lines = Context.prog_s.Substring(Context.prog).Split(',');
-                    if (2 > Lines.Length) {
-                        Context.err_s = "\",\" is not found";
+                    sx = z_n.prog_s.Substring(z_n.prog).Split(',');
+                    if (2 > sx.Length) {
+                        z_n.err_s = "\",\" is not found";
                         goto ERROR;
                     }
 
-                    kind_s = Context.alias_s(Lines[0].Trim());
+                    kind_s = z_n.alias_s(sx[0].Trim());
                     if (kind_s.StartsWith("S")) {
-                        Context.err_s = "\"&S...\" is not right";
+                        z_n.err_s = "\"&S...\" is not right";
                         goto ERROR;
                     }
 
                     for (i = 0; i < keep_alias_a.Count; i++) {
                         if (kind_s == (string)keep_alias_a[i]) {
-                            Context.err_s = "Alias name\"&" + kind_s + "\" is found";
+                            z_n.err_s = "Alias name\"&" + kind_s + "\" is found";
                             goto ERROR;
                         }
                     }
                     keep_alias_a.Add(kind_s);
-                    keep_table_a.Add(Lines[1].Trim());
-                    if (0 != Context.sql_n.set_table(table_a, "&" + kind_s, Context.edit_s(Lines[1].Trim()), UserName)) goto ERROR;
+                    keep_table_a.Add(sx[1].Trim());
+                    if (0 != z_n.sql_n.set_table(table_a, "&" + kind_s, z_n.edit_s(sx[1].Trim()), usr_s)) goto ERROR;
 
                     if ("" != join_cmd_s) {
                         for (i = 0; i < join_alias_my_a.Count; i++) {
                             if (kind_s == (string)join_alias_my_a[i]) {
-                                Context.err_s = "Alias name \"&" + kind_s + "\" is found";
+                                z_n.err_s = "Alias name \"&" + kind_s + "\" is found";
                                 goto ERROR;
                             }
                         }
 
                         join_alias_my_a.Add(kind_s);
-                        join_table_s = Lines[1].Trim();
+                        join_table_s = sx[1].Trim();
 
-                        kind_s = 2 < Lines.Length ? Context.alias_s(Lines[2].Trim()) : "";
+                        kind_s = 2 < sx.Length ? z_n.alias_s(sx[2].Trim()) : "";
 
                         if ("" == kind_s) kind_s = (string)join_alias_my_a[0];
                         else {
                             for (i = 0; i < join_alias_my_a.Count; i++)
                                 if (kind_s == (string)join_alias_my_a[i]) break;
                             if (i == join_alias_my_a.Count) {
-                                Context.err_s = "Alias name \"&" + kind_s + "\" is not found";
+                                z_n.err_s = "Alias name \"&" + kind_s + "\" is not found";
                                 goto ERROR;
                             }
                         }
@@ -669,30 +669,30 @@ public partial class program_l {
 
                         join_alias_other_a.Add(kind_s);
 
-                        kind_s = 3 < Lines.Length ? Lines[3].Trim() : "0";
+                        kind_s = 3 < sx.Length ? sx[3].Trim() : "0";
 
                         if ("*" != kind_s && "COMMA" != join_cmd_s) {
 
                             if ("" == kind_s) kind_s = "0";
-                            if (!Context.to_int_b(ref i, kind_s, '+')) {
-                                Context.err_s = "Index\"" + kind_s + "\" is not right(not plus)";
+                            if (!z_n.to_int_b(ref i, kind_s, '+')) {
+                                z_n.err_s = "Index\"" + kind_s + "\" is not right(not plus)";
                                 goto ERROR;
                             }
 
                             if (9 < i) {
-                                Context.err_s = "INDEX(" + kind_s + ")>9";
+                                z_n.err_s = "INDEX(" + kind_s + ")>9";
                                 goto ERROR;
                             }
 
-                            for (i = 0; i < Context.sql_n.index_a.Count; i += 3) {
-                                if (kind_s == (string)Context.sql_n.index_a[i]) {
-                                    join_key_my_a.Add(Context.sql_n.index_a[i + 2]);
-                                    join_key_othor_a.Add(Context.sql_n.index_a[i + 2]);
+                            for (i = 0; i < z_n.sql_n.index_a.Count; i += 3) {
+                                if (kind_s == (string)z_n.sql_n.index_a[i]) {
+                                    join_key_my_a.Add(z_n.sql_n.index_a[i + 2]);
+                                    join_key_othor_a.Add(z_n.sql_n.index_a[i + 2]);
                                 }
                             }
 
                             if (0 == join_key_my_a.Count) {
-                                Context.err_s = "Index\"" + kind_s + "\" is not found";
+                                z_n.err_s = "Index\"" + kind_s + "\" is not found";
                                 goto ERROR;
                             }
                         }
@@ -700,19 +700,19 @@ public partial class program_l {
                     goto NEXT_PROGRAM;
 
                 case "MINUS":
-                    Context.edit_b(ref Context.prog_s, Context.prog_s);
+                    z_n.edit_b(ref z_n.prog_s, z_n.prog_s);
                     if (!data_set_b(ref kind_s)) goto ERROR;
-                    Context.space_cut_v(ref kind_s);
+                    z_n.space_cut_v(ref kind_s);
                     if (kind_s.Length < 2 || '%' != kind_s[0]) goto ERROR;
-                    Context.set_name_data_b(Context.sw_a, kind_s.Substring(1), "-");
+                    z_n.set_name_data_b(z_n.sw_a, kind_s.Substring(1), "-");
                     goto NEXT_PROGRAM;
 
                 case "PLUS":
-                    Context.edit_b(ref Context.prog_s, Context.prog_s);
+                    z_n.edit_b(ref z_n.prog_s, z_n.prog_s);
                     if (!data_set_b(ref kind_s)) goto ERROR;
-                    Context.space_cut_v(ref kind_s);
+                    z_n.space_cut_v(ref kind_s);
                     if (kind_s.Length < 2 || '%' != kind_s[0]) goto ERROR;
-                    Context.set_name_data_b(Context.sw_a, kind_s.Substring(1), "+");
+                    z_n.set_name_data_b(z_n.sw_a, kind_s.Substring(1), "+");
                     goto NEXT_PROGRAM;
             }
 
@@ -724,12 +724,12 @@ public partial class program_l {
                 case "WORK":
                     sw_data_save = sw_data;
                     sw_data = SW_WORK;
-                    work_a.Add(w_data_n = new data_l(Context));
+                    work_a.Add(w_data_n = new data_l(z_n));
                     goto SETDATA;
 
                 case "CHECK1":
-                    if (!Context.equal_b(sw_data, SW_DATA, SW_SET, SW_WORK)) {
-                        Context.err_s = "Not after DATA= or SET=";
+                    if (!z_n.equal_b(sw_data, SW_DATA, SW_SET, SW_WORK)) {
+                        z_n.err_s = "Not after DATA= or SET=";
                         goto ERROR;
                     }
                     if (0 == check1_start) {
@@ -737,14 +737,14 @@ public partial class program_l {
                         section_data_n.check1_s = "";
                     }
                     if ("OUTPUT" != program_s || SW_SET == sw_data) {
-                        section_data_n.check1_s += Context.prog_s.Substring(Context.prog);
+                        section_data_n.check1_s += z_n.prog_s.Substring(z_n.prog);
                         section_data_n.check2_s = "";
                     }
                     goto NEXT_PROGRAM;
 
                 case "CHECK2":
-                    if (!Context.equal_b(sw_data, SW_DATA, SW_SET, SW_WORK)) {
-                        Context.err_s = "Not after DATA= or SET=";
+                    if (!z_n.equal_b(sw_data, SW_DATA, SW_SET, SW_WORK)) {
+                        z_n.err_s = "Not after DATA= or SET=";
                         goto ERROR;
                     }
                     if (0 == check2_start) {
@@ -753,76 +753,76 @@ public partial class program_l {
                     }
 
                     if ("OUTPUT" != program_s || SW_SET == sw_data) {
-                        section_data_n.check2_s += ((Context.prog_s.Substring(Context.prog).StartsWith(","))
+                        section_data_n.check2_s += ((z_n.prog_s.Substring(z_n.prog).StartsWith(","))
                                                    || ("" == section_data_n.check2_s)
-                                                     ? "" : " ") + Context.prog_s.Substring(Context.prog);
+                                                     ? "" : " ") + z_n.prog_s.Substring(z_n.prog);
                         section_data_n.check1_s = "";
                     }
                     goto NEXT_PROGRAM;
 
                 case "CLICK":
-                    if (!Context.equal_b(sw_data, SW_DATA, SW_SET, SW_WORK)) {
-                        Context.err_s = "Not after DATA= or SET=";
+                    if (!z_n.equal_b(sw_data, SW_DATA, SW_SET, SW_WORK)) {
+                        z_n.err_s = "Not after DATA= or SET=";
                         goto ERROR;
                     }
-                    section_data_n.click_s += Context.prog_s.Substring(Context.prog);
+                    section_data_n.click_s += z_n.prog_s.Substring(z_n.prog);
                     goto NEXT_PROGRAM;
 
                 case "DATA":
                     sw_data = SW_DATA;
-                    data_a.Add(w_data_n = section_data_n = new data_l(Context));
+                    data_a.Add(w_data_n = section_data_n = new data_l(z_n));
                     goto SETDATA;
 
                 case "INPUT":
-                    if (!Context.equal_b(sw_data, SW_DATA, SW_SET, SW_WORK)) {
-                        Context.err_s = "Not after DATA= or SET=";
+                    if (!z_n.equal_b(sw_data, SW_DATA, SW_SET, SW_WORK)) {
+                        z_n.err_s = "Not after DATA= or SET=";
                         goto ERROR;
                     }
-                    section_data_n.input_s += Context.prog_s.Substring(Context.prog);
+                    section_data_n.input_s += z_n.prog_s.Substring(z_n.prog);
                     goto NEXT_PROGRAM;
 
                 case "SET":
                     sw_data = SW_SET;
-                    set_a.Add(w_data_n = section_data_n = new data_l(Context));
+                    set_a.Add(w_data_n = section_data_n = new data_l(z_n));
                     goto SETDATA;
 
                 case "SQL":
-                    if ('M' == Context.program_c) {
-                        Context.err_s = "menu not use";
+                    if ('M' == z_n.program_c) {
+                        z_n.err_s = "menu not use";
                         goto ERROR;
                     }
-                    sql_s += Context.prog_s.Substring(Context.prog) + Environment.NewLine;
+                    sql_s += z_n.prog_s.Substring(z_n.prog) + Environment.NewLine;
                     sw_data = SW_ETC;
-                    section_data_n = w_data_n = (data_l)EtcItems[SQL];
+                    section_data_n = w_data_n = (data_l)etc_a[SQL];
                     goto NEXT_PROGRAM;
 
                 case "SQL_SELECT":
-                    if ('M' == Context.program_c) {
-                        Context.err_s = "menu not use";
+                    if ('M' == z_n.program_c) {
+                        z_n.err_s = "menu not use";
                         goto ERROR;
                     }
-                    sql_select_s += ("" == sql_select_s ? "" : Environment.NewLine) + Context.prog_s.Substring(Context.prog);
+                    sql_select_s += ("" == sql_select_s ? "" : Environment.NewLine) + z_n.prog_s.Substring(z_n.prog);
                     goto NEXT_PROGRAM;
 
                 case "CONTROL":
-                    Context.edit_b(ref Context.prog_s, Context.prog_s);
-                    Context.prog_word_b(ref kind_s, "\t");
+                    z_n.edit_b(ref z_n.prog_s, z_n.prog_s);
+                    z_n.prog_word_b(ref kind_s, "\t");
 
-                    Lines = kind_s.ToUpper().Split(',');
+                    sx = kind_s.ToUpper().Split(',');
                     j = 0;
-                    for (; Lines.Length > j; j++) {
-                        if ("" == Lines[j].Trim()) continue;
+                    for (; sx.Length > j; j++) {
+                        if ("" == sx[j].Trim()) continue;
 
-                        if (-1 == (tmp_i = Array.IndexOf(CONTROL_SX, Lines[j].Trim()))) {
-                            Context.err_s = "CONTROL=\"" + Lines[j].Trim() + "\" is not right";
+                        if (-1 == (tmp_i = Array.IndexOf(CONTROL_SX, sx[j].Trim()))) {
+                            z_n.err_s = "CONTROL=\"" + sx[j].Trim() + "\" is not right";
                             goto ERROR;
                         }
                         CONTROL_IX[tmp_i] = 1;
-                        if (Context.equal_b(tmp_i, C_SQL_DBO, C_SQL_OUT, C_SQL_LOGIN, C_SQL_TEST)) {
-                            if (!Context.menu_check_b("CONTROL=" + Lines[j].Trim(), 0)) goto ERROR;
-                            if (C_SQL_DBO == tmp_i) SelectColumns = "DBO";
-                            else if (C_SQL_OUT == tmp_i) SelectColumns = "OUT";
-                            else if (C_SQL_LOGIN == tmp_i) SelectColumns = "LOGIN";
+                        if (z_n.equal_b(tmp_i, C_SQL_DBO, C_SQL_OUT, C_SQL_LOGIN, C_SQL_TEST)) {
+                            if (!z_n.menu_check_b("CONTROL=" + sx[j].Trim(), 0)) goto ERROR;
+                            if (C_SQL_DBO == tmp_i) sel_s = "DBO";
+                            else if (C_SQL_OUT == tmp_i) sel_s = "OUT";
+                            else if (C_SQL_LOGIN == tmp_i) sel_s = "LOGIN";
                             else if (C_SQL_TEST == tmp_i) sel_test_s = "TEST";
 
                         }
@@ -831,42 +831,42 @@ public partial class program_l {
                     goto NEXT_PROGRAM;
 
                 case "MESSAGE":
-                    if (!Context.equal_b(sw_data, SW_DATA, SW_SET, SW_WORK)) {
-                        Context.err_s = "Not after DATA=,SET=";
+                    if (!z_n.equal_b(sw_data, SW_DATA, SW_SET, SW_WORK)) {
+                        z_n.err_s = "Not after DATA=,SET=";
                         goto ERROR;
                     }
                     if (0 == message_start) {
                         message_start = 1;
                         section_data_n.message_s = "";
                     }
-                    section_data_n.message_s += Context.prog_s.Substring(Context.prog);
+                    section_data_n.message_s += z_n.prog_s.Substring(z_n.prog);
                     goto NEXT_PROGRAM;
 
                 case "TITLE":
-                    if (!Context.equal_b(sw_data, SW_DATA, SW_SET, SW_WORK)) {
-                        Context.err_s = "Not after DATA=,SET=";
+                    if (!z_n.equal_b(sw_data, SW_DATA, SW_SET, SW_WORK)) {
+                        z_n.err_s = "Not after DATA=,SET=";
                         goto ERROR;
                     }
                     if (0 == title_start) {
                         title_start = 1;
                         section_data_n.title_s = "";
                     }
-                    section_data_n.title_s += Context.prog_s.Substring(Context.prog);
+                    section_data_n.title_s += z_n.prog_s.Substring(z_n.prog);
 
-                    Context.edit_b(ref section_data_n.title_s, section_data_n.title_s);
+                    z_n.edit_b(ref section_data_n.title_s, section_data_n.title_s);
                     goto NEXT_PROGRAM;
                 case "SELECT":
-                    if (!Context.equal_b(sw_data, SW_DATA, SW_SET)) {
-                        Context.err_s = "Not after DATA=,SET=";
+                    if (!z_n.equal_b(sw_data, SW_DATA, SW_SET)) {
+                        z_n.err_s = "Not after DATA=,SET=";
                         goto ERROR;
                     }
-                    section_data_n.select_s += ("" == section_data_n.select_s ? "" : Environment.NewLine) + Context.prog_s.Substring(Context.prog);
+                    section_data_n.select_s += ("" == section_data_n.select_s ? "" : Environment.NewLine) + z_n.prog_s.Substring(z_n.prog);
                     goto NEXT_PROGRAM;
             }
         }
 
         if ("" == cmd_s || 0 < cmd_s.Length && '\0' == cmd_s[0]) goto NEXT_PROGRAM;
-        Context.err_s = "COMMAND ERROR[" + cmd_s + "]";
+        z_n.err_s = "COMMAND ERROR[" + cmd_s + "]";
         goto ERROR;
 
     SETDATA:;
@@ -875,46 +875,46 @@ public partial class program_l {
             message_start = title_start = check2_start = check1_start = 0;
         }
 
-        Context.edit_b(ref Context.prog_s, Context.prog_s);
+        z_n.edit_b(ref z_n.prog_s, z_n.prog_s);
 
-        if (!Context.prog_left_b("{")) {
-            Lines = "".Split(',');
+        if (!z_n.prog_left_b("{")) {
+            sx = "".Split(',');
         }
         else {
-            if (!Context.prog_word_b(ref kind_s, "}")) goto ERROR;
-            if (!Context.edit_b(ref kind_s, kind_s)) goto ERROR;
-            Lines = kind_s.Split(',');
+            if (!z_n.prog_word_b(ref kind_s, "}")) goto ERROR;
+            if (!z_n.edit_b(ref kind_s, kind_s)) goto ERROR;
+            sx = kind_s.Split(',');
         }
-        kind_s = Lines[0].Trim().ToUpper();
+        kind_s = sx[0].Trim().ToUpper();
 
 
-        if (0 < Lines.Length && "" != Lines[0].Trim()) {
+        if (0 < sx.Length && "" != sx[0].Trim()) {
 
             i = 0;
             for (; kind_s.Length > i; i++) {
 
-                if (Context.equal_b(kind_s[i], 'K', '*')) {
+                if (z_n.equal_b(kind_s[i], 'K', '*')) {
                     if (' ' == w_data_n.mark1_c) w_data_n.mark1_c = kind_s[i];
                     else goto MARK_ERROR;
                 }
-                else if (Context.equal_b(kind_s[i], 'O', 'N', '/', '!', '#')) {
+                else if (z_n.equal_b(kind_s[i], 'O', 'N', '/', '!', '#')) {
                     if (' ' == w_data_n.mark2_c) {
                         w_data_n.mark2_c = kind_s[i];
 
                         if ('O' == kind_s[i])
-                            w_data_n.org_color_v("L", Context);
+                            w_data_n.org_color_v("L", z_n);
                     }
                     else goto MARK_ERROR;
                 }
                 else if ('=' == kind_s[i]) {
-                    if (Context.equal_b(w_data_n.mark3_s, "", "<", ">")) w_data_n.mark3_s += kind_s[i];
+                    if (z_n.equal_b(w_data_n.mark3_s, "", "<", ">")) w_data_n.mark3_s += kind_s[i];
                     else goto MARK_ERROR;
                 }
                 else if ('>' == kind_s[i]) {
-                    if (Context.equal_b(w_data_n.mark3_s, "", "<")) w_data_n.mark3_s += kind_s[i];
+                    if (z_n.equal_b(w_data_n.mark3_s, "", "<")) w_data_n.mark3_s += kind_s[i];
                     else goto MARK_ERROR;
                 }
-                else if (Context.equal_b(kind_s[i], '<', 'L', 'I', 'E', 'A', 'C', 'D')) {
+                else if (z_n.equal_b(kind_s[i], '<', 'L', 'I', 'E', 'A', 'C', 'D')) {
                     if ("" == w_data_n.mark3_s) w_data_n.mark3_s += kind_s[i];
                     else goto MARK_ERROR;
                 }
@@ -932,22 +932,22 @@ public partial class program_l {
 
         if (SW_DATA == sw_data
          && ('K' == w_data_n.mark1_c && "C" != w_data_n.mark3_s
-            || Context.equal_b(w_data_n.mark3_s, "A", "D"))) order_count = data_a.Count - 1;
+            || z_n.equal_b(w_data_n.mark3_s, "A", "D"))) order_count = data_a.Count - 1;
 
-        if (1 < Lines.Length && "" != Lines[1].Trim()) {
-            w_data_n.alias_s = Lines[1].Trim();
+        if (1 < sx.Length && "" != sx[1].Trim()) {
+            w_data_n.alias_s = sx[1].Trim();
         }
 
-        if (2 >= Lines.Length || "" == Lines[2].Trim()) {
+        if (2 >= sx.Length || "" == sx[2].Trim()) {
         }
-        else if (!Context.to_int_b(ref w_data_n.filler, Lines[2].Trim(), '+')) goto FILLER_ERROR;
+        else if (!z_n.to_int_b(ref w_data_n.filler, sx[2].Trim(), '+')) goto FILLER_ERROR;
 
-        if (3 < Lines.Length && "" != Lines[3].Trim()) w_data_n.org_color_v(Lines[3].Trim(), Context);
+        if (3 < sx.Length && "" != sx[3].Trim()) w_data_n.org_color_v(sx[3].Trim(), z_n);
 
-        if (!Context.prog_word_b(ref kind_s, "{"))
-            if (Context.prog_s.Length > Context.prog) {
-                kind_s = Context.prog_s.Substring(Context.prog);
-                Context.prog = Context.prog_s.Length;
+        if (!z_n.prog_word_b(ref kind_s, "{"))
+            if (z_n.prog_s.Length > z_n.prog) {
+                kind_s = z_n.prog_s.Substring(z_n.prog);
+                z_n.prog = z_n.prog_s.Length;
             }
 
         kind_s = kind_s.ToUpper();
@@ -960,7 +960,7 @@ public partial class program_l {
          || kind_s.StartsWith("^")
 
         ) {
-            Context.err_s = "Data name \"" + kind_s + "\" is not right(_,#,&,@,!,^...)";
+            z_n.err_s = "Data name \"" + kind_s + "\" is not right(_,#,&,@,!,^...)";
             goto ERROR;
         }
 
@@ -968,43 +968,43 @@ public partial class program_l {
             kind_s = kind_s.Substring(1).Trim();
 
             if ("NOT" == program_s && "DATA" == cmd_s || "DATA" != cmd_s) {
-                if (!old_data_b(ref w_dummy_n, ref w_data_n.data_s, ref delim2_c, kind_s)) goto NAME_ERROR;
-                data_l data_n = (data_l)EtcItems[BEGIN];
+                if (!old_data_b(ref w_dummy_n, ref w_data_n.data_s, ref old_type_c, kind_s)) goto NAME_ERROR;
+                data_l data_n = (data_l)etc_a[BEGIN];
                 data_n.section1_s += "SET{" + kind_s + "=$" + kind_s + "};";
             }
             else goto NAME_ERROR;
         }
 
         if (find_name_b(ref w_data_dummy_n, ref w_data_dummy_s, kind_s)) {
-            Context.err_s = "Same data name[" + kind_s + "]" + w_data_dummy_s;
+            z_n.err_s = "Same data name[" + kind_s + "]" + w_data_dummy_s;
             goto ERROR;
         }
 
         w_data_n.name_s = kind_s;
-        p_title_s = Context.dot_string_s(w_data_n.name_s);
+        dot_name_s = z_n.dot_string_s(w_data_n.name_s);
 
-        if (4 < p_title_s.Length && p_title_s.StartsWith(job_permission_s)) {
-            if (-1 == (i = p_title_s.IndexOf('_'))) i = 4;
+        if (4 < dot_name_s.Length && dot_name_s.StartsWith(job_permission_s)) {
+            if (-1 == (i = dot_name_s.IndexOf('_'))) i = 4;
             else i++;
-            w_data_n.title_s = p_title_s.Substring(i);
+            w_data_n.title_s = dot_name_s.Substring(i);
         }
-        else w_data_n.title_s = p_title_s;
+        else w_data_n.title_s = dot_name_s;
 
-        if (!Context.prog_word_b(ref kind_s, "}")) goto ERROR;
-        if (!Context.edit_b(ref kind_s, kind_s)) goto ERROR;
-        Lines = kind_s.Split(',');
+        if (!z_n.prog_word_b(ref kind_s, "}")) goto ERROR;
+        if (!z_n.edit_b(ref kind_s, kind_s)) goto ERROR;
+        sx = kind_s.Split(',');
 
         i = 0;
-        for (; Lines.Length > i; i++) {
-            kind_s = Lines[i].Trim();
+        for (; sx.Length > i; i++) {
+            kind_s = sx[i].Trim();
             if ("" == kind_s || '$' != kind_s[0]) continue;
-            if (!set_data_b(ref Lines[i], ref delim_c, kind_s)) goto ERROR;
+            if (!set_data_b(ref sx[i], ref dummy_type_c, kind_s)) goto ERROR;
         }
 
-        if (0 < Lines.Length && !Context.to_int_b(ref w_data_n.length1, Lines[0].Trim(), '+')) goto ERROR;
-        if (1 < Lines.Length && !Context.to_int_b(ref w_data_n.length2, Lines[1].Trim(), '+')) goto ERROR;
-        if (2 < Lines.Length) {
-            w_data_n.type1_s = "" == Lines[2].Trim() ? " " : Lines[2].Trim();
+        if (0 < sx.Length && !z_n.to_int_b(ref w_data_n.length1, sx[0].Trim(), '+')) goto ERROR;
+        if (1 < sx.Length && !z_n.to_int_b(ref w_data_n.length2, sx[1].Trim(), '+')) goto ERROR;
+        if (2 < sx.Length) {
+            w_data_n.type1_s = "" == sx[2].Trim() ? " " : sx[2].Trim();
             if (1 < w_data_n.type1_s.Length) {
                 if (-1 != w_data_n.type1_s.IndexOf('+')) goto TYPE1_ERROR;
                 if (-1 != w_data_n.type1_s.IndexOf('-')) goto TYPE1_ERROR;
@@ -1015,16 +1015,16 @@ public partial class program_l {
             }
         }
 
-        if (3 < Lines.Length) {
-            kind_s = Lines[3].Trim();
+        if (3 < sx.Length) {
+            kind_s = sx[3].Trim();
 
             if ("" != kind_s)
-                if (Context.equal_b(w_data_n.type1_s, "+", "-"))
-                    if (Context.equal_b(kind_s, "C", "Z", "E"))
+                if (z_n.equal_b(w_data_n.type1_s, "+", "-"))
+                    if (z_n.equal_b(kind_s, "C", "Z", "E"))
                         w_data_n.type2_c = kind_s[0];
                     else goto TYPE2_ERROR;
                 else
-                    if (Context.equal_b(kind_s, "I", "L", "K", "X", "*"))
+                    if (z_n.equal_b(kind_s, "I", "L", "K", "X", "*"))
                         w_data_n.type2_c = kind_s[0];
                     else goto TYPE2_ERROR;
         }
@@ -1042,7 +1042,7 @@ public partial class program_l {
 
                 case '+':
                     if (0 < w_data_n.length2) w_data_n.length0 += 1;
-                    if (!Context.equal_b(w_data_n.type2_c, 'C', 'E'))
+                    if (!z_n.equal_b(w_data_n.type2_c, 'C', 'E'))
                         w_data_n.length0 += (w_data_n.length1 - 1 - w_data_n.length2) / 3;
 
                     if (w_data_n.length1 == w_data_n.length2)
@@ -1068,78 +1068,78 @@ public partial class program_l {
             }
         }
 
-        if (Context.prog_left_b("{")) {
-            k = Context.prog;
-            if (Context.prog_left_b("{")) goto CHECK2COMMAND;
-            Context.prog = k;
-            if (!Context.prog_word_b(ref kind_s, "}")) goto ERROR;
+        if (z_n.prog_left_b("{")) {
+            k = z_n.prog;
+            if (z_n.prog_left_b("{")) goto CHECK2COMMAND;
+            z_n.prog = k;
+            if (!z_n.prog_word_b(ref kind_s, "}")) goto ERROR;
             w_data_n.check1_s = kind_s;
         }
-        if (Context.prog_left_b("{")) {
-            k = Context.prog;
-            if (Context.prog_left_b("{")) goto CHECK2COMMAND;
-            Context.prog = k;
-            if (!Context.prog_word_b(ref kind_s, "}")) goto ERROR;
+        if (z_n.prog_left_b("{")) {
+            k = z_n.prog;
+            if (z_n.prog_left_b("{")) goto CHECK2COMMAND;
+            z_n.prog = k;
+            if (!z_n.prog_word_b(ref kind_s, "}")) goto ERROR;
             w_data_n.check2_s = kind_s;
         }
-        if (Context.prog_left_b("{")) {
-            k = Context.prog;
-            if (Context.prog_left_b("{")) goto CHECK2COMMAND;
-            Context.prog = k;
-            if (!Context.prog_word_b(ref kind_s, "}")) goto ERROR;
+        if (z_n.prog_left_b("{")) {
+            k = z_n.prog;
+            if (z_n.prog_left_b("{")) goto CHECK2COMMAND;
+            z_n.prog = k;
+            if (!z_n.prog_word_b(ref kind_s, "}")) goto ERROR;
             w_data_n.message_s = kind_s;
         }
-        if (Context.prog_left_b("{")) {
-            k = Context.prog;
-            if (Context.prog_left_b("{")) goto CHECK2COMMAND;
-            Context.prog = k;
-            if (!Context.prog_word_b(ref kind_s, "}")) goto ERROR;
+        if (z_n.prog_left_b("{")) {
+            k = z_n.prog;
+            if (z_n.prog_left_b("{")) goto CHECK2COMMAND;
+            z_n.prog = k;
+            if (!z_n.prog_word_b(ref kind_s, "}")) goto ERROR;
             w_data_n.dictionary_check_s = kind_s;
         }
-        if (Context.prog_left_b("{")) {
-            k = Context.prog;
-            if (Context.prog_left_b("{")) goto CHECK2COMMAND;
-            Context.prog = k;
-            if (!Context.prog_word_b(ref kind_s, "}")) goto ERROR;
+        if (z_n.prog_left_b("{")) {
+            k = z_n.prog;
+            if (z_n.prog_left_b("{")) goto CHECK2COMMAND;
+            z_n.prog = k;
+            if (!z_n.prog_word_b(ref kind_s, "}")) goto ERROR;
             w_data_n.dictionary_table_s = kind_s;
         }
-        if (Context.prog_left_b("{")) {
-            k = Context.prog;
-            if (Context.prog_left_b("{")) goto CHECK2COMMAND;
-            Context.prog = k;
-            if (!Context.prog_word_b(ref kind_s, "}")) goto ERROR;
+        if (z_n.prog_left_b("{")) {
+            k = z_n.prog;
+            if (z_n.prog_left_b("{")) goto CHECK2COMMAND;
+            z_n.prog = k;
+            if (!z_n.prog_word_b(ref kind_s, "}")) goto ERROR;
             w_data_n.dictionary_left_s = kind_s;
         }
 
-        k = Context.prog;
-        if (!(Context.prog_left_b("{") && Context.prog_left_b("{"))) {
-            Context.prog = k;
+        k = z_n.prog;
+        if (!(z_n.prog_left_b("{") && z_n.prog_left_b("{"))) {
+            z_n.prog = k;
             goto NOTCHECK2COMMAND;
         }
 
     CHECK2COMMAND:;
-        k = Context.prog;
+        k = z_n.prog;
     CK:;
-        if (!Context.prog_word_b(ref kind_s, "}")) goto ERROR;
-        l = Context.prog;
-        if (!Context.prog_left_b("}")) goto CK;
-        w_data_n.section1_s = Context.prog_s.Substring(k, l - k - 1).Trim();
+        if (!z_n.prog_word_b(ref kind_s, "}")) goto ERROR;
+        l = z_n.prog;
+        if (!z_n.prog_left_b("}")) goto CK;
+        w_data_n.section1_s = z_n.prog_s.Substring(k, l - k - 1).Trim();
 
     NOTCHECK2COMMAND:;
-        if (Context.prog_s.Length > Context.prog) w_data_n.title_s = Context.prog_s.Substring(Context.prog);
+        if (z_n.prog_s.Length > z_n.prog) w_data_n.title_s = z_n.prog_s.Substring(z_n.prog);
 
-        if (' ' == w_data_n.mark1_c && p_title_s.StartsWith("Z_")) {
+        if (' ' == w_data_n.mark1_c && dot_name_s.StartsWith("Z_")) {
             w_data_n.mark1_c = '*';
             if (' ' == w_data_n.mark2_c) w_data_n.mark2_c = 'O';
         }
 
         if ('K' == w_data_n.mark1_c && "WORK" != cmd_s) {
             if ("DATA" == cmd_s) data_key_cnt = data_a.Count - 1;
-            program_name_key_s += program_name_key_sep_s + p_title_s;
+            program_name_key_s += program_name_key_sep_s + dot_name_s;
             program_name_key_sep_s = ",";
         }
         else if (' ' == w_data_n.mark1_c && "DATA" == cmd_s) {
-            program_name_data_s += program_name_data_sep_s + p_title_s;
+            program_name_data_s += program_name_data_sep_s + dot_name_s;
             program_name_data_sep_s = ",";
             if (2 == CONTROL_IX[C_3]) CONTROL_IX[C_3] = 0;
         }
@@ -1149,7 +1149,7 @@ public partial class program_l {
             data_name_all_sep_s = ",";
         }
 
-        if (Context.equal_b(w_data_n.mark2_c, ' ', '/', '!', '#')) {
+        if (z_n.equal_b(w_data_n.mark2_c, ' ', '/', '!', '#')) {
             if ("DATA" == cmd_s) data_input_end_cnt = data_a.Count - 1;
             else if ("SET" == cmd_s) set_input_end_cnt = set_a.Count - 1;
         }
@@ -1159,31 +1159,31 @@ public partial class program_l {
         int index_i = 0;
         int end_i = 0;
         int number_i = 0;
-        Context.x_s = Context.alias_s(ref bool_i, ref table_i, ref index_i, ref end_i, w_data_n);
+        z_n.x_s = z_n.alias_s(ref bool_i, ref table_i, ref index_i, ref end_i, w_data_n);
         string dictionary_table_s = "";
         string other_s = "";
         string other2_s = "";
         char other3_c = ' ';
 
-        if (Context.equal_b(w_data_n.dictionary_check_s, "SECTION1", "SECTION2")
+        if (z_n.equal_b(w_data_n.dictionary_check_s, "SECTION1", "SECTION2")
          || w_data_n.dictionary_check_s.StartsWith("LISTBOX")) {
-            Context.edit_b(ref dictionary_table_s, w_data_n.dictionary_table_s);
+            z_n.edit_b(ref dictionary_table_s, w_data_n.dictionary_table_s);
 
-            Context.edit_b(ref other_s, table_s);
+            z_n.edit_b(ref other_s, table_s);
 
             if ((dictionary_table_s == other_s) || (0 == end_i)) {
                 number_i = 9;
                 w_data_n.section1_s = "";
             }
-            else if (set_data_b(ref other2_s, ref other3_c, "&" + Context.x_s + ".TABLE")) {
-                Context.edit_b(ref other_s, other2_s);
+            else if (set_data_b(ref other2_s, ref other3_c, "&" + z_n.x_s + ".TABLE")) {
+                z_n.edit_b(ref other_s, other2_s);
                 if (dictionary_table_s != other_s) {
-                    Context.err_s = "(&" + Context.x_s + ")!='" + Context.dot_string_s(dictionary_table_s) + "' Table name is not equal";
+                    z_n.err_s = "(&" + z_n.x_s + ")!='" + z_n.dot_string_s(dictionary_table_s) + "' Table name is not equal";
                     goto ERROR;
                 }
 
-                if (0 != index_i || 0 != bool_i || Context.equal_b(w_data_n.mark2_c, 'O', 'N')) {
-                    if (w_data_n.dictionary_check_s.StartsWith("LISTBOX") || Context.equal_b(w_data_n.mark2_c, 'O', 'N'))
+                if (0 != index_i || 0 != bool_i || z_n.equal_b(w_data_n.mark2_c, 'O', 'N')) {
+                    if (w_data_n.dictionary_check_s.StartsWith("LISTBOX") || z_n.equal_b(w_data_n.mark2_c, 'O', 'N'))
                         w_data_n.section1_s = "";
                     else if ("SECTION2" == w_data_n.dictionary_check_s) {
                         if (w_data_n.section1_s.StartsWith("SQL_SET{")) {
@@ -1233,26 +1233,26 @@ public partial class program_l {
         goto TOP;
 
     NAME_ERROR:;
-        Context.err_s = "name[" + kind_s + "] error";
+        z_n.err_s = "name[" + kind_s + "] error";
         goto ERROR;
 
     TYPE1_ERROR:;
-        Context.err_s = "type1[" + Lines[2].Trim() + "] error";
+        z_n.err_s = "type1[" + sx[2].Trim() + "] error";
         goto ERROR;
 
     TYPE2_ERROR:;
-        Context.err_s = "type2[" + Lines[3].Trim() + "] error";
+        z_n.err_s = "type2[" + sx[3].Trim() + "] error";
         goto ERROR;
 
     MARK_ERROR:;
-        Context.err_s = "mark[" + Lines[0][i] + "] error";
+        z_n.err_s = "mark[" + sx[0][i] + "] error";
         goto ERROR;
 
     FILLER_ERROR:;
-        Context.err_s = "filler[" + Lines[2].Trim() + "] not numeric or < 1";
+        z_n.err_s = "filler[" + sx[2].Trim() + "] not numeric or < 1";
 
     ERROR:;
-        if ("" == file_no_s) Context.err2_s = "";
+        if ("" == file_no_s) z_n.err2_s = "";
         else {
             int err_program_no = 0;
 
@@ -1263,12 +1263,12 @@ public partial class program_l {
                 err_program_no = 9;
             }
 
-            Context.err2_s = (Context.program_name_a.Count > err_program_no ? (string)Context.program_name_a[err_program_no] : "copy=@...")
-                        + " [" + seq_s.PadLeft(6, '0') + "] " + Context.prog_s;
+            z_n.err2_s = (z_n.program_name_a.Count > err_program_no ? (string)z_n.program_name_a[err_program_no] : "copy=@...")
+                        + " [" + seq_s.PadLeft(6, '0') + "] " + z_n.prog_s;
         }
 
-        Context.err3_s = "";
-        Context.sw_err = Context.SW_ABORT;
+        z_n.err3_s = "";
+        z_n.sw_err = z_n.SW_ABORT;
         return false;
 
     MAIN:;
@@ -1277,9 +1277,9 @@ public partial class program_l {
         if (repeat_cnt < repeat_max) goto REPEAT;
         if (repeat0_cnt < repeat0_max) goto REPEAT0;
 
-        if (program_no < Context.program_list_n.a.Count) {
+        if (program_no < z_n.program_list_n.a.Count) {
 
-            Context.sw_program = Context.program_list_n.a.Count - 1;
+            z_n.sw_program = z_n.program_list_n.a.Count - 1;
             return true;
         }
 
@@ -1290,7 +1290,7 @@ public partial class program_l {
             if ('K' == w_data_n.mark1_c) s1_s = "+";
             else s1_s = "*";
 
-            if (Context.equal_b(w_data_n.mark2_c, ' ', '!', '/', '#')) {
+            if (z_n.equal_b(w_data_n.mark2_c, ' ', '!', '/', '#')) {
                 sw_set_input_b = true;
                 s2_s = "#";
                 if (0 == set_start) set_input_start = i;
@@ -1304,33 +1304,33 @@ public partial class program_l {
             }
             else s2_s = "=";
 
-            Context.edit_b(ref w_data_n.title_s, w_data_n.title_s);
+            z_n.edit_b(ref w_data_n.title_s, w_data_n.title_s);
 
             s3_s = w_data_n.title_s + s1_s + s2_s;
-            i92 = Context.form_length(s3_s);
+            title_length_i = z_n.form_length(s3_s);
 
-            if (Context.equal_b(w_data_n.type1_s, "+", "-"))
+            if (z_n.equal_b(w_data_n.type1_s, "+", "-"))
                 if (' ' == w_data_n.type2_c) w_data_n.type2_c = 'Z';
                 else if ('C' == w_data_n.type2_c) w_data_n.type2_c = 'E';
 
             if (0 == w_data_n.length0) {
-                k = 80 - (k1 + i92);
-                if (1 > k) k = 79 - i92;
+                k = 80 - (k1 + title_length_i);
+                if (1 > k) k = 79 - title_length_i;
                 w_data_n.length0 = k; w_data_n.length1 = k;
 
             }
 
             if (-1 == click_set_top) click_set_top = k3;
 
-            if (80 < (k1 + i92 + ((81 > i92 + w_data_n.length0) ? w_data_n.length0 : 0))) { k3++; k1 = 1; }
+            if (80 < (k1 + title_length_i + ((81 > title_length_i + w_data_n.length0) ? w_data_n.length0 : 0))) { k3++; k1 = 1; }
 
-            display_v(s3_s, k3, k1, i92, 'N');
+            display_v(s3_s, k3, k1, title_length_i, 'N');
 
-            k1 = k1 + i92;
+            k1 = k1 + title_length_i;
             if (80 < k1 + w_data_n.length0) { k3++; k1 = 1; }
 
             if (13 < k3) {
-                Context.err_s = "[set=]Display 10 Line over";
+                z_n.err_s = "[set=]Display 10 Line over";
                 goto ERROR;
             }
             w_data_n.line = k3;
@@ -1346,13 +1346,13 @@ public partial class program_l {
         /* OUTPUT name-output=form AND
          INPUT comment/input=form */
 
-        bool sns_b = true;
+        bool first_b = true;
 
         k = 0;
         if ("INPUT" == program_s) {
             k = 13;
         }
-        else if ("OUTPUT" == program_s && 1 == CONTROL_IX[ControlOutputMarker]) {
+        else if ("OUTPUT" == program_s && 1 == CONTROL_IX[C_0]) {
             k = 2;
         }
 
@@ -1376,7 +1376,7 @@ public partial class program_l {
                 s1_s = s1_s + kind_s.Substring(j, tmp_i - j) + '\t' + (char)(m - tmp_i);
             }
 
-            Context.edit_b(ref s1_s, s1_s);
+            z_n.edit_b(ref s1_s, s1_s);
 
 
             j = tmp_i = 0;
@@ -1384,8 +1384,8 @@ public partial class program_l {
                 if (-1 == (tmp_i = s1_s.IndexOf('\t', j))) tmp_i = s1_s.Length;
                 else {
                     if (-1 == form_occurs_start) form_occurs_start = i;
-                    if (sns_b) {
-                        sns_b = false;
+                    if (first_b) {
+                        first_b = false;
                         if (0 < k) {
                             ((data_l)data_a[0]).line = i;
                             for (m = 0; m < s1_s.Length; m++) {
@@ -1407,17 +1407,17 @@ public partial class program_l {
                 for (; s1_s.Length > j && ' ' == s1_s[j]; j++) l++;
 
                 if (j < tmp_i) {
-                    data_l dummy_n = new data_l(Context);
+                    data_l dummy_n = new data_l(z_n);
 
                     dummy_n.data_s = s1_s.Substring(j, tmp_i - j);
                     dummy_n.line = i; dummy_n.column = l;
 
                     if (0 < tmp_i && ' ' != s1_s[tmp_i - 1]) l++;
-                    l += Context.form_length(dummy_n.data_s);
+                    l += z_n.form_length(dummy_n.data_s);
                     dummy_n.data_s = dummy_n.data_s.TrimEnd();
-                    dummy_n.length0 = Context.form_length(dummy_n.data_s);
-                    dummy_n.length1 = Context.form_length(dummy_n.data_s);
-                    dummy_n.org_color_v("N", Context);
+                    dummy_n.length0 = z_n.form_length(dummy_n.data_s);
+                    dummy_n.length1 = z_n.form_length(dummy_n.data_s);
+                    dummy_n.org_color_v("N", z_n);
 
                     if (0 < dummy_n.length0) form_data_a.Add(dummy_n);
 
@@ -1440,11 +1440,11 @@ public partial class program_l {
                 if (0 == occur_n.length0) {
                     occur_n.length0 = width_i;
                     occur_n.length1 = occur_n.length0;
-                    if (Context.equal_b(occur_n.type1_s[0], '+', '-')) {
+                    if (z_n.equal_b(occur_n.type1_s[0], '+', '-')) {
                         sign_i = 0;
                         if ('-' == occur_n.type1_s[0]) sign_i++;
                         if (0 < occur_n.length2) sign_i++;
-                        if (!Context.equal_b(occur_n.type2_c, 'C', 'E'))
+                        if (!z_n.equal_b(occur_n.type2_c, 'C', 'E'))
                             sign_i += (occur_n.length1 - sign_i - occur_n.length2) / 4;
                         occur_n.length1 = occur_n.length1 - sign_i;
                     }
@@ -1469,8 +1469,8 @@ public partial class program_l {
                 if ('N' == ((data_l)data_a[occur_cnt]).mark2_c)
                     continue;
 
-                if (sns_b) {
-                    sns_b = false;
+                if (first_b) {
+                    first_b = false;
                     ((data_l)data_a[0]).line = i;
                     if (-1 == form_occurs_start) {
                         form_occurs_start = i;
@@ -1483,8 +1483,8 @@ public partial class program_l {
                 i++;
             }
         }
-        if (0 == form_a.Count) format_l.format(Context);
-        else if ('M' == Context.program_c || "NOT" == program_s) {
+        if (0 == form_a.Count) format_l.format(z_n);
+        else if ('M' == z_n.program_c || "NOT" == program_s) {
 
             scroll_y_line_top = 4;
             for (i = 0; form_data_a.Count > i; i++)
@@ -1526,7 +1526,7 @@ public partial class program_l {
 
                 if (0 != line_offset && "NOT" != program_s) {
                     line_occurs
-                       = ((0 == CONTROL_IX[C_HIGH] ? Context.form_y_desktop : form_y_max)
+                       = ((0 == CONTROL_IX[C_HIGH] ? z_n.form_y_desktop : form_y_max)
                          - click_data_top - 1 - form_occurs_start) / line_offset;
                     if (0 != line_default && line_occurs > line_default) line_occurs = line_default;
                 }
@@ -1542,17 +1542,17 @@ public partial class program_l {
                 }
 
                 {
-                    string line_s = ("".PadRight(Context.X_MAX, '='));
-                    paint_list_n.add_v(line_s, click_data_top, 1, Context.X_MAX
-                                     , Context.font_s, Context.Font_n, Context.Brush_nx[Context.BACKCOLOR], Context);
+                    string line_s = ("".PadRight(z_n.X_MAX, '='));
+                    paint_list_n.add_v(line_s, click_data_top, 1, z_n.X_MAX
+                                     , z_n.font_s, z_n.Font_n, z_n.Brush_nx[z_n.BACKCOLOR], z_n);
 
                     k += form_occurs_start;
 
                     form_y_max = k + 1;
                     click_data_bottom = k;
 
-                    paint_list_n.add_v(line_s, click_data_bottom, 1, Context.X_MAX
-                              , Context.font_s, Context.Font_n, Context.Brush_nx[Context.BACKCOLOR], Context);
+                    paint_list_n.add_v(line_s, click_data_bottom, 1, z_n.X_MAX
+                              , z_n.font_s, z_n.Font_n, z_n.Brush_nx[z_n.BACKCOLOR], z_n);
                 }
 
                 column_occurs = 1;
@@ -1566,7 +1566,7 @@ public partial class program_l {
             w_data_n = (data_l)set_a[i];
             if ('N' != w_data_n.mark2_c && 0 != w_data_n.length0) {
                 paint_list_n.add_v("", w_data_n.line, w_data_n.column, w_data_n.length0
-                             , w_data_n.font_s, w_data_n.Font_n, w_data_n.org_Brush_n, Context);
+                             , w_data_n.font_s, w_data_n.Font_n, w_data_n.org_Brush_n, z_n);
             }
         }
 
@@ -1582,7 +1582,7 @@ public partial class program_l {
                 msg_a.Clear();
 
                 record_limit = form_max;
-                if (0 == CONTROL_IX[ControlSkipAddPages] && 0 == CONTROL_IX[C_MAX]) record_down_limit = record_limit;
+                if (0 == CONTROL_IX[C_2] && 0 == CONTROL_IX[C_MAX]) record_down_limit = record_limit;
 
                 k = 0;
                 for (; form_max > k; k++) {
@@ -1606,7 +1606,7 @@ public partial class program_l {
                 sw_resize_b = true;
                 scroll_y_line_top = 4;
 
-                if (0 == CONTROL_IX[C_HIGH]) form_y_max = Context.form_y_desktop;
+                if (0 == CONTROL_IX[C_HIGH]) form_y_max = z_n.form_y_desktop;
                 form_max = y_largechange = form_y_max - scroll_y_line_top + 1;
 
                 y_maximum = line_max - scroll_y_line_top + 1;
@@ -1616,50 +1616,50 @@ public partial class program_l {
 
                 scroll_cnt_max = line_max - form_y_max;
             }
-            if (sw_resize_b) Context.sc_n.resize_v(1);
+            if (sw_resize_b) z_n.sc_n.resize_v(1);
 
-            Context.title_bar_v();
+            z_n.title_bar_v();
 
-            if ("TEST" == Context.test_s) {
+            if ("TEST" == z_n.test_s) {
                 display_v("****[ TEST ]****", 1, 1, 16, 'R');
-                Context.head_c = 'R';
+                z_n.head_c = 'R';
             }
             else {
-                display_v(Context.person_name_s, 1, 1, 16, 'N');
-                Context.head_c = 'N';
+                display_v(z_n.person_name_s, 1, 1, 16, 'N');
+                z_n.head_c = 'N';
             }
 
-            display_v(('M' == Context.program_c) ? "[" + Context.title_s + "]" : "(" + Context.job_name_s + ")", 1, 16 + 12, 32, Context.head_c);
+            display_v(('M' == z_n.program_c) ? "[" + z_n.title_s + "]" : "(" + z_n.job_name_s + ")", 1, 16 + 12, 32, z_n.head_c);
 
-            if ("X" != Context.menu_security_s && 'M' != Context.program_c
-                && 'F' != Context.program_c
+            if ("X" != z_n.menu_security_s && 'M' != z_n.program_c
+                && 'F' != z_n.program_c
                 && 1 == program_no) {
 
-                if ("" == Context.pass_date_s
-                     || Context.pass_date_s
-                       != Context.datetime_s(System.DateTime.Now, 0).Substring(0, 8)
+                if ("" == z_n.pass_date_s
+                     || z_n.pass_date_s
+                       != z_n.datetime_s(System.DateTime.Now, 0).Substring(0, 8)
                 )
-                    Context.person_security_s = "";
+                    z_n.person_security_s = "";
 
-                if (!("A" == Context.menu_security_s
-                   || "" == Context.person_security_s)
+                if (!("A" == z_n.menu_security_s
+                   || "" == z_n.person_security_s)
                     && password_b(1)) goto STD_LOGIN;
 
                 column = line = 0;
-                display_v(Context.lang_a[Context.txt_person] as string, 2, 4
-                         , (int)Context.txt_person_cnt, 'N');
+                display_v(z_n.lang_a[z_n.txt_person] as string, 2, 4
+                         , (int)z_n.txt_person_cnt, 'N');
 
-                display_v(Context.lang_a[Context.txt_password] as string, 2
-                         , 14 + (int)Context.txt_person_cnt, (int)Context.txt_password_cnt, 'N');
+                display_v(z_n.lang_a[z_n.txt_password] as string, 2
+                         , 14 + (int)z_n.txt_person_cnt, (int)z_n.txt_password_cnt, 'N');
 
-                now_a = Context.security_a;
+                now_a = z_n.security_a;
                 now_kind_s = "PASSWORD";
-                now_n = (data_l)Context.security_a[PASSWORD];
+                now_n = (data_l)z_n.security_a[PASSWORD];
                 now_n.data_s = "";
                 display_v(2);
                 now_cnt = PERSON;
                 now_n = (data_l)now_a[now_cnt];
-                now_n.data_s = Context.person_s;
+                now_n.data_s = z_n.person_s;
                 display_v(2);
                 main_v(Keys.None, false, 0);
                 return true;

@@ -9,7 +9,7 @@ using System.Management;
 public partial class program_l
 {
 
-  private string [] Lines;
+  private string [] sx;
   private int joinIndex;
   private int columnIndex;
   private string joinClause = "";
@@ -32,7 +32,7 @@ public partial class program_l
   public bool sw_set_key_input_b;
   public bool sw_security_b;
   public bool sw_text_b = true;
-  public int ReturnCode;
+  public int rc;
   public int save_now_cnt;
   public int now_cnt;
   public int exit_cnt;
@@ -146,7 +146,7 @@ public partial class program_l
   public System.Collections.ArrayList set_a = new ArrayList();
   public System.Collections.ArrayList data_a = new ArrayList();
   public System.Collections.ArrayList work_a = new ArrayList();
-  public System.Collections.ArrayList EtcItems = new ArrayList();
+  public System.Collections.ArrayList etc_a = new ArrayList();
   public System.Collections.ArrayList form_a = new ArrayList();
   public System.Collections.ArrayList form_data_a = new ArrayList();
   public System.Collections.ArrayList name_a = new ArrayList();
@@ -190,7 +190,7 @@ public partial class program_l
   public dir_dir_l dir_dir_n;
   public serialport_l serialport1_n;
   public serialport_l serialport2_n;
-  private z_l Context;
+  private z_l z_n;
   private data_l section_data_n;
   private data_l w_data_n;
   private data_l w_dummy_n;
@@ -239,12 +239,12 @@ public partial class program_l
   private string name2_name_s = "";
   private string name_copy_s = "";
   private string seq_s = "";
-  private string UserName = "";
+  private string usr_s = "";
   private readonly string []CONTROL_SX = {"0","1","2","3","BEGIN_ENTER","ERROR","ERROR_SQL","JUDGE","MAX","PROGRAM","PROGRAM_ERROR","PROGRAM_TEST","SCROLL","SMTP","SQL_DBO","SQL_OUT","SQL_LOGIN","SQL_TEST","WIDTH","HIGH","2_KEY","1_TABLE","1_PROGRAM","2_PROGRAM","3_PROGRAM"};
   public readonly int[] CONTROL_IX = new int[25];
-  public readonly int ControlOutputMarker;
+  public readonly int C_0;
   public readonly int C_1 = 1;
-  public readonly int ControlSkipAddPages = 2;
+  public readonly int C_2 = 2;
   public readonly int C_3 = 3;
   public readonly int C_BEGIN_ENTER = 4;
   public readonly int C_ERROR = 5;
@@ -267,17 +267,17 @@ public partial class program_l
   public readonly int C_1_PROGRAM = 22;
   public readonly int C_2_PROGRAM = 23;
   public readonly int C_3_PROGRAM = 24;
-  public string SelectColumns = "INP";
+  public string sel_s = "INP";
   public string sel_test_s = "";
   private int sw_data_save;
   public paint_list_l paint_list_n = new paint_list_l();
 
-  public string RunDbQuery(string s_si, string real_test_si, string inp_out_si, string permission_si)
+  public string mwpx_s(string s_si, string real_test_si, string inp_out_si, string permission_si)
   {
     if ("REAL" != real_test_si) real_test_si = "TEST";
     if ("OUT" != inp_out_si) inp_out_si = "INP";
-    return Context . db_n . db_s(s_si, real_test_si, inp_out_si, permission_si,
-      Context . db_s);
+    return z_n . db_n . db_s(s_si, real_test_si, inp_out_si, permission_si,
+      z_n . db_s);
   }
   public void main_v(Keys Keys_ni, bool shift_bi, int sw_ii)
   {
@@ -286,11 +286,11 @@ public partial class program_l
     string step_s = "01";
     bool sw_key_b = 0 != sw_ii;
     sw_caret_keep = 0;
-    if (0 != Context . listbox_n . sw) Context . listbox_n . clear_v();
+    if (0 != z_n . listbox_n . sw) z_n . listbox_n . clear_v();
 
-    if (0 == sw_ii && 2 == Context . sw_return_sql)
+    if (0 == sw_ii && 2 == z_n . sw_return_sql)
     {
-      Context . sw_return_sql = 0;
+      z_n . sw_return_sql = 0;
       if ("NOT" != program_s)
       {
         begin_set_b(set_start);
@@ -319,16 +319,16 @@ public partial class program_l
             begin_data_v();
             step_s = "01";
           }
-          else if ('M' == Context . program_c) keyboard_n . auto_v(1, "00");
+          else if ('M' == z_n . program_c) keyboard_n . auto_v(1, "00");
           else
           {
-            Context . sw_program = Context . program_list_n . a . Count - 1;
+            z_n . sw_program = z_n . program_list_n . a . Count - 1;
             return;
           }
         }
         else if ("JUDGE" == now_kind_s) step_s = "04";
         else if (Keys . Tab != Keys_ni || shift_bi ||
-          ! Context . equal_b(now_kind_s, "SET", "DATA"))
+          ! z_n . equal_b(now_kind_s, "SET", "DATA"))
         {
           switch (now_kind_s)
           {
@@ -339,14 +339,14 @@ public partial class program_l
                 {
                   if ("LINE" != page_s && ! shift_bi) scroll_y_page_up_v(1);
                   else scroll_y_line_up_v(1);
-                  if (Context . SW_ABORT == Context . sw_err) return;
+                  if (z_n . SW_ABORT == z_n . sw_err) return;
                   step_s = "04";
                 }
                 else if (Keys . Down == Keys_ni)
                 {
                   if ("LINE" != page_s && ! shift_bi) scroll_y_page_down_v(1);
                   else scroll_y_line_down_v(1);
-                  if (Context . SW_ABORT == Context . sw_err) return;
+                  if (z_n . SW_ABORT == z_n . sw_err) return;
                   step_s = "04";
                 }
                 else if (Keys . Left == Keys_ni)
@@ -354,10 +354,10 @@ public partial class program_l
                   step_s = "04";
                   if ("INPUT" == program_s)
                   {
-                    if (Context . equal_b(1, CONTROL_IX[ControlSkipAddPages], CONTROL_IX[C_MAX])) {if (0 < record_max) step_s = "02";}
+                    if (z_n . equal_b(1, CONTROL_IX[C_2], CONTROL_IX[C_MAX])) {if (0 < record_max) step_s = "02";}
                     else if (0 < sql_column_cnt_ix[0]) step_s = "02";
                   }
-                  else if ("OUTPUT" == program_s && 1 == CONTROL_IX[ControlOutputMarker])
+                  else if ("OUTPUT" == program_s && 1 == CONTROL_IX[C_0])
                   {
                     if (0 < record_max) step_s = "02";
                   }
@@ -399,7 +399,7 @@ public partial class program_l
                   if (! shift_bi)
                   {
                     if (column_cnt == column_occurs || ("OUTPUT" == program_s ||
-                     Context . equal_b(1, CONTROL_IX[ControlSkipAddPages], CONTROL_IX[C_MAX])) &&
+                     z_n . equal_b(1, CONTROL_IX[C_2], CONTROL_IX[C_MAX])) &&
                       record_cnt + line_occurs > record_max) column_cnt = 1;
                     else column_cnt++;
                   }
@@ -408,7 +408,7 @@ public partial class program_l
                   {
                     work_cnt = column_occurs;
                     if ("OUTPUT" == program_s ||
-                      Context . equal_b(1, CONTROL_IX[ControlSkipAddPages], CONTROL_IX[C_MAX]))
+                      z_n . equal_b(1, CONTROL_IX[C_2], CONTROL_IX[C_MAX]))
                     {
                       work_cnt = column_occurs;
                       while (record_cnt + line_occurs * (work_cnt - column_cnt) > record_max) work_cnt--;
@@ -442,7 +442,7 @@ public partial class program_l
                   else if (sql_cnt_ix[0] + sql_column_cnt_ix[0] < sql0_a . Count - 1)
                   {
                     scroll_y_line_down_v(0);
-                    if (Context . SW_ABORT == Context . sw_err) return;
+                    if (z_n . SW_ABORT == z_n . sw_err) return;
                   }
                   step_s = "03";
                 }
@@ -462,7 +462,7 @@ public partial class program_l
                   else if (0 < sql_cnt_ix[0])
                   {
                     scroll_y_line_up_v(0);
-                    if (Context . SW_ABORT == Context . sw_err) return;
+                    if (z_n . SW_ABORT == z_n . sw_err) return;
                   }
                   step_s = "03";
                 }
@@ -515,9 +515,9 @@ public partial class program_l
       switch (step_s)
       {
         case "00":
-          if (Context . SW_OFF == Context . sw_err)
+          if (z_n . SW_OFF == z_n . sw_err)
           {
-            Context . err_s = "";
+            z_n . err_s = "";
             display_msg_v(0);
             if ("START" == now_kind_s)
             {
@@ -528,57 +528,57 @@ public partial class program_l
                   (string) sql0_a[sql_cnt];
               }
               if (0 != section("SQL", SQL)) return;
-              if (Context . equal_b(((data_l)data_a[0]).data_s, "2", "3")) data_save_v("DATA");
+              if (z_n . equal_b(((data_l)data_a[0]).data_s, "2", "3")) data_save_v("DATA");
               if ("1" == ((data_l)data_a[0]).data_s && 0 != CONTROL_IX[C_1_TABLE])
               {
-                if (0 != CheckTables())
+                if (0 != table_1())
                 {
-                  if (Context . SW_ABORT == Context . sw_err) return;
+                  if (z_n . SW_ABORT == z_n . sw_err) return;
                   skip_cnt = -1;
                   step_s = "04";
                   break;
                 }
               }
             }
-            Context . x_s = Context . alias_s(ref alias1_cnt, ref alias2_cnt, ref alias3_cnt, ref alias4_cnt, (data_l) now_a[now_cnt]);
+            z_n . x_s = z_n . alias_s(ref alias1_cnt, ref alias2_cnt, ref alias3_cnt, ref alias4_cnt, (data_l) now_a[now_cnt]);
             ((data_l)now_a[now_cnt]).where_s = 0 == alias3_cnt && "" != ((data_l)now_a[now_cnt]).data_s . Trim() ?
-              Context . set_where_s((data_l)now_a[now_cnt]) : "";
+              z_n . set_where_s((data_l)now_a[now_cnt]) : "";
             if (0 != section_n . section())
             {
-              if (Context . SW_ABORT == Context . sw_err) return;
+              if (z_n . SW_ABORT == z_n . sw_err) return;
               skip_cnt = -1;
               step_s = "04";
               break;
             }
             // the values the item's script set (SET, SQL_SET) on the screen
-            for (work_cnt = 1; Context . equal_b(now_kind_s, "SET", "DATA") && now_a . Count > work_cnt; work_cnt++) display_v(2, (data_l) now_a[work_cnt], now_kind_s);
+            for (work_cnt = 1; z_n . equal_b(now_kind_s, "SET", "DATA") && now_a . Count > work_cnt; work_cnt++) display_v(2, (data_l) now_a[work_cnt], now_kind_s);
             if (("START" == now_kind_s && "0" == ((data_l) data_a[0]) . data_s
-              && Context . SW_OFF == Context . sw_err &&
-              Context . equal_b(Context . sw_exit, 0, 1, 2, 3) || - 2 == Context . sw_program) &&
-              (0 > Context . sw_program || Context . sw_program == Context . program_list_n . a . Count))
+              && z_n . SW_OFF == z_n . sw_err &&
+              z_n . equal_b(z_n . sw_exit, 0, 1, 2, 3) || - 2 == z_n . sw_program) &&
+              (0 > z_n . sw_program || z_n . sw_program == z_n . program_list_n . a . Count))
             {
-              Context . sw_exit = 0;
-              Context . sw_program = -2;
+              z_n . sw_exit = 0;
+              z_n . sw_program = -2;
               return;
             }
             if (0 != section_color()) return;
           }
           if (data_key_cnt == now_cnt && "DATA" == now_kind_s && 
-            ("2" == ((data_l)data_a[0]).data_s || "" == ((data_l)data_a[0]).data_s && 0 == CONTROL_IX[ControlSkipAddPages]) && 
-            0 == CONTROL_IX[C_2_KEY] && "" != table_s && ! Context . equal_b(((data_l) now_a[now_cnt]) . mark2_c, 'O', 'N'))
+            ("2" == ((data_l)data_a[0]).data_s || "" == ((data_l)data_a[0]).data_s && 0 == CONTROL_IX[C_2]) && 
+            0 == CONTROL_IX[C_2_KEY] && "" != table_s && ! z_n . equal_b(((data_l) now_a[now_cnt]) . mark2_c, 'O', 'N'))
           {
-            if (0 != Context . sql_n . sql_same(get_sql_select_s("Z_CANCEL", 0))) Context . sw_err = Context . SW_ERROR;
-            else if (0 != Context . db_record_cnt && "" == (string) Context . sql_n . sql_a[0])
+            if (0 != z_n . sql_n . sql_same(get_sql_select_s("Z_CANCEL", 0))) z_n . sw_err = z_n . SW_ERROR;
+            else if (0 != z_n . db_record_cnt && "" == (string) z_n . sql_n . sql_a[0])
             {
-              Context . err_s = ((string) Context . lang_a[Context . txt_ng_find]) . Substring(1);
-              Context . sw_err = Context . SW_ERROR;
+              z_n . err_s = ((string) z_n . lang_a[z_n . txt_ng_find]) . Substring(1);
+              z_n . sw_err = z_n . SW_ERROR;
             }
           }
           step_s = "07";
           break;
 
         case "07":
-          if (Context . SW_ERROR == Context . sw_err)
+          if (z_n . SW_ERROR == z_n . sw_err)
           {
             skip_cnt = -1;
             if (-1 != keyboard_cnt)
@@ -591,26 +591,26 @@ public partial class program_l
               step_s = "08";
               break;
             }
-            Context . sw_err = Context . SW_ABORT;
+            z_n . sw_err = z_n . SW_ABORT;
           }
-          if (Context . SW_OFF != Context . sw_err || -1 != Context . sw_program)
+          if (z_n . SW_OFF != z_n . sw_err || -1 != z_n . sw_program)
           {
-            Context . sw_exit = 0;
+            z_n . sw_exit = 0;
             return;
           }
           step_s = "01";
           if ("START" == now_kind_s)
           {
             keyboard_cnt = -1;
-            if (Context . equal_b(((data_l) data_a[0]) . data_s, "2", "3"))
+            if (z_n . equal_b(((data_l) data_a[0]) . data_s, "2", "3"))
             {
               if (0 != sw_y_scroll)
               {
-                Context . sc_n . ybar_n . LargeChange = 1;
-                Context . sc_n . ybar_n . Maximum = 0;
+                z_n . sc_n . ybar_n . LargeChange = 1;
+                z_n . sc_n . ybar_n . Maximum = 0;
               }
               now_kind_s = "DATA";
-              if (0 == Context . sw_exit) now_cnt++;
+              if (0 == z_n . sw_exit) now_cnt++;
               else now_cnt = exit_cnt;
               keyboard_start_cnt = -1;
             }
@@ -619,35 +619,35 @@ public partial class program_l
               data_save_v("DATA");
               if (0 != sw_y_scroll)
               {
-                Context . sc_n . ybar_n . LargeChange = 1;
-                Context . sc_n . ybar_n . Maximum = 0;
+                z_n . sc_n . ybar_n . LargeChange = 1;
+                z_n . sc_n . ybar_n . Maximum = 0;
               }
-              now_a = EtcItems;
+              now_a = etc_a;
               now_kind_s = "JUDGE";
               line = 0;
               column = 0;
-              now_n = (data_l) EtcItems[JUDGE];
+              now_n = (data_l) etc_a[JUDGE];
               now_cnt = JUDGE;
-              now_n . check2_s = "1," + Context . lang_find_s("STOP_1");
+              now_n . check2_s = "1," + z_n . lang_find_s("STOP_1");
               now_n . data_s = "";
               display_v(0);
             }
-            Context . sw_exit = 0;
+            z_n . sw_exit = 0;
           }
-          else if (0 == Context . sw_exit) now_cnt++;
-          else if (1 == Context . sw_exit)
+          else if (0 == z_n . sw_exit) now_cnt++;
+          else if (1 == z_n . sw_exit)
           {
             if (now_cnt == exit_cnt) Keys_ni = Keys . None;
             now_cnt = exit_cnt;
-            Context . sw_exit = 0;
+            z_n . sw_exit = 0;
           }
-          else if (2 == Context . sw_exit)
+          else if (2 == z_n . sw_exit)
           {
             now_cnt = exit_cnt;
-            Context . sw_exit = 0;
+            z_n . sw_exit = 0;
             step_s = "00";
           }
-          else if (3 == Context . sw_exit) now_cnt = exit_cnt;
+          else if (3 == z_n . sw_exit) now_cnt = exit_cnt;
           break;
 
         case "01":
@@ -660,25 +660,25 @@ public partial class program_l
             }
             if (! ("DATA" == now_kind_s && "NOT" == program_s && "" != table_s) ||
               0 != CONTROL_IX[C_PROGRAM]) break;
-            now_a = EtcItems;
+            now_a = etc_a;
             now_kind_s = "JUDGE";
             line = 0;
             column = 0;
-            now_n = (data_l) EtcItems[JUDGE];
+            now_n = (data_l) etc_a[JUDGE];
             now_cnt = JUDGE;
-            if (0 == CONTROL_IX[ControlSkipAddPages])
+            if (0 == CONTROL_IX[C_2])
             {
-              now_n . check2_s = "2," + Context . lang_find_s("STOP_2");
+              now_n . check2_s = "2," + z_n . lang_find_s("STOP_2");
               ((data_l) data_a[0]) . data_s = "2";
             }
             else if (0 == CONTROL_IX[C_3])
             {
-              now_n . check2_s = "3," + Context . lang_find_s("STOP_3");
+              now_n . check2_s = "3," + z_n . lang_find_s("STOP_3");
               ((data_l)data_a[0]).data_s = "3";
             }
             else if (0 == CONTROL_IX[C_1])
             {
-              now_n . check2_s = "1," + Context . lang_find_s("STOP_1");
+              now_n . check2_s = "1," + z_n . lang_find_s("STOP_1");
               ((data_l)data_a[0]).data_s = "1";
             }
             else ((data_l) data_a[0]) . data_s = "";
@@ -687,36 +687,36 @@ public partial class program_l
             display_v(0);
           }
           if ("06" == step_s) break;
-          if (Context . equal_b(now_kind_s, "JUDGE", "DATA") && "OUTPUT" != program_s)
+          if (z_n . equal_b(now_kind_s, "JUDGE", "DATA") && "OUTPUT" != program_s)
           {
-            ReturnCode = 0;
+            rc = 0;
             if ("JUDGE" == now_kind_s) display_v("", 2, 1, 2, 'N');
-            if (0 != CONTROL_IX[C_PROGRAM_TEST] && "REAL" == Context . test_s &&
-              "REAL" == Context . real_test_s)
+            if (0 != CONTROL_IX[C_PROGRAM_TEST] && "REAL" == z_n . test_s &&
+              "REAL" == z_n . real_test_s)
             {
-              Context . real_test_s = "TEST";
-              ReturnCode = program_b(1);
-              Context . real_test_s = "REAL";
-              if (Context . SW_OFF != ReturnCode &&
-                Context . SW_ABORT == Context . sw_err) return;
+              z_n . real_test_s = "TEST";
+              rc = program_b(1);
+              z_n . real_test_s = "REAL";
+              if (z_n . SW_OFF != rc &&
+                z_n . SW_ABORT == z_n . sw_err) return;
             }
-            if (0 == ReturnCode && 0 != program_b(CONTROL_IX[C_PROGRAM_ERROR]))
+            if (0 == rc && 0 != program_b(CONTROL_IX[C_PROGRAM_ERROR]))
             {
-              if (Context . SW_ABORT == Context . sw_err) return;
-              if (Context . SW_OFF == Context . sw_err) Context . sw_err = Context . SW_ERROR;
+              if (z_n . SW_ABORT == z_n . sw_err) return;
+              if (z_n . SW_OFF == z_n . sw_err) z_n . sw_err = z_n . SW_ERROR;
             }
-            if ('J' == Context . program_c) Context . sw_use_job = 1;
+            if ('J' == z_n . program_c) z_n . sw_use_job = 1;
             ((data_l)data_a[0]).data_s = "";
             if ("INPUT" == program_s) step_s = "09";
             else if (0 != sw_program_next)
             {
-              Context . sw_program = -2;
+              z_n . sw_program = -2;
               now_cnt = data_start;
               return;
             }
             else if (-1 == data_input_end_cnt)
             {
-              Context . sw_program = Context . program_list_n . a . Count -1;
+              z_n . sw_program = z_n . program_list_n . a . Count -1;
               return;
             }
             else
@@ -742,8 +742,8 @@ public partial class program_l
           else if ("SET" == now_kind_s && Keys . None != Keys_ni)
           {
             if (! run_sql_b())
-              if (Context . SW_ABORT == Context . sw_err) return;
-            if ('J' == Context . program_c) Context . sw_use_job = 1;
+              if (z_n . SW_ABORT == z_n . sw_err) return;
+            if ('J' == z_n . program_c) z_n . sw_use_job = 1;
             begin_set_b(set_start);
             Keys_ni = Keys . None;
             step_s = "06";
@@ -766,8 +766,8 @@ public partial class program_l
           now_cnt = 0;
           if (0 != sw_y_scroll)
           {
-            Context . sc_n . ybar_n . LargeChange = y_largechange;
-            Context . sc_n . ybar_n . Maximum = y_maximum;
+            z_n . sc_n . ybar_n . LargeChange = y_largechange;
+            z_n . sc_n . ybar_n . Maximum = y_maximum;
           }
           step_s = "03";
           break;
@@ -777,9 +777,9 @@ public partial class program_l
           now_kind_s = "START";
           now_a = data_a;
           now_cnt = 0;
-          if (0 != CONTROL_IX[ControlOutputMarker])
+          if (0 != CONTROL_IX[C_0])
           {
-            ((data_l)now_a[0]).check2_s = "0,"+Context . lang_find_s("START_0");
+            ((data_l)now_a[0]).check2_s = "0,"+z_n . lang_find_s("START_0");
           }
           page_s = "LINE";
           step_s = "03";
@@ -796,7 +796,7 @@ public partial class program_l
           break;
 
         case "05":
-          Context . sw_exit = 0;
+          z_n . sw_exit = 0;
           now_cnt = keyboard_cnt;
           sw_caret_keep = sw_ii;
           if (Keys . Down == Keys_ni)
@@ -809,12 +809,12 @@ public partial class program_l
 
         case "06":
           now_n = (data_l) now_a[now_cnt];
-          Context . trace_v(0, "*=*=*("+now_kind_s+"="+now_n . name_s+")*=*=*");
+          z_n . trace_v(0, "*=*=*("+now_kind_s+"="+now_n . name_s+")*=*=*");
           section_nld_kind_s = "";
-          Context . x_s = Context . alias_s(ref alias1_cnt, ref alias2_cnt, ref alias3_cnt, ref alias4_cnt, now_n);
-          Context . set_s = "SET" == now_kind_s ? "S" : "";
-          if (! Context . equal_b(((data_l) now_a[now_cnt]) . mark2_c, ' ', '!', '/', '#') &&
-            3 != Context . sw_exit)
+          z_n . x_s = z_n . alias_s(ref alias1_cnt, ref alias2_cnt, ref alias3_cnt, ref alias4_cnt, now_n);
+          z_n . set_s = "SET" == now_kind_s ? "S" : "";
+          if (! z_n . equal_b(((data_l) now_a[now_cnt]) . mark2_c, ' ', '!', '/', '#') &&
+            3 != z_n . sw_exit)
           {
             step_s = "00";
             break;
@@ -824,17 +824,17 @@ public partial class program_l
             step_s = "07";
             break;
           }
-          if (Context . equal_b(now_n . mark2_c, '/', '#') && Keys . Down == Keys_ni || 'M' == Context . program_c)
+          if (z_n . equal_b(now_n . mark2_c, '/', '#') && Keys . Down == Keys_ni || 'M' == z_n . program_c)
             Keys_ni = Keys . None;
           display_msg_v(1);
           if (keyboard_cnt < now_cnt) now_n . left_cnt = keyboard_cnt;
           if (-1 == keyboard_start_cnt) keyboard_start_cnt = now_cnt;
           keyboard_cnt = now_cnt;
-          Context . sw_err = Context . SW_OFF;
-          if (0 != Context . sw_exit)
+          z_n . sw_err = z_n . SW_OFF;
+          if (0 != z_n . sw_exit)
           {
             now_cnt = exit_cnt;
-            Context . sw_exit = 0;
+            z_n . sw_exit = 0;
             step_s = "00";
             break;
           }
@@ -842,21 +842,21 @@ public partial class program_l
           {
             work_cnt = (page_now - 1) * line_occurs + line_now - 1;
             if (0 > work_cnt) work_cnt = 0;
-            else if (Context . sc_n . ybar_n . Maximum < work_cnt) work_cnt = Context . sc_n . ybar_n . Maximum;
-            Context . sc_n . ybar_n . Value = work_cnt;
+            else if (z_n . sc_n . ybar_n . Maximum < work_cnt) work_cnt = z_n . sc_n . ybar_n . Maximum;
+            z_n . sc_n . ybar_n . Value = work_cnt;
           }
           display_page_v();
           if (-1 != sw_msg)
             if ("INPUT" == program_s) 
             {
               msg_a[record_cnt] = sw_msg;
-              display_v(((string)Context . lang_a[sw_msg]) . Substring(1),
+              display_v(((string)z_n . lang_a[sw_msg]) . Substring(1),
                 line+((data_l)data_a[0]).line, 1+column, 10, 'L');
               sw_msg = -1;
             }
             else
             {
-              msg_data_n . data_s = ((string)Context . lang_a[sw_msg]) . Substring(1);
+              msg_data_n . data_s = ((string)z_n . lang_a[sw_msg]) . Substring(1);
               display_msg_v(-1);
               sw_msg = -1;
             }
@@ -868,70 +868,70 @@ public partial class program_l
             {
               if ((-2 == (int)msg_a[record_cnt] ||
                 -1 < (int)msg_a[record_cnt] &&
-                '2' == ((string)Context . lang_a[(int)msg_a[record_cnt]])[0]))
+                '2' == ((string)z_n . lang_a[(int)msg_a[record_cnt]])[0]))
               {
-                if (0 != CONTROL_IX[ControlOutputMarker])
+                if (0 != CONTROL_IX[C_0])
                 {
-                  now_n . check2_s += "0," + Context . lang_find_s("START_0");
+                  now_n . check2_s += "0," + z_n . lang_find_s("START_0");
                   sep_s = ",";
                 }
                 if (0 == CONTROL_IX[C_1])
                 {
-                  now_n . check2_s += sep_s+"1," + Context . lang_find_s("START_1");
+                  now_n . check2_s += sep_s+"1," + z_n . lang_find_s("START_1");
                   sep_s = ",";
                 }
               }
-              if (0 == CONTROL_IX[ControlSkipAddPages])
+              if (0 == CONTROL_IX[C_2])
               {
-                now_n . check2_s += sep_s+"2," + Context . lang_find_s("START_2");
+                now_n . check2_s += sep_s+"2," + z_n . lang_find_s("START_2");
                 sep_s = ",";
               }
               if ((-2 == (int)msg_a[record_cnt] ||
                 -1 < (int)msg_a[record_cnt] &&
-                '2' == ((string)Context . lang_a[(int)msg_a[record_cnt]])[0]))
+                '2' == ((string)z_n . lang_a[(int)msg_a[record_cnt]])[0]))
                 if (0 == CONTROL_IX[C_3])
                 {
-                  now_n . check2_s += sep_s+"3," + Context . lang_find_s("START_3");
+                  now_n . check2_s += sep_s+"3," + z_n . lang_find_s("START_3");
                   sep_s = ",";
                 }
             }
           }
-          if (9 == Context . listbox_n . listbox(line, column, Keys_ni))
-            Context . sw_err = Context . SW_ON;
+          if (9 == z_n . listbox_n . listbox(line, column, Keys_ni))
+            z_n . sw_err = z_n . SW_ON;
           keyboard_n . keyboard_v(now_n, line, column, 0, sw_caret_keep, now_kind_s);
-          Context . sc_n . keyboard_scroll_v();
-          if (2 == Context . listbox_n . sw && 
-            Context . listbox_n . data_a . Count == Context . listbox_n . offset &&
-            "\0" != (string) Context . listbox_n . data_a[0] &&
-            Context . equal_b(now_kind_s, "DATA", "SET") && 
-            now_n . length1 >= ((string) Context . listbox_n . data_a[0]) . Length &&
+          z_n . sc_n . keyboard_scroll_v();
+          if (2 == z_n . listbox_n . sw && 
+            z_n . listbox_n . data_a . Count == z_n . listbox_n . offset &&
+            "\0" != (string) z_n . listbox_n . data_a[0] &&
+            z_n . equal_b(now_kind_s, "DATA", "SET") && 
+            now_n . length1 >= ((string) z_n . listbox_n . data_a[0]) . Length &&
             (now_n . length2 <= 0 ||
-            ((string) Context . listbox_n . data_a[0]) . Length >= now_n . length2 ||
+            ((string) z_n . listbox_n . data_a[0]) . Length >= now_n . length2 ||
             "+" == now_n . type1_s || "-" == now_n . type1_s || "F" == now_n . type1_s)
             )
           {
             keyboard_n . caret_v(0);
-            keyboard_n . auto_v(1, (string) Context . listbox_n . data_a[0]);
+            keyboard_n . auto_v(1, (string) z_n . listbox_n . data_a[0]);
           }
-          if (Context . equal_b(now_kind_s, "DATA", "SET") && Keys . Down == Keys_ni ||
-            (Context . equal_b(now_kind_s, "SET", "START") ||
-            (Context . equal_b(now_kind_s, "DATA") && "NOT" == program_s && sw_data_first_b)) && Keys . Return == Keys_ni ||
-            skip_cnt > now_cnt || 0 != Context . sw_exit)
+          if (z_n . equal_b(now_kind_s, "DATA", "SET") && Keys . Down == Keys_ni ||
+            (z_n . equal_b(now_kind_s, "SET", "START") ||
+            (z_n . equal_b(now_kind_s, "DATA") && "NOT" == program_s && sw_data_first_b)) && Keys . Return == Keys_ni ||
+            skip_cnt > now_cnt || 0 != z_n . sw_exit)
           {
-            Context . sw_exit = 0;
+            z_n . sw_exit = 0;
             var key_comparison = (Keys . Tab);
-            if (Context . equal_b(now_kind_s, "DATA") && "NOT" == program_s && sw_data_first_b)
+            if (z_n . equal_b(now_kind_s, "DATA") && "NOT" == program_s && sw_data_first_b)
             {
               key_comparison = Keys . Return;
               sw_data_first_b = false;
               keyboard_n . caret_v(0);
-              Context . sc_n . Refresh();
+              z_n . sc_n . Refresh();
             }
-            if (0 != Context . listbox_n . sw)
+            if (0 != z_n . listbox_n . sw)
             {
-              if (! Context . listbox_n . key_down_b(Keys_ni))
+              if (! z_n . listbox_n . key_down_b(Keys_ni))
               {
-                if (Context . SW_OFF == Context . sw_err) Context . listbox_n . listbox(line,column, Keys . None);
+                if (z_n . SW_OFF == z_n . sw_err) z_n . listbox_n . listbox(line,column, Keys . None);
                 skip_cnt = -1;
                 return;
               }
@@ -942,14 +942,14 @@ public partial class program_l
               return;
             }
             display_v(2);
-            Context . sw_on_keyboard = Context . sw_keyboard = 0;
+            z_n . sw_on_keyboard = z_n . sw_keyboard = 0;
             step_s = "00";
             break;
           }
           if ("DATA" == now_kind_s) sw_data_first_b = false;
           skip_cnt = -1;
-          if (0 == Context . sw_exit) return;
-          Context . sw_exit = 0;
+          if (0 == z_n . sw_exit) return;
+          z_n . sw_exit = 0;
           step_s = "00";
           break;
       }

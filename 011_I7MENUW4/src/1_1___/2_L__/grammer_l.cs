@@ -70,7 +70,7 @@ bool set_data_b(
 			ix = 0;
 		}
 		else {
-			if (!Context.word_b(ref word_s, ref ix, ref delimiter_c, s_si, ";]", 1)) return false;
+			if (!z_n.word_b(ref word_s, ref ix, ref delimiter_c, s_si, ";]", 1)) return false;
 
 			if (';' == delimiter_c) {
 				for (;;) {
@@ -89,12 +89,12 @@ bool set_data_b(
 			if (!compute_b(ref from_ix, word_s)) return false;
 
 			if (0 == from_ix) {
-				Context.err_s = "\"(" + word_s + ")=0\" is not right(Zero)";
+				z_n.err_s = "\"(" + word_s + ")=0\" is not right(Zero)";
 				return false;
 			}
 
 			if (';' == delimiter_c) {
-				if (!Context.word_b(ref word_s, ref ix, ref delimiter_c, s_si, "]", 1)) return false;
+				if (!z_n.word_b(ref word_s, ref ix, ref delimiter_c, s_si, "]", 1)) return false;
 				if (!compute_b(ref length_ix, word_s)) return false;
 			}
 			goto L5;
@@ -110,13 +110,13 @@ bool set_data_b(
 	int
 	hex_i = 0;
 
-	if (Context.to_decimal_b(ref decimal_v, s_si, '-', 0)) {
+	if (z_n.to_decimal_b(ref decimal_v, s_si, '-', 0)) {
 		s_sr = s_si;
 		type_cr = '-';
 		goto L22;
 	}
 
-	if (Context.to_double_b(ref double_v, s_si, 0)) {
+	if (z_n.to_double_b(ref double_v, s_si, 0)) {
 		s_sr = s_si;
 		type_cr = '-';
 		goto L22;
@@ -133,8 +133,8 @@ bool set_data_b(
 
 		while (value_s.Length > ix) {
 
-			if (-1 == Context.hex(value_s[ix])) goto L5;
-			hex_i = hex_i * 16 + Context.hex(value_s[ix]);
+			if (-1 == z_n.hex(value_s[ix])) goto L5;
+			hex_i = hex_i * 16 + z_n.hex(value_s[ix]);
 			ix++;
 		}
 		s_sr = Convert.ToString((char)hex_i);
@@ -164,7 +164,7 @@ L5:
 			goto L18;
 
 		case "_C":
-			value_s = Context.db_n.c_s;
+			value_s = z_n.db_n.c_s;
 			goto L18;
 
 		case "_CL":
@@ -173,68 +173,68 @@ L5:
 			goto L18;
 
 		case "_CGI_INFO":
-			value_s = Context.cgi_info_s;
+			value_s = z_n.cgi_info_s;
 			goto L18;
 
 		case "_CGI_INFO_BEGIN":
-			value_s = Context.cgi_info_begin_s;
+			value_s = z_n.cgi_info_begin_s;
 			goto L18;
 
 		case "_CGI_INFO_JOB":
-			value_s = Context.cgi_info_job_s;
+			value_s = z_n.cgi_info_job_s;
 			goto L18;
 
 		case "_CGI_INFO_END":
-			value_s = Context.cgi_info_end_s;
+			value_s = z_n.cgi_info_end_s;
 			goto L18;
 
 		case "_CHECK1_TYPE":
-			value_s = Context.db_n.CHECK1_TYPE_S;
+			value_s = z_n.db_n.CHECK1_TYPE_S;
 			goto L18;
 
 		case "_CHECK2_TYPE1":
 			value_s =
-			  Context.CHECK2_TYPE1_CHAR_S   + ","
-			+ Context.CHECK2_TYPE1_NCHAR_S  + ","
-			+ Context.CHECK2_TYPE1_DECIMAL_S+ ","
-			+ Context.CHECK2_TYPE1_DATETIME_S+ ","
-			+ Context.CHECK2_TYPE1_FLOAT_S;
+			  z_n.CHECK2_TYPE1_CHAR_S   + ","
+			+ z_n.CHECK2_TYPE1_NCHAR_S  + ","
+			+ z_n.CHECK2_TYPE1_DECIMAL_S+ ","
+			+ z_n.CHECK2_TYPE1_DATETIME_S+ ","
+			+ z_n.CHECK2_TYPE1_FLOAT_S;
 			goto L18;
 
 		case "_CHECK2_TYPE1_CHAR":
-			value_s = Context.CHECK2_TYPE1_CHAR_S;
+			value_s = z_n.CHECK2_TYPE1_CHAR_S;
 			goto L18;
 
 		case "_CHECK2_TYPE1_NCHAR":
-			value_s = Context.CHECK2_TYPE1_NCHAR_S;
+			value_s = z_n.CHECK2_TYPE1_NCHAR_S;
 			goto L18;
 
 		case "_CHECK2_TYPE1_DECIMAL":
-			value_s = Context.CHECK2_TYPE1_DECIMAL_S;
+			value_s = z_n.CHECK2_TYPE1_DECIMAL_S;
 			goto L18;
 
 		case "_CHECK2_TYPE1_FLOAT":
-			value_s = Context.CHECK2_TYPE1_FLOAT_S;
+			value_s = z_n.CHECK2_TYPE1_FLOAT_S;
 			goto L18;
 
 		case "_CHECK2_TYPE1_DATETIME":
-			value_s = Context.CHECK2_TYPE1_DATETIME_S;
+			value_s = z_n.CHECK2_TYPE1_DATETIME_S;
 			goto L18;
 
 		case "_CHECK2_TYPE1_INT":
-			value_s = Context.CHECK2_TYPE1_INT_S;
+			value_s = z_n.CHECK2_TYPE1_INT_S;
 			goto L18;
 
 		case "_CHECK2_TYPE2_CHAR":
-			value_s = Context.CHECK2_TYPE2_CHAR_S;
+			value_s = z_n.CHECK2_TYPE2_CHAR_S;
 			goto L18;
 
 		case "_CHECK2_TYPE2_NCHAR":
-			value_s = Context.CHECK2_TYPE2_NCHAR_S;
+			value_s = z_n.CHECK2_TYPE2_NCHAR_S;
 			goto L18;
 
 		case "_CHECK2_TYPE2_DECIMAL":
-			value_s = Context.CHECK2_TYPE2_DECIMAL_S;
+			value_s = z_n.CHECK2_TYPE2_DECIMAL_S;
 			goto L18;
 
 		case "_CODE":
@@ -254,12 +254,12 @@ L5:
 			goto L18;
 
 		case "_COUNTER":
-			value_s = ((data_l)Context.common_a[0]).data_s;
-			type_cr = ((data_l)Context.common_a[0]).type1_s[0];
+			value_s = ((data_l)z_n.common_a[0]).data_s;
+			type_cr = ((data_l)z_n.common_a[0]).type1_s[0];
 			goto L18;
 
 		case "_D":
-			value_s = Context.db_n.d_s;
+			value_s = z_n.db_n.d_s;
 			goto L18;
 
 		case "_DATA":
@@ -296,19 +296,19 @@ L5:
 			goto L18;
 
 		case "_DB":
-			value_s = Context.db_s;
+			value_s = z_n.db_s;
 			goto L18;
 
 		case "_DB_ERROR":
-			value_s = Context.db_error_s;
+			value_s = z_n.db_error_s;
 			goto L18;
 
 		case "_DB_I_ERROR":
-			value_s = Context.db_i_error_s;
+			value_s = z_n.db_i_error_s;
 			goto L18;
 
 		case "_DB_SOFT":
-			value_s = Context.db_soft_s;
+			value_s = z_n.db_soft_s;
 			goto L18;
 
 		case "_DRIVES":
@@ -323,11 +323,11 @@ L5:
 			goto L18;
 
 		case "_E":
-			value_s = Context.db_n.e_s;
+			value_s = z_n.db_n.e_s;
 			goto L18;
 
 		case "_EC":
-			value_s = Context.db_n.ec_s;
+			value_s = z_n.db_n.ec_s;
 			goto L18;
 
 		case "_EDIT":
@@ -343,23 +343,23 @@ L5:
 			goto L18;
 
 		case "_ERROR":
-			value_s = Context.err_s;
+			value_s = z_n.err_s;
 			goto L18;
 
 		case "_EXE_NAME":
-			value_s = Context.exe_name_s;
+			value_s = z_n.exe_name_s;
 			goto L18;
 
 		case "_EXE_OPTION":
-			value_s = Context.exe_option_s;
+			value_s = z_n.exe_option_s;
 			goto L18;
 
 		case "_EXE_PARAM":
-			value_s = Context.exe_param_s;
+			value_s = z_n.exe_param_s;
 			goto L18;
 
 		case "_EXE_PATH":
-			value_s = Context.exe_path_s;
+			value_s = z_n.exe_path_s;
 			goto L18;
 
 		case "_FIND_CHAR":
@@ -403,7 +403,7 @@ L5:
 			goto L17;
 
 		case "_SETUP":
-			value_s = Context.setup_s;
+			value_s = z_n.setup_s;
 			goto L18;
 
 		case "_SPACE":
@@ -411,7 +411,7 @@ L5:
 			goto L18;
 
 		case "_SQL_FILE":
-			value_s = Context.job_s + Context.hh_s + Context.mm_s;
+			value_s = z_n.job_s + z_n.hh_s + z_n.mm_s;
 			goto L18;
 
 		case "_SQL_FILE_COUNT":
@@ -423,15 +423,15 @@ L5:
 			goto L17;
 
 		case "_FONT":
-			value_s = Context.font_org_s ?? "";
+			value_s = z_n.font_org_s ?? "";
 			goto L18;
 
 		case "_FONT_SIZE":
-			value_s = "" + Context.font_org_i;
+			value_s = "" + z_n.font_org_i;
 			goto L17;
 
 		case "_FRAMEWORK":
-			value_s = Context.FRAMEWORK_S;
+			value_s = z_n.FRAMEWORK_S;
 			goto L18;
 
 		case "_FROM_WORK":
@@ -443,7 +443,7 @@ L5:
 			goto L17;
 
 		case "_FROM_DUAL":
-			value_s = Context.db_n.from_dual_s;
+			value_s = z_n.db_n.from_dual_s;
 			goto L18;
 
 		case "_FULL_SIZE":
@@ -458,28 +458,28 @@ L5:
 			goto L18;
 
 		case "_HHMM":
-			value_s = Context.hh_s + Context.mm_s;
+			value_s = z_n.hh_s + z_n.mm_s;
 			goto L18;
 
 		case "_INP_OUT":
-			value_s = Context.inp_out_s;
+			value_s = z_n.inp_out_s;
 			goto L18;
 
 		case "_INPUT":
-			value_s = "" + Context.input_c;
+			value_s = "" + z_n.input_c;
 			goto L18;
 
 		case "_INSTANCE":
-			value_s = Context.instance_s;
+			value_s = z_n.instance_s;
 			goto L18;
 
 		case "_I":
-			value_s = Context.os_drive_s + Context.DIR_S + "I" + Context.DIR_S
-			+ "BIN" + Context.DIR_S;
+			value_s = z_n.os_drive_s + z_n.DIR_S + "I" + z_n.DIR_S
+			+ "BIN" + z_n.DIR_S;
 			goto L18;
 
 		case "_IV":
-			value_s = Context.iv_s;
+			value_s = z_n.iv_s;
 			goto L18;
 
 		case "_JAN":
@@ -487,11 +487,11 @@ L5:
 			goto L18;
 
 		case "_JOB":
-			value_s = Context.job_s;
+			value_s = z_n.job_s;
 			goto L18;
 
 		case "_JOB_NAME":
-			value_s = Context.job_name_s;
+			value_s = z_n.job_name_s;
 			goto L18;
 
 		case "_JOB_PERMISSION":
@@ -510,26 +510,26 @@ L5:
 			goto L18;
 
 		case "_LANG":
-			value_s = Context.lang_s;
+			value_s = z_n.lang_s;
 			goto L18;
 
 		case "_LANG_SYSTEM":
-			value_s = Context.lang_system_s;
+			value_s = z_n.lang_system_s;
 			goto L18;
 
 		case "_LIST_BOX_COMMENT":
-			value_s = Context.listbox_n.comment_s;
+			value_s = z_n.listbox_n.comment_s;
 			goto L18;
 
 		case "_LEFT_COUNT":
 			goto case "_DATA_COUNT";
 
 		case "_LOCK1":
-			value_s = Context.db_n.lock1_s;
+			value_s = z_n.db_n.lock1_s;
 			goto L18;
 
 		case "_LOCK2":
-			value_s = Context.db_n.lock2_s;
+			value_s = z_n.db_n.lock2_s;
 			goto L18;
 
 		case "_LOGIN_ID":
@@ -537,7 +537,7 @@ L5:
 			goto L18;
 
 		case "_LOGIN_ID_ADMIN":
-			value_s = Context.db_n.admin_s;
+			value_s = z_n.db_n.admin_s;
 			goto L18;
 
 		case "_LOWER":
@@ -545,35 +545,35 @@ L5:
 			goto L18;
 
 		case "_M":
-			value_s = RunDbQuery(
+			value_s = mwpx_s(
 			"_M_" ,
-			Context.real_test_s,
+			z_n.real_test_s,
 			""    ,
 			job_permission_s);
 			goto L18;
 
 		case "_MX":
-			value_s = RunDbQuery(
+			value_s = mwpx_s(
 			"_MX" ,
-			Context.real_test_s,
+			z_n.real_test_s,
 			""    ,
 			job_permission_s);
 			goto L18;
 
 		case "_MENU_KIND":
-			value_s = Context.menu_kind_s;
+			value_s = z_n.menu_kind_s;
 			goto L18;
 
 		case "_MENU_PERMISSION":
-			value_s = Context.menu_permission_s;
+			value_s = z_n.menu_permission_s;
 			goto L18;
 
 		case "_MENU_SECURITY":
-			value_s = Context.menu_security_s;
+			value_s = z_n.menu_security_s;
 			goto L18;
 
 		case "_N":
-			value_s = Context.db_n.n_s;
+			value_s = z_n.db_n.n_s;
 			goto L18;
 
 		case "_NAME":
@@ -592,19 +592,19 @@ L5:
 			goto L18;
 
 		case "_NOW_DATE":
-			value_s = Context.db_n.now_date_s;
+			value_s = z_n.db_n.now_date_s;
 			goto L18;
 
 		case "_NOW0":
-			value_s = Context.db_n.now0_s;
+			value_s = z_n.db_n.now0_s;
 			goto L18;
 
 		case "_NOW8":
-			value_s = Context.db_n.now8_s;
+			value_s = z_n.db_n.now8_s;
 			goto L18;
 
 		case "_NOW17":
-			value_s = Context.db_n.now17_s;
+			value_s = z_n.db_n.now17_s;
 			goto L18;
 
 		case "_O":
@@ -616,79 +616,79 @@ L5:
 			goto L17;
 
 		case "_OS":
-			value_s = Context.OS_S;
+			value_s = z_n.OS_S;
 			goto L18;
 
 		case "_OS_DRIVE":
-			value_s = Context.os_drive_s;
+			value_s = z_n.os_drive_s;
 			goto L18;
 
 		case "_OS_VERSION":
-			value_s = Context.os_ver_s;
+			value_s = z_n.os_ver_s;
 			goto L18;
 
 		case "_P":
-			value_s = Context.DIR_S;
+			value_s = z_n.DIR_S;
 			goto L18;
 
 		case "_PASS_DAY":
-			value_s = "" == Context.pass_date_s? "": Context.pass_date_s.Substring(6, 2);
+			value_s = "" == z_n.pass_date_s? "": z_n.pass_date_s.Substring(6, 2);
 			goto L18;
 
 		case "_PASSWORD":
-			value_s = Context.password_s;
+			value_s = z_n.password_s;
 			goto L18;
 
 		case "_PASSWORD64_CHECK":
-			value_s = Context.password64_check_s;
+			value_s = z_n.password64_check_s;
 			goto L18;
 
 		case "_PASSWORD_LINK":
-			value_s = Context.password_s;
+			value_s = z_n.password_s;
 			goto L18;
 
 		case "_PAGE_SW":
-			value_s = Context.page_sw_s;
+			value_s = z_n.page_sw_s;
 			goto L18;
 
 		case "_PATH":
-			value_s = Context.path_s;
+			value_s = z_n.path_s;
 			goto L18;
 
 		case "_PERMISSION":
 			if (!sw_security_b) {
-				Context.err_s = "NOT READY(" + key_s + ")";
+				z_n.err_s = "NOT READY(" + key_s + ")";
 				return false;
 			}
 
-			value_s = Context.person_permission_s;
+			value_s = z_n.person_permission_s;
 			goto L18;
 
 		case "_PERSON":
 			if (!sw_security_b) {
-				Context.err_s = "NOT READY(" + key_s + ")";
+				z_n.err_s = "NOT READY(" + key_s + ")";
 				return false;
 			}
 
-			value_s = Context.person_s;
+			value_s = z_n.person_s;
 			goto L18;
 
 		case "_SECURITY":
 			if (!sw_security_b) {
-				Context.err_s = "NOT READY(" + key_s + ")";
+				z_n.err_s = "NOT READY(" + key_s + ")";
 				return false;
 			}
 
-			value_s = Context.person_security_s;
+			value_s = z_n.person_security_s;
 			goto L18;
 
 		case "_PERSON_NAME":
 			if (!sw_security_b) {
-				Context.err_s = "NOT READY(" + key_s + ")";
+				z_n.err_s = "NOT READY(" + key_s + ")";
 				return false;
 			}
 
-			value_s = Context.person_name_s;
+			value_s = z_n.person_name_s;
 			goto L18;
 
 		case "_PROGRAM_COUNT":
@@ -704,7 +704,7 @@ L5:
 			goto L18;
 
 		case "_PROGRAM_NO":
-			value_s = "" + Context.program_list_n.a.Count;
+			value_s = "" + z_n.program_list_n.a.Count;
 			goto L17;
 
 		case "_Q":
@@ -724,43 +724,43 @@ L5:
 			goto L18;
 
 		case "_REAL_TEST":
-			value_s = Context.real_test_s;
+			value_s = z_n.real_test_s;
 			goto L18;
 
 		case "_RECEIVE_LANG":
-			value_s = Context.receive_lang_s;
+			value_s = z_n.receive_lang_s;
 			goto L18;
 
 		case "_RECEIVE_SYSTEM":
-			value_s = Context.receive_system_s;
+			value_s = z_n.receive_system_s;
 			goto L18;
 
 		case "_RECEIVE_JOB":
-			value_s = Context.receive_job_s;
+			value_s = z_n.receive_job_s;
 			goto L18;
 
 		case "_RECEIVE_PERSON":
-			value_s = Context.receive_person_s;
+			value_s = z_n.receive_person_s;
 			goto L18;
 
 		case "_RECEIVE_COMPUTER_NAME":
-			value_s = Context.receive_computer_name_s;
+			value_s = z_n.receive_computer_name_s;
 			goto L18;
 
 		case "_RECEIVE":
-			value_s = Context.receive_s;
+			value_s = z_n.receive_s;
 			goto L18;
 
 		case "_RECEIVE_SW":
-			value_s = Context.receive_sw_s;
+			value_s = z_n.receive_sw_s;
 			goto L18;
 
 		case "_REGISTRY":
-			value_s = Context.registry_s;
+			value_s = z_n.registry_s;
 			goto L18;
 
 		case "_REPEAT":
-			value_s = Context.db_n.repeat_s;
+			value_s = z_n.db_n.repeat_s;
 			goto L18;
 
 		case "_S":
@@ -769,27 +769,27 @@ L5:
 
 		case "_PERSON_ADMIN":
 			if (!sw_security_b) {
-				Context.err_s = "NOT READY(" + key_s + ")";
+				z_n.err_s = "NOT READY(" + key_s + ")";
 				return false;
 			}
 
 			value_s =
-			Context.equal_b(Context.person_security_s, "PERSON", "ADMIN") &&
-			Context.equal_b(Context.menu_permission_s, "ZZZZ", Context.person_permission_s) ||
-			"GUEST" == Context.person_security_s
-			? Context.person_security_s : "";
+			z_n.equal_b(z_n.person_security_s, "PERSON", "ADMIN") &&
+			z_n.equal_b(z_n.menu_permission_s, "ZZZZ", z_n.person_permission_s) ||
+			"GUEST" == z_n.person_security_s
+			? z_n.person_security_s : "";
 			goto L17;
 
 		case "_SERVER":
-			value_s = Context.server_name_s.Replace('-', '_');
+			value_s = z_n.server_name_s.Replace('-', '_');
 			goto L18;
 
 		case "_SERVER_NAME":
-			value_s = Context.server_name_s;
+			value_s = z_n.server_name_s;
 			goto L18;
 
 		case "_SET":
-			value_s = Context.set_s;
+			value_s = z_n.set_s;
 			goto L18;
 
 		case "_SET_COUNT":
@@ -797,19 +797,19 @@ L5:
 			goto L17;
 
 		case "_SET1":
-			value_s = Context.db_n.set1_s ?? "";
+			value_s = z_n.db_n.set1_s ?? "";
 			goto L18;
 
 		case "_SET2":
-			value_s = Context.db_n.set2_s ?? "";
+			value_s = z_n.db_n.set2_s ?? "";
 			goto L18;
 
 		case "_SPLIT_COUNT":
-			value_s = "" + Context.split_count;
+			value_s = "" + z_n.split_count;
 			goto L17;
 
 		case "_SQL_1_UPDATE":
-			value_s = "" + Context.db_record_cnt;
+			value_s = "" + z_n.db_record_cnt;
 			goto L17;
 
 		case "_SQL_COUNT":
@@ -817,7 +817,7 @@ L5:
 			goto L17;
 
 		case "_SQL_COUNT_123":
-			value_s = "" + Context.sql_count_123;
+			value_s = "" + z_n.sql_count_123;
 			goto L17;
 
 		case "_SQL_COLUMN":
@@ -825,23 +825,23 @@ L5:
 			goto L17;
 
 		case "_SQL_DATETIME":
-			value_s = Context.db_n.sql_datetime_s;
+			value_s = z_n.db_n.sql_datetime_s;
 			goto L18;
 
 		case "_SQL_LENGTH":
-			value_s = Context.db_n.sql_length_s;
+			value_s = z_n.db_n.sql_length_s;
 			goto L17;
 
 		case "_SQL_NCHAR":
-			value_s = Context.db_n.sql_nchar_s;
+			value_s = z_n.db_n.sql_nchar_s;
 			goto L18;
 
 		case "_SQL_NULL":
-			value_s = Context.db_n.sql_null_s;
+			value_s = z_n.db_n.sql_null_s;
 			goto L18;
 
 		case "_SQL_NVARCHAR":
-			value_s = Context.db_n.sql_nvarchar_s;
+			value_s = z_n.db_n.sql_nvarchar_s;
 			goto L18;
 
 		case "_SQL_REPEAT_COUNT":
@@ -861,7 +861,7 @@ L5:
 			goto L17;
 
 		case "_SQL_VARCHAR":
-			value_s = Context.db_n.sql_varchar_s;
+			value_s = z_n.db_n.sql_varchar_s;
 			goto L18;
 
 		case "_SQL1_COUNT":
@@ -893,11 +893,11 @@ L5:
 			goto L18;
 
 		case "_SUBSTR":
-			value_s = Context.db_n.substr_s;
+			value_s = z_n.db_n.substr_s;
 			goto L18;
 
 		case "_SYSTEM":
-			value_s = Context.system_s;
+			value_s = z_n.system_s;
 			goto L18;
 
 		case "_TT":
@@ -906,40 +906,40 @@ L5:
 
 		case "_T":
 			if ("" == table_alias_s) goto L14;
-			Context.edit_b(ref value_s, table_alias_s);
+			z_n.edit_b(ref value_s, table_alias_s);
 			goto L18;
 
 		case "_TABLE":
 			if ("" == table_s) goto L14;
-			Context.edit_b(ref value_s, table_s);
+			z_n.edit_b(ref value_s, table_s);
 			goto L18;
 
 		case "_TIMEOUT_CONNECT":
-			value_s = "" + Context.timeout_connect;
+			value_s = "" + z_n.timeout_connect;
 			goto L17;
 
 		case "_TIMEOUT_SQL":
-			value_s = "" + Context.timeout_sql;
+			value_s = "" + z_n.timeout_sql;
 			goto L17;
 
 		case "_TODAY":
-			value_s = Context.sql_n.sql_date_s();
+			value_s = z_n.sql_n.sql_date_s();
 			goto L18;
 
 		case "_TODAY_CLIENT":
-			value_s = Context.datetime_s(DateTime.Now, 0).Substring(0, 8);
+			value_s = z_n.datetime_s(DateTime.Now, 0).Substring(0, 8);
 			goto L18;
 
 		case "_TODAY_TIME":
-			value_s = Context.sql_n.sql_time_s();
+			value_s = z_n.sql_n.sql_time_s();
 			goto L18;
 
 		case "_TODAY_TIME_CLIENT":
-			value_s = Context.datetime_s(DateTime.Now, 0).Substring(0, 17);
+			value_s = z_n.datetime_s(DateTime.Now, 0).Substring(0, 17);
 			goto L18;
 
 		case "_TRIM":
-			value_s = Context.trim_s;
+			value_s = z_n.trim_s;
 			goto L18;
 
 		case "_UPPER":
@@ -963,18 +963,18 @@ L5:
 			goto L17;
 
 		case "_W":
-			value_s = RunDbQuery(
+			value_s = mwpx_s(
 			"_W_",
-			Context.real_test_s,
-			Context.inp_out_s,
+			z_n.real_test_s,
+			z_n.inp_out_s,
 			job_permission_s);
 			goto L18;
 
 		case "_WX":
-			value_s = RunDbQuery(
+			value_s = mwpx_s(
 			"_WX",
-			Context.real_test_s,
-			Context.inp_out_s,
+			z_n.real_test_s,
+			z_n.inp_out_s,
 			job_permission_s);
 			goto L18;
 
@@ -987,7 +987,7 @@ L5:
 			goto L18;
 
 		case "_WINDOW":
-			value_s = Context.window_s;
+			value_s = z_n.window_s;
 			goto L18;
 
 		case "_WMI":
@@ -996,20 +996,20 @@ L5:
 
 		case "_WORK":
 			value_s =
-			job_permission_s + Context.inp_out_s.Substring(0, 1) + "M" + Context.computer_s + Context.window_s;
+			job_permission_s + z_n.inp_out_s.Substring(0, 1) + "M" + z_n.computer_s + z_n.window_s;
 			goto L18;
 
 		case "_WORK_TABLE":
 			value_s =
-			RunDbQuery(
+			mwpx_s(
 			"_WP",
-			Context.real_test_s,
-			Context.inp_out_s,
-			job_permission_s) + "M" + Context.computer_s + Context.window_s;
+			z_n.real_test_s,
+			z_n.inp_out_s,
+			job_permission_s) + "M" + z_n.computer_s + z_n.window_s;
 			goto L18;
 
 		case "_X":
-			value_s = Context.x_s;
+			value_s = z_n.x_s;
 			goto L18;
 
 		case "_YEN":
@@ -1017,35 +1017,35 @@ L5:
 			goto L18;
 
 		case "_Z_ALL_NAME":
-			value_s = Context.z_all_name_s("");
+			value_s = z_n.z_all_name_s("");
 			goto L18;
 
 		case "_Z_ALL_NAME_VALUE":
-			value_s = Context.z_all_name_s("'");
+			value_s = z_n.z_all_name_s("'");
 			goto L18;
 
 		case "_Z_CREATE":
-			value_s = Context.z_create_s();
+			value_s = z_n.z_create_s();
 			goto L18;
 
 		case "_Z_INSERT_NAME":
-			value_s = Context.z_insert_name_s();
+			value_s = z_n.z_insert_name_s();
 			goto L18;
 
 		case "_Z_INSERT_VALUE":
-			value_s = Context.z_insert_value_s();
+			value_s = z_n.z_insert_value_s();
 			goto L18;
 
 		case "_Z_UPDATE_ADD":
-			value_s = Context.z_update_s("ADD", "");
+			value_s = z_n.z_update_s("ADD", "");
 			goto L18;
 
 		case "_Z_UPDATE_CANCEL":
-			value_s = Context.z_update_s("CANCEL", "");
+			value_s = z_n.z_update_s("CANCEL", "");
 			goto L18;
 
 		case "_Z_UPDATE_CHANGE":
-			value_s = Context.z_update_s("CHANGE", "");
+			value_s = z_n.z_update_s("CHANGE", "");
 			goto L18;
 
 		}
@@ -1056,7 +1056,7 @@ L5:
 
 			if (!(ix < key_s.Length)) goto L14;
 
-			if (Context.equal_b(key_s[ix], 'L', 'I', 'E')) {
+			if (z_n.equal_b(key_s[ix], 'L', 'I', 'E')) {
 				value_mode_s = "?";
 				operator_s = " LIKE ";
 				like_mode_s = "" + key_s[ix];
@@ -1154,16 +1154,16 @@ L5:
 				goto L14;
 			}
 
-			column_value_s = Context.set_alias_column_name_s(column_value_s);
+			column_value_s = z_n.set_alias_column_name_s(column_value_s);
 			goto L11;
 
 		L10:
 
-			column_value_s = Context.sql_data_s(data_n, like_mode_s);
+			column_value_s = z_n.sql_data_s(data_n, like_mode_s);
 
 		L11:
 
-			if (0 == column_ix) column_s = Context.set_alias_column_name_s(column_s);
+			if (0 == column_ix) column_s = z_n.set_alias_column_name_s(column_s);
 
 
 			value_s =  (-9 == column_ix ? ""
@@ -1189,7 +1189,7 @@ L5:
 
 			if (
 				2 < key_s.Length &&
-				Context.to_int_b(ref ix, key_s.Substring(2), '-')
+				z_n.to_int_b(ref ix, key_s.Substring(2), '-')
 			)
 			if (0 < ix && 27 > ix) {
 				value_s = "" + ((char)('A' + ix - 1));
@@ -1202,7 +1202,7 @@ L5:
 		if (key_s.StartsWith("_SELECT")) {
 
 			if (
-				Context.equal_b(key_s, "_SELECT##", "_SELECT$$")
+				z_n.equal_b(key_s, "_SELECT##", "_SELECT$$")
 			) {
 				value_s = "SELECT ' '";
 				goto L18;
@@ -1210,11 +1210,11 @@ L5:
 
 			if (
 				7 < key_s.Length &&
-				Context.to_int_b(ref ix, key_s.Substring(7), '-')
+				z_n.to_int_b(ref ix, key_s.Substring(7), '-')
 			) {
 
 				if (1 > ix || data_a.Count <= ix) {
-					Context.err_s = "data count[" + ix + "]";
+					z_n.err_s = "data count[" + ix + "]";
 					return false;
 				}
 			}
@@ -1222,15 +1222,15 @@ L5:
 				goto L14;
 
 			if ("" == ((data_l)data_a[ix]).select_s.Trim()) {
-				value_s = Context.set_alias_column_name_s(((data_l)data_a[ix]).name_s);
+				value_s = z_n.set_alias_column_name_s(((data_l)data_a[ix]).name_s);
 			}
 			else {
-				value_s = Context.edit_s(((data_l)data_a[ix]).select_s.Trim());
+				value_s = z_n.edit_s(((data_l)data_a[ix]).select_s.Trim());
 			}
 
 			value_s = ("_SELECT1" == key_s ?
 				"SELECT " +(
-				"" == sql_select_s? "": Context.edit_s(sql_select_s) + " ")
+				"" == sql_select_s? "": z_n.edit_s(sql_select_s) + " ")
 				: ",") + value_s;
 
 			goto L18;
@@ -1241,10 +1241,10 @@ L5:
 
 			if (
 				5 < key_s.Length &&
-				Context.to_int_b(ref ix, key_s.Substring(5), '-')
+				z_n.to_int_b(ref ix, key_s.Substring(5), '-')
 			)
 			if (0 < ix && 7 > ix) {
-				Context.edit_b(ref value_s, text_sx[ix]);
+				z_n.edit_b(ref value_s, text_sx[ix]);
 				goto L18;
 			}
 
@@ -1256,27 +1256,27 @@ L5:
 			value_s = "";
 
 			if (
-				Context.to_int_b(ref ix, key_s.Substring(14), '-')
+				z_n.to_int_b(ref ix, key_s.Substring(14), '-')
 			)
 			if (0 < ix)
 			if (
-				null != Context.parameter_sx &&
-				ix - 1 < Context.parameter_sx.Length
-			) value_s = Context.parameter_sx[ix - 1];
+				null != z_n.parameter_sx &&
+				ix - 1 < z_n.parameter_sx.Length
+			) value_s = z_n.parameter_sx[ix - 1];
 
 			goto L18;
 		}
 
 		if (key_s.StartsWith("_ORDER_BY")) {
 
-			value_s =  "_ORDER_BY1" == key_s? "ORDER BY 1": Context.equal_b(key_s, "_ORDER_BY##", "_ORDER_BY$$")? " ": "," + key_s.Substring(9);
+			value_s =  "_ORDER_BY1" == key_s? "ORDER BY 1": z_n.equal_b(key_s, "_ORDER_BY##", "_ORDER_BY$$")? " ": "," + key_s.Substring(9);
 			goto L18;
 		}
 
 		if (key_s.StartsWith("_ORDER")) {
 
 			if (
-			Context.equal_b(key_s, "_ORDER##", "_ORDER$$"))
+			z_n.equal_b(key_s, "_ORDER##", "_ORDER$$"))
 
 			{
 			value_s = " ";
@@ -1286,7 +1286,7 @@ L5:
 
 			if (
 			6 < key_s.Length &&
-			Context.to_int_b(ref ix, key_s.Substring(6), '-'))
+			z_n.to_int_b(ref ix, key_s.Substring(6), '-'))
 			{
 			if (1 == ix) {
 				order_by_s = "ORDER BY ";
@@ -1312,7 +1312,7 @@ L5:
 		}
 
 		if (key_s.StartsWith("_GROUP")) {
-			if (Context.equal_b(key_s, "_GROUP##", "_GROUP$$")) {
+			if (z_n.equal_b(key_s, "_GROUP##", "_GROUP$$")) {
 				value_s = " ";
 				group_by_s = "GROUP BY ";
 				goto L18;
@@ -1320,12 +1320,12 @@ L5:
 
 			if (
 				6 < key_s.Length &&
-				Context.to_int_b(ref ix, key_s.Substring(6), '-')
+				z_n.to_int_b(ref ix, key_s.Substring(6), '-')
 			) {
 				if (1 == ix) group_by_s = "GROUP BY ";
 
 				if (data_a.Count <= ix) {
-					Context.err_s = "data count[" + ix + "]";
+					z_n.err_s = "data count[" + ix + "]";
 					return false;
 				}
 
@@ -1338,7 +1338,7 @@ L5:
 					value_s = ((data_l)data_a[ix]).name_s;
 				}
 				else {
-					value_s = "(" + Context.edit_s(((data_l)data_a[ix]).select_s.Trim()) + ")";
+					value_s = "(" + z_n.edit_s(((data_l)data_a[ix]).select_s.Trim()) + ")";
 				}
 
 				value_s = group_by_s + value_s;
@@ -1351,10 +1351,10 @@ L5:
 
 			if (
 				11 < key_s.Length &&
-				Context.to_int_b(ref ix, key_s.Substring(11), '-')
+				z_n.to_int_b(ref ix, key_s.Substring(11), '-')
 			) {
 				if (1 > ix) {
-					Context.err_s = "_SQL_VALUE_[" + ix + "]";
+					z_n.err_s = "_SQL_VALUE_[" + ix + "]";
 					return false;
 				}
 			}
@@ -1377,10 +1377,10 @@ L5:
 		key_s.StartsWith("_W_")) {
 
 			if (7 == key_s.Length) {
-				value_s = RunDbQuery(
+				value_s = mwpx_s(
 				key_s,
 				key_s.Substring(3, 4),
-				Context.inp_out_s,
+				z_n.inp_out_s,
 				job_permission_s);
 				goto L18;
 			}
@@ -1388,16 +1388,16 @@ L5:
 		if (key_s.StartsWith("_M_")) goto L14;
 
 			if (6 == key_s.Length) {
-				value_s = RunDbQuery(
+				value_s = mwpx_s(
 				key_s,
-				Context.real_test_s,
+				z_n.real_test_s,
 				key_s.Substring(3, 3),
 				job_permission_s);
 				goto L18;
 			}
 
 			if (11 == key_s.Length && '_' == key_s[7]) {
-				value_s = RunDbQuery(
+				value_s = mwpx_s(
 				key_s,
 				key_s.Substring(3, 4),
 				key_s.Substring(8, 3),
@@ -1415,19 +1415,19 @@ L5:
 		{
 
 			if (8 == key_s.Length) {
-				value_s = RunDbQuery(
+				value_s = mwpx_s(
 				key_s,
-				Context.real_test_s,
-				Context.inp_out_s,
+				z_n.real_test_s,
+				z_n.inp_out_s,
 				key_s.Substring(4, 4));
 				goto L18;
 			}
 
 			if (13 == key_s.Length && '_' == key_s[8]) {
-				value_s = RunDbQuery(
+				value_s = mwpx_s(
 				key_s,
 				key_s.Substring(4, 4),
-				Context.inp_out_s,
+				z_n.inp_out_s,
 				key_s.Substring(9, 4));
 				goto L18;
 			}
@@ -1435,16 +1435,16 @@ L5:
 			if (key_s.StartsWith("_MP_") || key_s.StartsWith("_MX_")) goto L14;
 
 			if (12 == key_s.Length && '_' == key_s[7]) {
-				value_s = RunDbQuery(
+				value_s = mwpx_s(
 				key_s,
-				Context.real_test_s,
+				z_n.real_test_s,
 				key_s.Substring(4, 3),
 				key_s.Substring(8, 4));
 				goto L18;
 			}
 
 			if (17 == key_s.Length && '_' == key_s[8] && '_' == key_s[12]) {
-				value_s = RunDbQuery(
+				value_s = mwpx_s(
 				key_s,
 				key_s.Substring(4, 4),
 				key_s.Substring(9, 3),
@@ -1456,7 +1456,7 @@ L5:
 
 		if (key_s.StartsWith("_UNION_ALL")) {
 
-			if (Context.equal_b(key_s, "_UNION_ALL1",
+			if (z_n.equal_b(key_s, "_UNION_ALL1",
 				"_UNION_ALL##", "_UNION_ALL$$")) value_s = "";
 			else
 
@@ -1466,7 +1466,7 @@ L5:
 
 		if (key_s.StartsWith("_UNION")) {
 
-			if (Context.equal_b(key_s, "_UNION1",
+			if (z_n.equal_b(key_s, "_UNION1",
 				"_UNION##", "_UNION$$")) value_s = "";
 			else
 
@@ -1477,7 +1477,7 @@ L5:
 		if (key_s.StartsWith("_FROM")) {
 
 			if (
-				Context.equal_b(key_s, "_FROM##", "_FROM$$")
+				z_n.equal_b(key_s, "_FROM##", "_FROM$$")
 			) {
 				value_s = " ";
 				goto L18;
@@ -1485,19 +1485,19 @@ L5:
 
 			if (
 				5 < key_s.Length &&
-				Context.to_int_b(ref ix, key_s.Substring(5), '-')
+				z_n.to_int_b(ref ix, key_s.Substring(5), '-')
 			) {
 
 				if (1 > ix || join_a.Count < ix) {
-					Context.err_s =
+					z_n.err_s =
 					"_FROM" + ix + " _FROM_COUNT(" + join_a.Count + ") OVER";
 					return false;
 				}
 
-				Context.x_s = Context.alias_s((string)join_alias_my_a[ix - 1]);
+				z_n.x_s = z_n.alias_s((string)join_alias_my_a[ix - 1]);
 				value_s = (string)(join_a[ix - 1]);
 
-				Context.edit_b(ref value_s, value_s);
+				z_n.edit_b(ref value_s, value_s);
 				goto L18;
 			}
 		}
@@ -1505,7 +1505,7 @@ L5:
 		if (key_s.StartsWith("_WHERE")) {
 
 			if (
-				Context.equal_b(key_s, "_WHERE##", "_WHERE$$")
+				z_n.equal_b(key_s, "_WHERE##", "_WHERE$$")
 			) {
 				value_s = " ";
 				where_and_s = "WHERE";
@@ -1514,10 +1514,10 @@ L5:
 
 			if (
 				6 < key_s.Length &&
-				Context.to_int_b(ref ix, key_s.Substring(6), '-')
+				z_n.to_int_b(ref ix, key_s.Substring(6), '-')
 			) {
 				if (1 > ix || set_a.Count <= ix) {
-					Context.err_s = "_WHERE" + ix + " _SET_COUNT(" + (set_a.Count - 1) + ") OVER";
+					z_n.err_s = "_WHERE" + ix + " _SET_COUNT(" + (set_a.Count - 1) + ") OVER";
 					return false;
 				}
 
@@ -1541,7 +1541,7 @@ L5:
 		if (key_s.StartsWith("_LEFT")) {
 
 			if (
-				Context.equal_b(key_s, "_LEFT##", "_LEFT$$")
+				z_n.equal_b(key_s, "_LEFT##", "_LEFT$$")
 			) {
 				value_s = " ";
 				goto L18;
@@ -1549,10 +1549,10 @@ L5:
 
 			if (
 				5 < key_s.Length &&
-				Context.to_int_b(ref ix, key_s.Substring(5), '-')
+				z_n.to_int_b(ref ix, key_s.Substring(5), '-')
 			) {
 				if (1 > ix || data_a.Count <= ix) {
-					Context.err_s = "_LEFT" + ix + " _DATA_COUNT(" + (data_a.Count - 1) + ") OVER";
+					z_n.err_s = "_LEFT" + ix + " _DATA_COUNT(" + (data_a.Count - 1) + ") OVER";
 					return false;
 				}
 
@@ -1561,7 +1561,7 @@ L5:
 				int alias3_i = 0;
 				int alias4_i = 0;
 
-				Context.x_s = Context.alias_s(
+				z_n.x_s = z_n.alias_s(
 					ref alias1_i, ref alias2_i, ref alias3_i, ref alias4_i, (data_l)data_a[ix]);
 
 				if (0 != alias3_i || 0 == alias4_i || 0 != alias2_i || 0 != alias1_i) {
@@ -1580,26 +1580,26 @@ L5:
 				value_s =
 				"LEFT OUTER JOIN " + ((data_l)data_a[ix]).dictionary_table_s + " ?_X?"
 				+ System.Environment.NewLine
-				+ " ON  "          + Context.set_alias_s(((data_l)data_a[ix]).name_s.Trim())
-				+ "."              + Context.dot_string_s(((data_l)data_a[ix]).name_s)
+				+ " ON  "          + z_n.set_alias_s(((data_l)data_a[ix]).name_s.Trim())
+				+ "."              + z_n.dot_string_s(((data_l)data_a[ix]).name_s)
 				+ "=?_X?."         + ((data_l)data_a[ix]).dictionary_left_s;
 
-				Context.edit_b(ref value_s, value_s);
+				z_n.edit_b(ref value_s, value_s);
 				goto L18;
 			}
 		}
 
 		if (
 			1 < key_s.Length &&
-			Context.to_int_b(ref ix, key_s.Substring(1), '-')
+			z_n.to_int_b(ref ix, key_s.Substring(1), '-')
 		) {
 
 			if (1 > ix || data_a.Count <= ix) {
-				Context.err_s = "data count[" + ix + "]";
+				z_n.err_s = "data count[" + ix + "]";
 				return false;
 			}
 
-			value_s = Context.set_alias_column_name_s(((data_l)data_a[ix]).name_s);
+			value_s = z_n.set_alias_column_name_s(((data_l)data_a[ix]).name_s);
 			goto L18;
 		}
 	}
@@ -1620,7 +1620,7 @@ L5:
 			key_s =
 			"@ZZZZ_LINK_" + key_s.Substring(1)
 			+ '_'
-			+ Context.real_test_s
+			+ z_n.real_test_s
 			+ '_'
 			+ job_permission_s;
 		}
@@ -1628,7 +1628,7 @@ L5:
 			key_s =
 			"@ZZZZ_LINK_" + key_s.Substring(1, underscore_ix - 1)
 			+ '_'
-			+ Context.real_test_s
+			+ z_n.real_test_s
 			+ '_'
 			+ key_s.Substring(underscore_ix + 1);
 		}
@@ -1636,15 +1636,15 @@ L5:
 
 	if (key_s.StartsWith("@")) {
 
-		if ('F' == Context.program_c) {
-			Context.err_s = "FILE JOB Data name \"" + s_si + "\" is not right(@...)";
+		if ('F' == z_n.program_c) {
+			z_n.err_s = "FILE JOB Data name \"" + s_si + "\" is not right(@...)";
 			return false;
 		}
 
-		if (find_name_b(ref ix, ref data_n, key_s.Substring(1), Context.fix_a)) {
+		if (find_name_b(ref ix, ref data_n, key_s.Substring(1), z_n.fix_a)) {
 
 		if (1 == link_sw) {
-		value_s = "I_" + Context.system_s + "_" + data_n.data_s;
+		value_s = "I_" + z_n.system_s + "_" + data_n.data_s;
 		goto L18;
 		}
 
@@ -1672,8 +1672,8 @@ L5:
 
 	if (key_s.StartsWith("$")) {
 
-		if ('T' == Context.program_c) {
-			Context.err_s = "TIME Data name \"" + s_si + "\" is not right($...)";
+		if ('T' == z_n.program_c) {
+			z_n.err_s = "TIME Data name \"" + s_si + "\" is not right($...)";
 			return false;
 		}
 
@@ -1681,14 +1681,14 @@ L5:
 			old_data_b(ref w_dummy_n, ref value_s, ref type_cr, key_s.Substring(1))
 		) goto L18;
 
-		if (Context.equal_b(key_s, "$_SQL_COUNT", "$_SQL_COLUMN") ||
+		if (z_n.equal_b(key_s, "$_SQL_COUNT", "$_SQL_COLUMN") ||
 		key_s.StartsWith("$_SQL_VALUE_")) {
 			value_s = "";
 
-			int program_ix = Context.program_list_n.a.Count - 2;
+			int program_ix = z_n.program_list_n.a.Count - 2;
 
 			while (0 <= program_ix) {
-				if ("NOT" == ((program_l)Context.program_list_n.a[program_ix]).program_s) {
+				if ("NOT" == ((program_l)z_n.program_list_n.a[program_ix]).program_s) {
 					program_ix--;
 					continue;
 				}
@@ -1697,37 +1697,37 @@ L5:
 
 					if (
 						12 < key_s.Length &&
-						Context.to_int_b(ref ix, key_s.Substring(12), '-')
+						z_n.to_int_b(ref ix, key_s.Substring(12), '-')
 					) {
 						if (1 > ix) goto L14;
 					}
 					else
 						goto L14;
 
-					if (((program_l)Context.program_list_n.a[program_ix]).sql0_a.Count < ix)
+					if (((program_l)z_n.program_list_n.a[program_ix]).sql0_a.Count < ix)
 						value_s = "";
 					else {
 						value_s = (string)
-						(((program_l)Context.program_list_n.a[program_ix]).sql0_a[--ix]);
+						(((program_l)z_n.program_list_n.a[program_ix]).sql0_a[--ix]);
 					}
 
 					ix = 1 +
-					ix % ((program_l)Context.program_list_n.a[program_ix]).sql_column_cnt_ix[0];
+					ix % ((program_l)z_n.program_list_n.a[program_ix]).sql_column_cnt_ix[0];
 
-					if (((program_l)Context.program_list_n.a[program_ix]).data_a.Count > ix)
+					if (((program_l)z_n.program_list_n.a[program_ix]).data_a.Count > ix)
 
 					type_cr = ((data_l)
-					((program_l)Context.program_list_n.a[program_ix]).data_a[ix]).type1_s[0];
+					((program_l)z_n.program_list_n.a[program_ix]).data_a[ix]).type1_s[0];
 					goto L18;
 				}
 
 				if ("$_SQL_COUNT" == key_s) {
-					value_s = "" + ((program_l)Context.program_list_n.a[program_ix]).sql_record_cnt_ix[0];
+					value_s = "" + ((program_l)z_n.program_list_n.a[program_ix]).sql_record_cnt_ix[0];
 					goto L17;
 				}
 
 				if ("$_SQL_COLUMN" == key_s) {
-					value_s = "" + ((program_l)Context.program_list_n.a[program_ix]).sql_column_cnt_ix[0];
+					value_s = "" + ((program_l)z_n.program_list_n.a[program_ix]).sql_column_cnt_ix[0];
 					goto L17;
 				}
 
@@ -1741,18 +1741,18 @@ L5:
 
 	if (key_s.StartsWith("#")) {
 
-		if ('T' == Context.program_c && 0 == Context.sw_cgi) {
-			Context.err_s = "TIME Data name \"" + s_si + "\" is not right(#...)";
+		if ('T' == z_n.program_c && 0 == z_n.sw_cgi) {
+			z_n.err_s = "TIME Data name \"" + s_si + "\" is not right(#...)";
 			return false;
 		}
 
 		if (
-		find_name_b(ref ix, ref data_n, key_s.Substring(1), Context.common_a))
+		find_name_b(ref ix, ref data_n, key_s.Substring(1), z_n.common_a))
 
 		goto L16;
 
 		if (1 == sw_ii) {
-			Context.err_s = "\"#" + s_si + "\" is not found";
+			z_n.err_s = "\"#" + s_si + "\" is not found";
 			return false;
 		}
 		value_s = "";
@@ -1761,21 +1761,21 @@ L5:
 
 	if (key_s.StartsWith("!")) {
 
-		if ('T' == Context.program_c) {
-			Context.err_s = "TIME Data name \"" + s_si + "\" is not right(!...)";
+		if ('T' == z_n.program_c) {
+			z_n.err_s = "TIME Data name \"" + s_si + "\" is not right(!...)";
 			return false;
 		}
 
 		if (now_kind_s.StartsWith("STOP")) {
-			Context.err_s = "STOP Data name \"" + s_si + "\" is not right(!...)";
+			z_n.err_s = "STOP Data name \"" + s_si + "\" is not right(!...)";
 			return false;
 		}
 
 		get_keep(key_s.Substring(1));
 
 		if (
-			2 == Context.sql_n.sql_a.Count && "" == (string)(Context.sql_n.sql_a[1])
-		) value_s = (string)(Context.sql_n.sql_a[0]);
+			2 == z_n.sql_n.sql_a.Count && "" == (string)(z_n.sql_n.sql_a[1])
+		) value_s = (string)(z_n.sql_n.sql_a[0]);
 		else
 		value_s = "";
 
@@ -1790,11 +1790,11 @@ L13:
 	if (set_data_b(ref data_n, ref value_s, ref type_cr, key_s, work_a)) goto L19;
 
 L14:
-	Context.err_s = "Data name \"" + s_si + "\" is not found";
+	z_n.err_s = "Data name \"" + s_si + "\" is not found";
 	return false;
 
 L15:
-	Context.err_s = "Property name \"" + property_s + "\" is not found";
+	z_n.err_s = "Property name \"" + property_s + "\" is not found";
 	return false;
 
 L16:
@@ -1812,19 +1812,19 @@ L18:
 L19:
 
 	if (-1 == from_ix) s_sr = value_s; else {
-	s_sr = Context.set_unicode_s(value_s, from_ix, length_ix, unicode_sw);}
+	s_sr = z_n.set_unicode_s(value_s, from_ix, length_ix, unicode_sw);}
 
 
 	if ("" != property_s) {
 
 		if ("@COUNT" == property_s) {
-			s_sr ="" + Context.unicode_length(s_sr);
+			s_sr ="" + z_n.unicode_length(s_sr);
 			type_cr = '+';
 		}
 		else
 
 		if ("@FORM_LENGTH" == property_s) {
-			s_sr = "" + Context.form_length(s_sr);
+			s_sr = "" + z_n.form_length(s_sr);
 			type_cr = '+';
 		}
 		else
@@ -1837,61 +1837,61 @@ L19:
 			if (null == data_n) goto L15;
 
 			if ("@ARG" == property_s) {
-				s_sr = Context.arg_set_s(data_n.data_s);
+				s_sr = z_n.arg_set_s(data_n.data_s);
 				type_cr = ' ';
 			}
 			else
 
 			if ("@CODE" == property_s) {
-				s_sr = "" == data_n.data_s? "1":"" +Context.kind_code(data_n.data_s[ 0 ]);
+				s_sr = "" == data_n.data_s? "1":"" +z_n.kind_code(data_n.data_s[ 0 ]);
 				type_cr = '+';
 			}
 			else
 
 			if ("@CODE39" == property_s) {
-				s_sr = Context.code39_s(data_n.data_s);
+				s_sr = z_n.code39_s(data_n.data_s);
 				type_cr = ' ';
 			}
 			else
 
 			if ("@DATE_GOOD" == property_s) {
-				s_sr = Context.date_good_s(data_n.data_s, 0);
+				s_sr = z_n.date_good_s(data_n.data_s, 0);
 				type_cr = ' ';
 			}
 			else
 
 			if ("@DATETIME" == property_s) {
-				s_sr = Context.datetime_edit_s(data_n.data_s, 2);
+				s_sr = z_n.datetime_edit_s(data_n.data_s, 2);
 				type_cr = ' ';
 			}
 			else
 
 			if ("@DATETIME_GOOD" == property_s) {
-				s_sr = Context.datetime_good_s(data_n.data_s);
+				s_sr = z_n.datetime_good_s(data_n.data_s);
 				type_cr = ' ';
 			}
 			else
 
 			if ("@DIGIT11" == property_s) {
-				s_sr = Context.digit11_s(data_n.data_s);
+				s_sr = z_n.digit11_s(data_n.data_s);
 				type_cr = ' ';
 			}
 			else
 
 			if ("@EDIT_ERROR" == property_s) {
-				Context.edit_b(ref s_sr, data_n.data_s);
+				z_n.edit_b(ref s_sr, data_n.data_s);
 				type_cr = ' ';
 			}
 			else
 
 			if ("@FULL_SIZE" == property_s) {
-				s_sr = Context.full_size_s(data_n.data_s);
+				s_sr = z_n.full_size_s(data_n.data_s);
 				type_cr = ' ';
 			}
 			else
 
 			if ("@JAN" == property_s) {
-				s_sr = Context.jan_s(data_n.data_s);
+				s_sr = z_n.jan_s(data_n.data_s);
 				type_cr = ' ';
 			}
 			else
@@ -1945,7 +1945,7 @@ L19:
 			else
 
 			if ("@NEXT" == property_s) {
-				s_sr = Context.next_s(data_n.data_s);
+				s_sr = z_n.next_s(data_n.data_s);
 				type_cr = ' ';
 			}
 			else

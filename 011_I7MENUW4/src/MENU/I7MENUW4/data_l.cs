@@ -59,7 +59,7 @@ public class data_l {
     }
 
     public System.Drawing.Brush set_color_Brush_n(string s_si, z_l z_ni) {
-        int a = 0, i = 0, j = 255, x = 255, y = 255;
+        int a = 0, i = 0, red_i = 255, green_i = 255, blue_i = 255;
         if (5 < s_si.Length) {
             for (int ab = 0; ab != s_si.Length; ab++) {
                 if ('R' == s_si.ToUpper()[ab]) {
@@ -73,10 +73,10 @@ public class data_l {
                         break;
                     }
                     try {
-                        j = Convert.ToInt32(s_si.Substring(i, ab - i));
+                        red_i = Convert.ToInt32(s_si.Substring(i, ab - i));
                     } catch (Exception) {
                     }
-                    if (255 < j) j = 255;
+                    if (255 < red_i) red_i = 255;
                     a++;
                     i = ab + 1;
                 } else if ('B' == s_si.ToUpper()[ab]) {
@@ -84,10 +84,10 @@ public class data_l {
                         break;
                     }
                     try {
-                        x = Convert.ToInt32(s_si.Substring(i, ab - i));
+                        green_i = Convert.ToInt32(s_si.Substring(i, ab - i));
                     } catch (Exception) {
                     }
-                    if (255 < x) x = 255;
+                    if (255 < green_i) green_i = 255;
                     a++;
                     i = ab + 1;
                 } else if ('0' > s_si[ab] || '9' < s_si[ab]) {
@@ -98,11 +98,11 @@ public class data_l {
                         break;
                     }
                     try {
-                        y = Convert.ToInt32(s_si.Substring(i, ab - i + 1));
+                        blue_i = Convert.ToInt32(s_si.Substring(i, ab - i + 1));
                     } catch (Exception) {
                     }
-                    if (255 < y) y = 255;
-                    return new SolidBrush(Color.FromArgb(j, x, y));
+                    if (255 < blue_i) blue_i = 255;
+                    return new SolidBrush(Color.FromArgb(red_i, green_i, blue_i));
                 }
             }
         }

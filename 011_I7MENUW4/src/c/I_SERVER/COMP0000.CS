@@ -1019,9 +1019,9 @@ LABEL_CARET:;
 			if(z_n.program_n.click_data_bottom == y_mouse_down)
 			{
 				if("OUTPUT" == z_n.program_n.program_s
-				&& z_n.program_n.CONTROL_IX[z_n.program_n.ControlOutputMarker] != 0
+				&& z_n.program_n.CONTROL_IX[z_n.program_n.C_0] != 0
 				|| "INPUT" == z_n.program_n.program_s
-				&& 0 != z_n.program_n.CONTROL_IX[z_n.program_n.ControlSkipAddPages])
+				&& 0 != z_n.program_n.CONTROL_IX[z_n.program_n.C_2])
 					if(z_n.program_n.line_now + z_n.program_n.page_now * z_n.program_n.form_max + 1 > z_n.program_n.record_max)
 						goto LABEL_ERR;
 				z_n.program_n.scroll_y_page_down_v(1);
@@ -1034,9 +1034,9 @@ LABEL_CARET:;
 			if(column_cnt > z_n.program_n.column_occurs) column_cnt = z_n.program_n.column_occurs;
 			cnt = line_cnt+(column_cnt-1)* z_n.program_n.line_occurs;
 			if( "OUTPUT" == z_n.program_n.program_s
-			&& z_n.program_n.CONTROL_IX[z_n.program_n.ControlOutputMarker] != 0
+			&& z_n.program_n.CONTROL_IX[z_n.program_n.C_0] != 0
 			|| "INPUT" == z_n.program_n.program_s
-			&& 0 != z_n.program_n.CONTROL_IX[z_n.program_n.ControlSkipAddPages])
+			&& 0 != z_n.program_n.CONTROL_IX[z_n.program_n.C_2])
 				if(cnt+(z_n.program_n.page_now-1) * z_n.program_n.form_max > z_n.program_n.record_max) goto LABEL_SKIP4;
 			if(1 > line_cnt || z_n.program_n.line_occurs < line_cnt) goto LABEL_SKIP4;
 			z_n.program_n.click_line_cnt = line_cnt;
@@ -1045,7 +1045,7 @@ LABEL_CARET:;
 			{
 				if(z_n.program_n.set_input_start == z_n.program_n.now_cnt
 				&& ("OUTPUT"!=z_n.program_n.program_s
-				|| 0 != z_n.program_n.CONTROL_IX[z_n.program_n.ControlOutputMarker]))
+				|| 0 != z_n.program_n.CONTROL_IX[z_n.program_n.C_0]))
 				{
 					Key_down_single_v(Keys.Left,false,false,false);
 				}
@@ -1055,7 +1055,7 @@ LABEL_CARET:;
 			&& z_n.program_n.column_cnt == z_n.program_n.click_column_cnt)
 			{
 				if("INPUT" == z_n.program_n.program_s
-				&& 0 != z_n.program_n.CONTROL_IX[z_n.program_n.ControlOutputMarker])
+				&& 0 != z_n.program_n.CONTROL_IX[z_n.program_n.C_0])
 					goto LABEL_SKIP3;
 				goto LABEL_SKIP;
 			}

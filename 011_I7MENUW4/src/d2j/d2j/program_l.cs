@@ -2,15 +2,15 @@ using System;
 
 public partial class program_l {
   public void display_page_v() {
-    msg_data_n.org_Brush_n = Context.Brush_n('N');
-    msg_data_n.data_s = "{" + ("" == page_s ? "" : page_s + " " + page_now + "(" + line_now + ")/" + page_max + " " + record_cnt + "/" + record_max) + "}{" + now_n.length1 + "," + ((now_n.length2 == 0) ? "" : now_n.length2.ToString()) + "," + now_n.type1_s + (' ' == now_n.type2_c ? "" : ("," + now_n.type2_c.ToString())) + "}{" + Context.edit_s(now_n.check1_s) + "}" + now_n.title_s;
+    msg_data_n.org_Brush_n = z_n.Brush_n('N');
+    msg_data_n.data_s = "{" + ("" == page_s ? "" : page_s + " " + page_now + "(" + line_now + ")/" + page_max + " " + record_cnt + "/" + record_max) + "}{" + now_n.length1 + "," + ((now_n.length2 == 0) ? "" : now_n.length2.ToString()) + "," + now_n.type1_s + (' ' == now_n.type2_c ? "" : ("," + now_n.type2_c.ToString())) + "}{" + z_n.edit_s(now_n.check1_s) + "}" + now_n.title_s;
     display_v(0, msg_data_n, 3, 1);
   }
   public void display_v(int edit_ii, data_l data_ni, string kind_si) {
-    display_v(edit_ii, data_ni, (Context.equal_b(kind_si, "DATA", "START")) ? line : 0, (Context.equal_b(kind_si, "DATA", "START")) ? column : 0);
+    display_v(edit_ii, data_ni, (z_n.equal_b(kind_si, "DATA", "START")) ? line : 0, (z_n.equal_b(kind_si, "DATA", "START")) ? column : 0);
   }
   public void display_v(string s_si, int line_ii, int column_ii, int length0_ii, char color_ci) {    //画面に表示たDATA用
-    paint_list_n.add_v(s_si, line_ii, column_ii, length0_ii, Context.font_s, Context.Font_n, Context.Brush_n(color_ci), Context);  //表示list用に退避
+    paint_list_n.add_v(s_si, line_ii, column_ii, length0_ii, z_n.font_s, z_n.Font_n, z_n.Brush_n(color_ci), z_n);  //表示list用に退避
   }
   public void display_v(int edit_ii) {
     display_v(edit_ii, now_n, line, column);
@@ -23,13 +23,13 @@ public partial class program_l {
     if (0 == edit_ii || "" == set_s) {    //追加しない もしくは 値がない
     }
     else {                                //表示対象match
-      if (Context.equal_b(data_ni.type1_s, "+", "-")) {    //数値系(+,-)
+      if (z_n.equal_b(data_ni.type1_s, "+", "-")) {    //数値系(+,-)
         bool zero_b = false;
-        if (!Context.equal_b(data_ni.type2_c, 'Z', 'E')) {       //0 or 空白 -- set_s empty
+        if (!z_n.equal_b(data_ni.type2_c, 'Z', 'E')) {       //0 or 空白 -- set_s empty
           zero_b = true;
           j = 0;
           for (; j < set_s.Length; j++) {                //値が0(0 or -)         
-            if (!Context.equal_b(set_s[j], '0', '.', '-')) { zero_b = false; break; }
+            if (!z_n.equal_b(set_s[j], '0', '.', '-')) { zero_b = false; break; }
           }
           if (zero_b) set_s = "";
         }
@@ -49,7 +49,7 @@ public partial class program_l {
           }
           else if (!(-1 == j)) set_s = set_s.Substring(0, j); //少数部なし
           else j = set_s.Length;                          //小数点なし整数
-          if (!Context.equal_b(data_ni.type2_c, 'C', 'E')) {       //,追加なし
+          if (!z_n.equal_b(data_ni.type2_c, 'C', 'E')) {       //,追加なし
             if (1 < set_s.Length && '-' == set_s[0]) j--;    //整数byteから-byte減 
             k = (j - 1) / 3;                              //カンマの数
 
@@ -85,29 +85,29 @@ public partial class program_l {
           }
         }
       }
-      if (Context.equal_b(data_ni.type1_s, "D", "T", "E") && Context.equal_b(set_s.Length, 8, 12, 14, 17)) {   //日付時間 8,12,14,17桁          
+      if (z_n.equal_b(data_ni.type1_s, "D", "T", "E") && z_n.equal_b(set_s.Length, 8, 12, 14, 17)) {   //日付時間 8,12,14,17桁          
         int sep_i = 0;  //byte区切り
         if ("D" == data_ni.type1_s && 17 == set_s.Length) set_s = set_s.Substring(0, 8);
         if ((8 != set_s.Length || 10 > data_ni.length0) && (12 != set_s.Length || 16 > data_ni.length0) && (14 != set_s.Length || 19 > data_ni.length0) && (17 != set_s.Length || 23 > data_ni.length0)) {     //不適合
         }else {
           sep_i = 1;     //区切りあり
         }
-        set_s = Context.datetime_edit_s(set_s, sep_i);    //編集set
+        set_s = z_n.datetime_edit_s(set_s, sep_i);    //編集set
       }
     }
     if (2 != edit_ii) data_ni.Brush_n = (System.Drawing.Brush)data_ni.org_Brush_n.Clone();//元の色に戻す
     if (data_ni.length0 < set_s.Length) set_s = set_s.Substring(0, data_ni.length0);  //横length(byte)out_cut   
-    paint_list_n.add_v(Context.set_display_s(data_ni.type2_c, set_s), line_ii + data_ni.line, column_ii + data_ni.column, data_ni.length0, data_ni.font_s, data_ni.Font_n, data_ni.Brush_n, Context);  //表示用list,colorset    
+    paint_list_n.add_v(z_n.set_display_s(data_ni.type2_c, set_s), line_ii + data_ni.line, column_ii + data_ni.column, data_ni.length0, data_ni.font_s, data_ni.Font_n, data_ni.Brush_n, z_n);  //表示用list,colorset    
   }
   private void join_after_v() {
     int joinIndex;
     string joinClause;
     string cr = " ON  "; //1行目on 2行目以降and
-    Lines = join_key_s.Split(',');     //カンマ区切り :複数
+    sx = join_key_s.Split(',');     //カンマ区切り :複数
                                     //other
-    for (joinIndex = 0; joinIndex < Lines.Length; joinIndex++) if ("" != Lines[joinIndex].Trim()) {
+    for (joinIndex = 0; joinIndex < sx.Length; joinIndex++) if ("" != sx[joinIndex].Trim()) {
         join_key_othor_a.RemoveAt(joinIndex);
-        join_key_othor_a.Insert(joinIndex, (object)Lines[joinIndex].Trim());
+        join_key_othor_a.Insert(joinIndex, (object)sx[joinIndex].Trim());
       }
     //my join where 
     columnIndex = join_alias_my_a.Count - 1;                     //配列末尾
