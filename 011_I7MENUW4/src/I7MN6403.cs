@@ -70,10 +70,10 @@ public partial class program_l {
     }
 
     /* For Edit At Next */
-    main_v((Keys) (CONTROL_IX[C_BEGIN_ENTER] != 0 ||
+    main_v(CONTROL_IX[C_BEGIN_ENTER] != 0 ||
                  ("NOT" != program_s &&
                   1 != z_n.program_list_n.a.Count &&
-                  -1 == set_input_end_cnt) ?  (int) Keys.Enter : 0),
+                  -1 == set_input_end_cnt) ?  Keys.Enter : Keys.None,
            false, 0);
     return;
   } // public void begin2_v()
@@ -100,9 +100,7 @@ public partial class program_l {
   } // void begin_set_b()
 
   string update_s(string s_si) {
-    string set_s = "",
-           program_name_data_s2 = "CANCEL" == s_si
-                  ?  "" : program_name_data_sep_s;
+    string set_s = "";
     if ("CANCEL" != s_si) {
       set_s = sql_data_all_s(",", ' ', 1, s_si);
       if ("CHANGE" == s_si && "" == set_s) {
@@ -112,7 +110,7 @@ public partial class program_l {
     } // if ("CANCEL" != s_si)
     return " UPDATE " + table_edit_s +
                  " SET " + set_s +
-                 program_name_data_s2 + z_n.z_update_s(s_si, "") +
+                 ("CANCEL" == s_si ? "" : program_name_data_sep_s) + z_n.z_update_s(s_si, "") +
                  " WHERE " + sql_data_all_s(" AND ", 'K', 1, "");
   } // string update_s(string s_si)
 
@@ -160,13 +158,12 @@ public partial class program_l {
 
   int program_add_v() {
     int x;
-    string program_name_data_s2 = program_name_data_sep_s,
-           sql_s =
+    string sql_s =
       0 == z_n.db_record_cnt ? "INSERT INTO " + table_edit_s +
         "(" + program_name_key_s +
-        program_name_data_s2 + program_name_data_s +
+        program_name_data_sep_s + program_name_data_s +
                   "," + z_n.z_insert_name_s() + ")VALUES(" +
-        sql_data_all_s(",", 'K', 0, "") + program_name_data_s2 +
+        sql_data_all_s(",", 'K', 0, "") + program_name_data_sep_s +
         sql_data_all_s(",", ' ', 0, "") + "," +
         z_n.z_insert_value_s() + ")" : update_s("ADD");
     x = z_n.sql_n.sql_usr(sql_s, z_n.inp_out_s);

@@ -166,8 +166,7 @@ public partial class program_l {
                 section_data_n.section2_s += z_n.prog_s.Substring(z_n.prog) + Environment.NewLine;
 
                 if (SW_BEGIN_END == sw_data) {
-                    data_l data_n = (data_l)etc_a[END];
-                    data_n.section2_s += z_n.prog_s.Substring(z_n.prog) + Environment.NewLine;
+                    ((data_l)etc_a[END]).section2_s += z_n.prog_s.Substring(z_n.prog) + Environment.NewLine;
                 }
 
                 goto NEXT_PROGRAM;
@@ -201,7 +200,7 @@ public partial class program_l {
                   && '9' >= z_n.prog_s[i]; i++) ;
             if (i != z_n.prog) {
                 if (2 == (i = sw_check_b(i - z_n.prog,
-                                           repeat_cnt.ToString("D" + (i - z_n.prog)) ?? "", ""))) goto MATCH;
+                                           repeat_cnt.ToString("D" + (i - z_n.prog)), ""))) goto MATCH;
                 if (1 == i) goto UNMATCH;
             }
 
@@ -214,9 +213,9 @@ public partial class program_l {
                 if (i != z_n.prog) {
                     if (0 != repeat0_cnt) {
                         if (2 == (i = sw_check_b(i - z_n.prog,
-                                                   repeat0_cnt.ToString("D" + (i - z_n.prog)) ?? "", ""))) goto MATCH;
+                                                   repeat0_cnt.ToString("D" + (i - z_n.prog)), ""))) goto MATCH;
                     } else if (2 == (i = sw_check_b(i - z_n.prog,
-                                                    repeat2_cnt.ToString("D" + (i - z_n.prog)) ?? "", ""))) goto MATCH;
+                                                    repeat2_cnt.ToString("D" + (i - z_n.prog)), ""))) goto MATCH;
                     if (1 == i) goto UNMATCH;
                 }
             }
@@ -969,8 +968,7 @@ public partial class program_l {
 
             if ("NOT" == program_s && "DATA" == cmd_s || "DATA" != cmd_s) {
                 if (!old_data_b(ref w_dummy_n, ref w_data_n.data_s, ref old_type_c, kind_s)) goto NAME_ERROR;
-                data_l data_n = (data_l)etc_a[BEGIN];
-                data_n.section1_s += "SET{" + kind_s + "=$" + kind_s + "};";
+                ((data_l)etc_a[BEGIN]).section1_s += "SET{" + kind_s + "=$" + kind_s + "};";
             }
             else goto NAME_ERROR;
         }
@@ -1647,10 +1645,10 @@ public partial class program_l {
 
                 column = line = 0;
                 display_v(z_n.lang_a[z_n.txt_person] as string, 2, 4
-                         , (int)z_n.txt_person_cnt, 'N');
+                         , z_n.txt_person_cnt, 'N');
 
                 display_v(z_n.lang_a[z_n.txt_password] as string, 2
-                         , 14 + (int)z_n.txt_person_cnt, (int)z_n.txt_password_cnt, 'N');
+                         , 14 + z_n.txt_person_cnt, z_n.txt_password_cnt, 'N');
 
                 now_a = z_n.security_a;
                 now_kind_s = "PASSWORD";

@@ -384,7 +384,7 @@ public partial class program_l
               break;
 
             case "START":
-              if (0 == (int) Keys_ni && ! sw_click_program_b)
+              if (Keys.None == Keys_ni && ! sw_click_program_b)
               {
                 Keys_ni = Keys . Return;
                 break;
@@ -763,7 +763,7 @@ public partial class program_l
         case "09":
           now_kind_s = "START";
           now_a = data_a;
-          now_cnt = 0;
+          now_cnt = START;
           if (0 != sw_y_scroll)
           {
             z_n . sc_n . ybar_n . LargeChange = y_largechange;
@@ -776,7 +776,7 @@ public partial class program_l
           data_cancel_v("SET");
           now_kind_s = "START";
           now_a = data_a;
-          now_cnt = 0;
+          now_cnt = START;
           if (0 != CONTROL_IX[C_0])
           {
             ((data_l)now_a[0]).check2_s = "0,"+z_n . lang_find_s("START_0");

@@ -10,9 +10,7 @@ public partial class program_l {
         string s="";
         int i=0;
         if(""==program_name_key_s)return 0;
-        string sa=program_name_key_s;
-        string[] saa;
-        saa=sa.Split(',');
+        string[] key_sx=program_name_key_s.Split(',');
 
         z_n.edit_b(ref s,table_s);
         z_n.sql_n.define_table_b(s,usr_s);
@@ -21,10 +19,10 @@ public partial class program_l {
             z_n.sql_n.table_top_sys_s+"ZZZZ_SYS_MAST_"+z_n.sql_n.table_permission_s+
             "_OBJECT_VIEW O WHERE ZZZZ_KIND='TABLE' "+
             "AND ZZZZ_NAME<>"+z_n.db_n.n_s+"'"+z_n.sql_n.table_name_s+"'";
-        for(i=0;i<saa.Length;++i)
+        for(i=0;i<key_sx.Length;++i)
         s+=" AND EXISTS(SELECT ZZZZ_NAME FROM "+
             z_n.sql_n.table_top_sys_s+"ZZZZ_SYS_MAST_"+z_n.sql_n.table_permission_s+
-        "_COLUMN_VIEW C WHERE C.ZZZZ_DATA_NAME="+z_n.db_n.n_s+"'"+saa[i].Replace("'","''")+"' AND C.ZZZZ_NAME=O.ZZZZ_NAME)";
+        "_COLUMN_VIEW C WHERE C.ZZZZ_DATA_NAME="+z_n.db_n.n_s+"'"+key_sx[i].Replace("'","''")+"' AND C.ZZZZ_NAME=O.ZZZZ_NAME)";
         ArrayList a=new ArrayList();
         rc=z_n.sql_n.sql_usr(a,s,z_n.inp_out_s);if(z_n.SW_OFF!=rc) {z_n.sw_err=rc;return rc;}
         for(i=0;i<a.Count;++i) {

@@ -54,8 +54,8 @@ public class data_l {
     void init_v(z_l z_ni) {
         font_s = z_ni.font_s;
         Font_n = new Font(z_ni.Font_n, FontStyle.Regular);
-        Brush_n = (Brush)((Brush)z_ni.Brush_n('W')).Clone();
-        org_Brush_n = (Brush)((Brush)z_ni.Brush_n('W')).Clone();
+        Brush_n = (Brush)z_ni.Brush_n('W').Clone();
+        org_Brush_n = (Brush)z_ni.Brush_n('W').Clone();
     }
 
     public System.Drawing.Brush set_color_Brush_n(string s_si, z_l z_ni) {
@@ -107,7 +107,7 @@ public class data_l {
             }
         }
 
-        return (Brush)((Brush)z_ni.Brush_n("" == s_si ? ' ' : s_si[0])).Clone();
+        return (Brush)z_ni.Brush_n("" == s_si ? ' ' : s_si[0]).Clone();
     }
 
     public void color_v(string s_si, z_l z_ni) {

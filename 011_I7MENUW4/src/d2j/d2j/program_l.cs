@@ -107,7 +107,7 @@ public partial class program_l {
                                     //other
     for (joinIndex = 0; joinIndex < sx.Length; joinIndex++) if ("" != sx[joinIndex].Trim()) {
         join_key_othor_a.RemoveAt(joinIndex);
-        join_key_othor_a.Insert(joinIndex, (object)sx[joinIndex].Trim());
+        join_key_othor_a.Insert(joinIndex, sx[joinIndex].Trim());
       }
     //my join where 
     columnIndex = join_alias_my_a.Count - 1;                     //配列末尾
@@ -128,7 +128,7 @@ public partial class program_l {
         joinClause += cr + (string)join_alias_my_a[columnIndex] + ".Z_CANCEL=' '" + System.Environment.NewLine;  //削除済データ
       }
     }
-    join_a.Add((object)joinClause);    //結合子set
+    join_a.Add(joinClause);    //結合子set
     join_cmd_s = ""; join_key_s = ""; join_on_s = "";     //初期化
     join_key_my_a.Clear(); join_key_othor_a.Clear();
   }
