@@ -49,12 +49,12 @@ public class write_l
 
 	public bool open_b( string file_si, string append_si, string encoding_si )
 	{
-		string[] encoding_ss = encoding_si.Split( ','  );
+		string[] encoding_sx = encoding_si.Split( ','  );
 		string record_end_s = string.Empty;
-		if( 1 < encoding_ss.Length )
+		if( 1 < encoding_sx.Length )
 		{
-			encoding_si = encoding_ss[ 0 ].Trim();
-			record_end_s = encoding_ss[ 1 ].ToUpper().Trim();
+			encoding_si = encoding_sx[ 0 ].Trim();
+			record_end_s = encoding_sx[ 1 ].ToUpper().Trim();
 		}
 
 		if( 1 == sw )

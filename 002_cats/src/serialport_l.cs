@@ -30,9 +30,9 @@ public class serialport_l
                 return 5 ;
               }
           try 
-              { char[] a_i = new Char[i_ii] ;
-                int n_i = SerialPort_n.Read (a_i,0,i_ii);
-                data_s = new String (a_i,0,n_i );
+              { char[] data_cx = new Char[i_ii] ;
+                int n_i = SerialPort_n.Read (data_cx,0,i_ii);
+                data_s = new String (data_cx,0,n_i );
               }
           catch (Exception Exception_u)
               { z_n.err_s  ="serialport("+file_s+")"+Exception_u .Message ; 
@@ -47,45 +47,45 @@ public class serialport_l
             { z_n .err_s ="serialport("+file_s+")/serialporty open";
               return false;
             }
-          string[] s_sai = s1_si.Split (',');
-          file_s =s_sai [0] ;
-          int i_i = 9600 ;
-          if( 1 < s_sai .Length && ! z_n.to_int_b(ref i_i ,s_sai [1],'-'))
+          string[] arg_sx = s1_si.Split (',');
+          file_s =arg_sx [0] ;
+          int baud_rate_i = 9600 ;
+          if( 1 < arg_sx .Length && ! z_n.to_int_b(ref baud_rate_i ,arg_sx [1],'-'))
             { return false ;
             }
-          System.IO.Ports .Parity parity1;
-          string s_S =2>=s_sai .Length ? "NONE":s_sai[2].ToUpper ();
-          switch(s_S)
-            { case "EVEN":parity1 =System.IO.Ports.Parity.Even ; break;
-              case "MARK":parity1 =System.IO.Ports.Parity.Mark ; break;
-              case "NONE":parity1 =System.IO.Ports.Parity.None ; break;
-              case "ODD": parity1 =System.IO.Ports.Parity.Odd  ; break;
-              case "SPACE":parity1 =System.IO.Ports.Parity.Space ; break;
+          System.IO.Ports .Parity Parity_x;
+          string option_s =2>=arg_sx .Length ? "NONE":arg_sx[2].ToUpper ();
+          switch(option_s)
+            { case "EVEN":Parity_x =System.IO.Ports.Parity.Even ; break;
+              case "MARK":Parity_x =System.IO.Ports.Parity.Mark ; break;
+              case "NONE":Parity_x =System.IO.Ports.Parity.None ; break;
+              case "ODD": Parity_x =System.IO.Ports.Parity.Odd  ; break;
+              case "SPACE":Parity_x =System.IO.Ports.Parity.Space ; break;
               default:
-                    { z_n .err_s ="serialport(Parity="+s_sai [2]+")(EVEN,MARK,NONE,ODD,SPACE) No good";
+                    { z_n .err_s ="serialport(Parity="+arg_sx [2]+")(EVEN,MARK,NONE,ODD,SPACE) No good";
                       return false;
                     }
             } 
-          int i_i2 = 8 ;
-          if(3 < s_sai .Length && ! z_n.to_int_b(ref i_i2 ,s_sai [3],'-'))
+          int data_bits_i = 8 ;
+          if(3 < arg_sx .Length && ! z_n.to_int_b(ref data_bits_i ,arg_sx [3],'-'))
             { return false ;
             }
-          s_S =4>=s_sai .Length ? "ONE":s_sai [4].ToUpper ();
+          option_s =4>=arg_sx .Length ? "ONE":arg_sx [4].ToUpper ();
           
           System.IO.Ports .StopBits StopBits_x;
-          switch(s_S)
+          switch(option_s)
             { case "NONE":StopBits_x =System.IO.Ports.StopBits.None ; break;
               case "ONE":StopBits_x =System.IO.Ports.StopBits.One ; break;
               case "ONEPOINTFIVE":StopBits_x =System.IO.Ports.StopBits.OnePointFive ; break;
               case "TWO":StopBits_x =System.IO.Ports.StopBits.Two ; break;
               default:
-                    { z_n .err_s ="serialport(StopBits="+s_sai [4]+")(NONE,ONE,ONEPOINTFIVE,TWO) No good";
+                    { z_n .err_s ="serialport(StopBits="+arg_sx [4]+")(NONE,ONE,ONEPOINTFIVE,TWO) No good";
                       return false ;
                     }
             } ;
 
           try
-             { SerialPort_n =new System.IO.Ports.SerialPort (file_s,i_i,parity1 ,i_i2,StopBits_x );
+             { SerialPort_n =new System.IO.Ports.SerialPort (file_s,baud_rate_i,Parity_x ,data_bits_i,StopBits_x );
                if (string.Empty !=s2_si)
                    { SerialPort_n.Encoding =z_n.Encoding_n(s2_si);
                    }

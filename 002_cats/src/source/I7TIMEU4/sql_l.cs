@@ -693,32 +693,32 @@ public int set_dictionary(System.Collections.ArrayList a_ai,string s_si){
 	int default_length2_i = 0;	// テーブル属性配列へ追加
 	int length2_i = 0;	// テーブル属性配列へ追加
 
-	string decimal_s = String.Empty;	// テーブル属性配列へ追加
-	string empty_s = String.Empty;	// テーブル属性配列へ追加
-	string table_full_s = String.Empty;	// テーブル属性配列へ追加
+	string define2_s = String.Empty;	// テーブル属性配列へ追加
+	string sql_s = String.Empty;	// テーブル属性配列へ追加
+	string check_s = String.Empty;	// テーブル属性配列へ追加
 	string check2_s = String.Empty;	// テーブル属性配列へ追加
 	string edit_data1_s = String.Empty;	// テーブル属性配列へ追加
 	string edit_x_s = String.Empty;	// テーブル属性配列へ追加
 	string title_s = String.Empty;	// テーブル属性配列へ追加
 
-	string[] c2_sx = {"NANE","TABLE_TYPE","TABLE_LENGTH1","TABLE_LENGTH2","DEFAULT","NULL","NO","TYPE1","TYPE2","LENGTH1","LENGTH2","TITLE","MESSAGE","CHECK","CHECK61","CHECK62","CHECK63","CHECK64","CHECK65","CHECK66","DICTIONARY_TYPE","DICTIONARY_LENGTH1","DICTIONARY_LENGTH2"
+	string[] field_sx = {"NANE","TABLE_TYPE","TABLE_LENGTH1","TABLE_LENGTH2","DEFAULT","NULL","NO","TYPE1","TYPE2","LENGTH1","LENGTH2","TITLE","MESSAGE","CHECK","CHECK61","CHECK62","CHECK63","CHECK64","CHECK65","CHECK66","DICTIONARY_TYPE","DICTIONARY_LENGTH1","DICTIONARY_LENGTH2"
 	};	// テーブル属性配列へ追加
 
 
 // ZZZZ_CHECK
 	if(z_n.equal_b((string)table_a[i_ii + ZZZZ_CHECK],"CHECK1","CHECK2","SECTION")){
-		empty_s = (string)table_a[i_ii + ZZZZ_CHECK61] + (string)table_a[i_ii + ZZZZ_CHECK62] + (string)table_a[i_ii + ZZZZ_CHECK63] + (string)table_a[i_ii + ZZZZ_CHECK64] + (string)table_a[i_ii + ZZZZ_CHECK65] + (string)table_a[i_ii + ZZZZ_CHECK66];
+		sql_s = (string)table_a[i_ii + ZZZZ_CHECK61] + (string)table_a[i_ii + ZZZZ_CHECK62] + (string)table_a[i_ii + ZZZZ_CHECK63] + (string)table_a[i_ii + ZZZZ_CHECK64] + (string)table_a[i_ii + ZZZZ_CHECK65] + (string)table_a[i_ii + ZZZZ_CHECK66];
 	}else{
-		var z1=!z_n.program_n.table_s.StartsWith("?_MP_" + z_n.program_n.job_permission_s + "?")? z_n.program_n.table_s:"?_M" + z_n.program_n.table_s.Substring(9);
-		var z2=!((string)table_a[i_ii + ZZZZ_CHECK61]).StartsWith("?_MP_" + z_n.program_n.job_permission_s + "?")? (string)table_a[i_ii + ZZZZ_CHECK61]:"?_M" + ((string)table_a[i_ii + ZZZZ_CHECK61]).Substring(9);
-		if(z1 != z2 && string.Empty != z2){
+		var link_s=!z_n.program_n.table_s.StartsWith("?_MP_" + z_n.program_n.job_permission_s + "?")? z_n.program_n.table_s:"?_M" + z_n.program_n.table_s.Substring(9);
+		var link2_s=!((string)table_a[i_ii + ZZZZ_CHECK61]).StartsWith("?_MP_" + z_n.program_n.job_permission_s + "?")? (string)table_a[i_ii + ZZZZ_CHECK61]:"?_M" + ((string)table_a[i_ii + ZZZZ_CHECK61]).Substring(9);
+		if(link_s != link2_s && string.Empty != link2_s){
 			edit_data1_s = String.Empty;
 			edit_x_s = z_n.check_and_s((string)table_a[i_ii + ZZZZ_CHECK],(string)table_a[i_ii + ZZZZ_CHECK63],(string)table_a[i_ii + ZZZZ_CHECK64],(string)table_a[i_ii + ZZZZ_CHECK65],(string)table_a[i_ii + ZZZZ_CHECK66]);
 			if(((string)table_a[i_ii + ZZZZ_CHECK]).StartsWith("LISTBOX")){
-				empty_s = "SELECT DISTINCT ?_X?." + (string)table_a[i_ii + ZZZZ_CHECK62] + (!((string)table_a[i_ii + ZZZZ_CHECK]).StartsWith("LISTBOX1") ? ",?_X?." + (string)table_a[i_ii + ZZZZ_CHECK63] : String.Empty) + " FROM " + z2 + " ?_X?" + Environment.NewLine + " WHERE ?_X?.Z_CANCEL=' ' " + Environment.NewLine + edit_x_s + " ORDER BY " + (!((string)table_a[i_ii + ZZZZ_CHECK]).StartsWith("LISTBOX22") ? "1" : "2" ) + (!((string)table_a[i_ii + ZZZZ_CHECK]).EndsWith("D") ? String.Empty : " DESC");
+				sql_s = "SELECT DISTINCT ?_X?." + (string)table_a[i_ii + ZZZZ_CHECK62] + (!((string)table_a[i_ii + ZZZZ_CHECK]).StartsWith("LISTBOX1") ? ",?_X?." + (string)table_a[i_ii + ZZZZ_CHECK63] : String.Empty) + " FROM " + link2_s + " ?_X?" + Environment.NewLine + " WHERE ?_X?.Z_CANCEL=' ' " + Environment.NewLine + edit_x_s + " ORDER BY " + (!((string)table_a[i_ii + ZZZZ_CHECK]).StartsWith("LISTBOX22") ? "1" : "2" ) + (!((string)table_a[i_ii + ZZZZ_CHECK]).EndsWith("D") ? String.Empty : " DESC");
 			}
 			if(z_n.equal_b((string)table_a[i_ii + ZZZZ_CHECK],"SECTION1","SECTION2")){
-				edit_data1_s = "SQL_SET{" + (!("SECTION1" == (string)table_a[i_ii + ZZZZ_CHECK]) ? "?_SET??_X?." + (string)table_a[i_ii + ZZZZ_CHECK63] : String.Empty) + "}{SELECT DISTINCT " + (!("SECTION1" == (string)table_a[i_ii + ZZZZ_CHECK]) ? "?_X?." + (string)table_a[i_ii + ZZZZ_CHECK63] : "' '") + " FROM " + z2 + " ?_X?" + Environment.NewLine + " WHERE ?_X?." + (string)table_a[i_ii + ZZZZ_CHECK62] + "='?_DATA?'" + Environment.NewLine + edit_x_s + " AND ?_X?.Z_CANCEL=' '}ERROR{};";
+				edit_data1_s = "SQL_SET{" + (!("SECTION1" == (string)table_a[i_ii + ZZZZ_CHECK]) ? "?_SET??_X?." + (string)table_a[i_ii + ZZZZ_CHECK63] : String.Empty) + "}{SELECT DISTINCT " + (!("SECTION1" == (string)table_a[i_ii + ZZZZ_CHECK]) ? "?_X?." + (string)table_a[i_ii + ZZZZ_CHECK63] : "' '") + " FROM " + link2_s + " ?_X?" + Environment.NewLine + " WHERE ?_X?." + (string)table_a[i_ii + ZZZZ_CHECK62] + "='?_DATA?'" + Environment.NewLine + edit_x_s + " AND ?_X?.Z_CANCEL=' '}ERROR{};";
 			}
 			if(((string)table_a[i_ii + ZZZZ_CHECK]).StartsWith("LISTBOX2")){
 				edit_data1_s = "SET{?_SET??_X?." + (string)table_a[i_ii + ZZZZ_CHECK63] + "=_LIST_BOX_COMMENT};";
@@ -728,7 +728,7 @@ public int set_dictionary(System.Collections.ArrayList a_ai,string s_si){
 
 
 	if("SECTION" == (string)table_a[i_ii + ZZZZ_CHECK]){
-	edit_data1_s = empty_s.Trim();
+	edit_data1_s = sql_s.Trim();
 	}
 
 //LENGTH1
@@ -789,44 +789,44 @@ public int set_dictionary(System.Collections.ArrayList a_ai,string s_si){
 	if(" " == (string)table_a[i_ii + i]){
 	table_a[i_ii + i] = String.Empty;
 	}
-	set_table_add_v(a_ai,name_si + c2_sx[i] + "&" + (string)table_a[i_ii],(string)table_a[i_ii + i],String.Empty);
+	set_table_add_v(a_ai,name_si + field_sx[i] + "&" + (string)table_a[i_ii],(string)table_a[i_ii + i],String.Empty);
 	}
-	char edit9_ci = (((string)table_a[i_ii + ZZZZ_TYPE1]).Length == 0 ? ' ' : ((string)table_a[i_ii + ZZZZ_TYPE1])[0]);	// 置換
-	char data_type_ci = (((string)table_a[i_ii + ZZZZ_DEFAULT_TYPE]).Length == 0 ? ' ' : ((string)table_a[i_ii + ZZZZ_DEFAULT_TYPE])[0]);	// 先頭の文字
+	char type1_c = (((string)table_a[i_ii + ZZZZ_TYPE1]).Length == 0 ? ' ' : ((string)table_a[i_ii + ZZZZ_TYPE1])[0]);	// 置換
+	char type_c = (((string)table_a[i_ii + ZZZZ_DEFAULT_TYPE]).Length == 0 ? ' ' : ((string)table_a[i_ii + ZZZZ_DEFAULT_TYPE])[0]);	// 先頭の文字
 	string type3_s = get_create_s(i_ii,type_set_b(i_ii));	// INTや編集文字の(n)と(m,n)を付ける
 	set_table_add_v(a_ai,name_si + "C&" + (string)table_a[i_ii + ZZZZ_DATA_NAME],(string)table_a[i_ii + ZZZZ_DATA_NAME] + "," + type3_s.Substring(1),String.Empty);
 	set_table_add_v(a_ai,name_si + "C2&" + (string)table_a[i_ii + ZZZZ_DATA_NAME],type3_s.Substring(1),String.Empty);
-	set_table_add_v(a_ai,name_si + "C3&" + (string)table_a[i_ii + ZZZZ_DATA_NAME],(string)table_a[i_ii + ZZZZ_DEFAULT_TYPE] + (!z_n.equal_b(data_type_ci,'C','N','V','D') ? String.Empty : "(" + (string)table_a[i_ii + ZZZZ_DEFAULT_LENGTH1] + (data_type_ci != 'D' ? String.Empty : "," + (string)table_a[i_ii + ZZZZ_DEFAULT_LENGTH2] ) + ")"),String.Empty);
+	set_table_add_v(a_ai,name_si + "C3&" + (string)table_a[i_ii + ZZZZ_DATA_NAME],(string)table_a[i_ii + ZZZZ_DEFAULT_TYPE] + (!z_n.equal_b(type_c,'C','N','V','D') ? String.Empty : "(" + (string)table_a[i_ii + ZZZZ_DEFAULT_LENGTH1] + (type_c != 'D' ? String.Empty : "," + (string)table_a[i_ii + ZZZZ_DEFAULT_LENGTH2] ) + ")"),String.Empty);
 //
 	if("CHECK1" == (string)table_a[i_ii + ZZZZ_CHECK]){
-	table_full_s = empty_s.Trim();
+	check_s = sql_s.Trim();
 	}
 	if("CHECK2" == (string)table_a[i_ii + ZZZZ_CHECK] || ((string)table_a[i_ii + ZZZZ_CHECK]).StartsWith("LISTBOX1") || ((string)table_a[i_ii + ZZZZ_CHECK]).StartsWith("LISTBOX2")){
-	check2_s = empty_s.Trim();
+	check2_s = sql_s.Trim();
 	}
-	set_table_add_v(a_ai,name_si + "CHECK1&" + (string)table_a[i_ii + ZZZZ_DATA_NAME],table_full_s,String.Empty);
+	set_table_add_v(a_ai,name_si + "CHECK1&" + (string)table_a[i_ii + ZZZZ_DATA_NAME],check_s,String.Empty);
 	set_table_add_v(a_ai,name_si + "CHECK2&" + (string)table_a[i_ii + ZZZZ_DATA_NAME],!("CHECK2" == (string)table_a[i_ii + ZZZZ_CHECK]) ? String.Empty : check2_s,String.Empty);
 	set_table_add_v(a_ai,name_si + "SECTION&" + (string)table_a[i_ii + ZZZZ_DATA_NAME],!("SECTION" == (string)table_a[i_ii + ZZZZ_CHECK]) ? String.Empty : edit_data1_s,String.Empty);
 
 //
 //DEFINE
-	decimal_s = (string)table_a[i_ii + ZZZZ_LENGTH1] + "," + (string)table_a[i_ii + ZZZZ_LENGTH2] + "," + (string)table_a[i_ii + ZZZZ_TYPE1] + "," + (string)table_a[i_ii + ZZZZ_TYPE2];
+	define2_s = (string)table_a[i_ii + ZZZZ_LENGTH1] + "," + (string)table_a[i_ii + ZZZZ_LENGTH2] + "," + (string)table_a[i_ii + ZZZZ_TYPE1] + "," + (string)table_a[i_ii + ZZZZ_TYPE2];
 //
 	edit_x_s = !((string)table_a[i_ii + ZZZZ_CHECK]).StartsWith("LISTBOX2") && !((string)table_a[i_ii + ZZZZ_CHECK]).StartsWith("SECTION2") ? String.Empty : (string)table_a[i_ii + ZZZZ_CHECK62] + Environment.NewLine + z_n.check_and_s((string)table_a[i_ii + ZZZZ_CHECK],(string)table_a[i_ii + ZZZZ_CHECK63],(string)table_a[i_ii + ZZZZ_CHECK64],(string)table_a[i_ii + ZZZZ_CHECK65],(string)table_a[i_ii + ZZZZ_CHECK66]) + Environment.NewLine + " AND ?_X?.Z_CANCEL=' '";
 //
 	set_table_add_v(a_ai,name_si + "LEFT&" + (string)table_a[i_ii + ZZZZ_DATA_NAME],edit_x_s,String.Empty);
 //
-	edit_x_s = "{" + decimal_s + "}{" + table_full_s.Trim() + "}{" + check2_s.Trim() + "}{" + (string)table_a[i_ii + ZZZZ_MESSAGE] + "}{" + (string)table_a[i_ii + ZZZZ_CHECK] + "}{" + (!z_n.equal_b((string)table_a[i_ii + ZZZZ_CHECK],"SECTION","CHECK1","CHECK2") ? (string)table_a[i_ii + ZZZZ_CHECK61] : String.Empty) + "}{" + edit_x_s + "}{{" + edit_data1_s + "}}" + (string)table_a[i_ii + ZZZZ_TITLE];
+	edit_x_s = "{" + define2_s + "}{" + check_s.Trim() + "}{" + check2_s.Trim() + "}{" + (string)table_a[i_ii + ZZZZ_MESSAGE] + "}{" + (string)table_a[i_ii + ZZZZ_CHECK] + "}{" + (!z_n.equal_b((string)table_a[i_ii + ZZZZ_CHECK],"SECTION","CHECK1","CHECK2") ? (string)table_a[i_ii + ZZZZ_CHECK61] : String.Empty) + "}{" + edit_x_s + "}{{" + edit_data1_s + "}}" + (string)table_a[i_ii + ZZZZ_TITLE];
 //
 //data
 	set_table_add_v(a_ai,name_si + "DATA&" + (string)table_a[i_ii + ZZZZ_DATA_NAME],(string)table_a[i_ii + ZZZZ_DATA_NAME] + edit_x_s,String.Empty);
 	set_table_add_v(a_ai,name_si + "DATA2&" + (string)table_a[i_ii + ZZZZ_DATA_NAME],edit_x_s,String.Empty);
 //
 //SET
-	title_s = "," + (!z_n.equal_b(edit9_ci,'+','-') ? String.Empty : (string)table_a[i_ii + ZZZZ_LENGTH2]) + "," + (!z_n.equal_b(edit9_ci,'+','-','E','F','!') ? ( z_n.TYPE1_NCHAR_S.IndexOf(edit9_ci) != -1 ? "/" : "H" ) : (string)table_a[i_ii + ZZZZ_TYPE1]) + "," + (!z_n.equal_b((string)table_a[i_ii + ZZZZ_TYPE2],"I","X") ? (string)table_a[i_ii + ZZZZ_TYPE2] : String.Empty) + "}" + (string)table_a[i_ii + ZZZZ_TITLE];
+	title_s = "," + (!z_n.equal_b(type1_c,'+','-') ? String.Empty : (string)table_a[i_ii + ZZZZ_LENGTH2]) + "," + (!z_n.equal_b(type1_c,'+','-','E','F','!') ? ( z_n.TYPE1_NCHAR_S.IndexOf(type1_c) != -1 ? "/" : "H" ) : (string)table_a[i_ii + ZZZZ_TYPE1]) + "," + (!z_n.equal_b((string)table_a[i_ii + ZZZZ_TYPE2],"I","X") ? (string)table_a[i_ii + ZZZZ_TYPE2] : String.Empty) + "}" + (string)table_a[i_ii + ZZZZ_TITLE];
 	set_table_add_v(a_ai,name_si + "SET&" + (string)table_a[i_ii + ZZZZ_DATA_NAME],(string)table_a[i_ii + ZZZZ_DATA_NAME] + "{" + (!("1" == (string)table_a[i_ii + ZZZZ_LENGTH1]) ? (string)table_a[i_ii + ZZZZ_LENGTH1] : "2") + title_s,String.Empty);
 	set_table_add_v(a_ai,name_si + "SET2&" + (string)table_a[i_ii + ZZZZ_DATA_NAME],(string)table_a[i_ii + ZZZZ_DATA_NAME] + "{" + title_s,String.Empty);
-	set_table_add_v(a_ai,name_si + "DEFINE&" + (string)table_a[i_ii + ZZZZ_DATA_NAME],decimal_s,String.Empty);
+	set_table_add_v(a_ai,name_si + "DEFINE&" + (string)table_a[i_ii + ZZZZ_DATA_NAME],define2_s,String.Empty);
 	return(0);
 	}
 //
@@ -858,12 +858,12 @@ public int set_dictionary(System.Collections.ArrayList a_ai,string s_si){
 	string create_s = String.Empty;	// テーブル属性配列へ追加
 	string wtype_s = String.Empty;	// テーブル属性配列へ追加
 	string type_short_s = String.Empty;	// テーブル属性配列へ追加
-	string value_s = String.Empty;	// テーブル属性配列へ追加
+	string key_s = String.Empty;	// テーブル属性配列へ追加
 	string tables_s = String.Empty;	// テーブル属性配列へ追加
 	string works_s = String.Empty;	// テーブル属性配列へ追加
 	string workk_s = String.Empty;	// テーブル属性配列へ追加
 	string kind_s = String.Empty;	// テーブル属性配列へ追加
-	string badd_s = String.Empty;	// テーブル属性配列へ追加
+	string prefix_s = String.Empty;	// テーブル属性配列へ追加
 
 	if(String.Empty == name_si){
 	name_si = "&";
@@ -905,15 +905,15 @@ public int set_dictionary(System.Collections.ArrayList a_ai,string s_si){
 	if(String.Empty == (string)table_a[i + 6]){
 	key_i = data_i = data_i + 1;
 	kind_s = String.Empty;
-	badd_s = "DATA_";
+	prefix_s = "DATA_";
 	datas_s = datas_s + (!(String.Empty == datas_s) ? "," : String.Empty) + (string)table_a[i];
 	datasc_s = datasc_s + (!(String.Empty == datasc_s) ? "," : String.Empty) + (string)table_a[i] + datac_s;
 	datass_s = datass_s + (!(String.Empty == datass_s) ? "," : String.Empty) + create_s;
 	}else{
 	key_i = key_count_i = key_count_i + 1;
 	kind_s = "K";
-	badd_s = "KEY_";
-	value_s = value_s + (!(String.Empty == value_s) ? "," : String.Empty) + (string)table_a[i];
+	prefix_s = "KEY_";
+	key_s = key_s + (!(String.Empty == key_s) ? "," : String.Empty) + (string)table_a[i];
 	keysc_s = keysc_s + (!(String.Empty == keysc_s) ? "," : String.Empty) + (string)table_a[i] + datac_s;
 	workk_s = workk_s + (!(String.Empty == workk_s) ? "," : String.Empty) + create_s;
 	}
@@ -922,9 +922,9 @@ public int set_dictionary(System.Collections.ArrayList a_ai,string s_si){
 	set_table_add_v(a_ai,name_si + "KEY&" + (string)table_a[i],kind_s,String.Empty);
 	set_table_add_v(a_ai,name_si + "ALL_" + all_i,(string)table_a[i],String.Empty);
 	set_table_add_v(a_ai,name_si + "WORK_" + all_i,create_s,String.Empty);
-	set_table_add_v(a_ai,name_si + badd_s + key_i,(string)table_a[i],String.Empty);
-	set_table_add_v(a_ai,name_si + badd_s + "KEY_" + key_i,kind_s,String.Empty);
-	set_table_add_v(a_ai,name_si + badd_s + "CREATE_" + key_i,(string)table_a[i] + datac_s,String.Empty);
+	set_table_add_v(a_ai,name_si + prefix_s + key_i,(string)table_a[i],String.Empty);
+	set_table_add_v(a_ai,name_si + prefix_s + "KEY_" + key_i,kind_s,String.Empty);
+	set_table_add_v(a_ai,name_si + prefix_s + "CREATE_" + key_i,(string)table_a[i] + datac_s,String.Empty);
 	set_table_add_v(a_ai,name_si + "C&" + (string)table_a[i],(string)table_a[i] + "," + datac_s.Substring(1),String.Empty);
 	set_table_add_v(a_ai,name_si + "C2&" + (string)table_a[i],datac_s.Substring(1),String.Empty);
 	set_table_add_v(a_ai,name_si + "C3&" + (string)table_a[i],wtype_s + (wtype_s[0] != 'C'  && wtype_s[0] != 'N' && wtype_s[0] != 'V' && wtype_s[0] != 'D' ? String.Empty : "(" + (string)table_a[i + 2] + (wtype_s[0] != 'D' ? String.Empty : "," + (string)table_a[i + 3] ) + ")"),String.Empty);
@@ -934,7 +934,7 @@ public int set_dictionary(System.Collections.ArrayList a_ai,string s_si){
 	set_table_add_v(a_ai,name_si + "WORK",alls_s,String.Empty);
 	set_table_add_v(a_ai,name_si + "WORK_DATA",datass_s,String.Empty);
 	set_table_add_v(a_ai,name_si + "WORK_KEY",workk_s,String.Empty);
-	set_table_add_v(a_ai,name_si + "KEY",value_s,String.Empty);
+	set_table_add_v(a_ai,name_si + "KEY",key_s,String.Empty);
 	set_table_add_v(a_ai,name_si + "DATA",datas_s,String.Empty);
 	set_table_add_v(a_ai,name_si + "KEY_CREATE",keysc_s,String.Empty);
 	set_table_add_v(a_ai,name_si + "DATA_CREATE",datasc_s,String.Empty);
@@ -1268,20 +1268,20 @@ public int create_object(string object_si,string kind_si,string param_si,string 
 	public int drop_index(string table_si,int index_ii,int sw_ii,string usr_si){
 // sw_ii 1 = テーブル定義取得
 	string sql_s = String.Empty;	// SQL文
-	string exist_s = String.Empty;	// スキーマ
-	int index_i;	// インデックス
+	string schema_s = String.Empty;	// スキーマ
+	int dot_i;	// インデックス
 	int rc_li = 0;	// 戻り値
 	if(sw_ii == 1 || "M" == z_n.db_s){
 	define_table_b(table_si,usr_si);
 	}
 	if("I" == z_n.db_s){
-	index_i = table_si.IndexOf('.');
-	if(0 < index_i){
-	exist_s = table_si.Substring(0,index_i);
+	dot_i = table_si.IndexOf('.');
+	if(0 < dot_i){
+	schema_s = table_si.Substring(0,dot_i);
 	}else{
-	exist_s = "I_" + z_n.system_s + "_" + table_real_test_s + ("MAST" != table_mast_work_s ? "_INP_" : "_DBO_") + usr_si;
+	schema_s = "I_" + z_n.system_s + "_" + table_real_test_s + ("MAST" != table_mast_work_s ? "_INP_" : "_DBO_") + usr_si;
 	}
-	if(sql_same("SELECT NAME FROM SYSIBM.SYSINDEXES WHERE TBNAME='" + table_name_s.Replace("'","''") + "' AND NAME LIKE 'X" + index_ii + "%' AND TBCREATOR='" + exist_s.Replace("'","''") + "'") != 0){
+	if(sql_same("SELECT NAME FROM SYSIBM.SYSINDEXES WHERE TBNAME='" + table_name_s.Replace("'","''") + "' AND NAME LIKE 'X" + index_ii + "%' AND TBCREATOR='" + schema_s.Replace("'","''") + "'") != 0){
 	return(5);
 	}
 	if(sql_a.Count == 0){
@@ -1596,7 +1596,7 @@ public int grant_permission(string grant_revoke_si,string table_si,string op_si,
 //<returns>true=OK false=ERR</returns>
 public bool define_table_b(string s_si,string usr_si){
 //
-	int sql_i = -1;	// 最後の'.'の位置
+	int last_dot_i = -1;	// 最後の'.'の位置
 	int user_table_i = -1;	// 前の'.'の位置
 	bool rc_bi = true;	// 戻り値
 	table_top_s = String.Empty;
@@ -1610,10 +1610,10 @@ public bool define_table_b(string s_si,string usr_si){
 	if(String.Empty != s_si){
 //
 //SET TABLE名
-	if((sql_i = s_si.LastIndexOf('.')) != -1){
+	if((last_dot_i = s_si.LastIndexOf('.')) != -1){
 // .(catalog.schema.objectname)
-	table_top_s = s_si.Substring(0,sql_i + 1).ToUpper();
-	table_name_s = s_si.Substring(sql_i + 1).ToUpper();
+	table_top_s = s_si.Substring(0,last_dot_i + 1).ToUpper();
+	table_name_s = s_si.Substring(last_dot_i + 1).ToUpper();
 
 	if(table_name_s.ToUpper().EndsWith("_TABLE") || table_name_s.EndsWith("実表")){
 	if(z_n.form_length(table_name_s) > 28){
@@ -1629,8 +1629,8 @@ public bool define_table_b(string s_si,string usr_si){
 	}
 	}
 	table_permission_s = 3 < table_name_s.Length ? table_name_s.Substring(0,4) : "ZZZZ";
-	if(sql_i != -1){
-	if((user_table_i = s_si.LastIndexOf('.',sql_i - 1)) != -1){
+	if(last_dot_i != -1){
+	if((user_table_i = s_si.LastIndexOf('.',last_dot_i - 1)) != -1){
 	user_table_name_s = s_si.Substring(user_table_i + 1).ToUpper();
 	}
 	}

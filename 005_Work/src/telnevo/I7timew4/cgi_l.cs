@@ -56,33 +56,33 @@ public class cgi_l {
 		z_n.system_s = arg_sxi[0].ToUpper();
 
 		z_n.cgi_info_s = s_si;
-		int str_a = s_si.LastIndexOf('/');
-		str_a++;
-		int dot_a = s_si.LastIndexOf('.');
-		if (-1 == dot_a) {
+		int slash_i = s_si.LastIndexOf('/');
+		slash_i++;
+		int dot_i = s_si.LastIndexOf('.');
+		if (-1 == dot_i) {
 		}
-		else if (str_a + 18 > dot_a) {
+		else if (slash_i + 18 > dot_i) {
 			err_s = "length";
 		}
 		else {
-			z_n.cgi_info_begin_s = s_si.Substring(0,str_a + 8);
-			z_n.cgi_info_job_s = s_si.Substring(str_a + 8,10).ToUpper();
-			z_n.cgi_info_end_s = s_si.Substring(dot_a);
-			if ("real_" == z_n.cgi_info_begin_s.Substring(str_a,5)) z_n.test_s = "REAL";
-			else if ("test_" == z_n.cgi_info_begin_s.Substring(str_a,5)) z_n.test_s = "TEST";
+			z_n.cgi_info_begin_s = s_si.Substring(0,slash_i + 8);
+			z_n.cgi_info_job_s = s_si.Substring(slash_i + 8,10).ToUpper();
+			z_n.cgi_info_end_s = s_si.Substring(dot_i);
+			if ("real_" == z_n.cgi_info_begin_s.Substring(slash_i,5)) z_n.test_s = "REAL";
+			else if ("test_" == z_n.cgi_info_begin_s.Substring(slash_i,5)) z_n.test_s = "TEST";
 			else {
 				err_s = "real/test";
 				goto errx;
 			}
-			if (!('_' == z_n.cgi_info_begin_s[str_a + 7])) err_s = "not(_)";
+			if (!('_' == z_n.cgi_info_begin_s[slash_i + 7])) err_s = "not(_)";
 			else {
-				z_n.lang_s = z_n.cgi_info_begin_s.Substring(str_a + 5,2).ToUpper();
+				z_n.lang_s = z_n.cgi_info_begin_s.Substring(slash_i + 5,2).ToUpper();
 				if (!job_b(z_n.cgi_info_job_s)) err_s = "JOB";
 				else {
 					enc_s = "";
-					string str_s = System.Environment.GetEnvironmentVariable("REQUEST_METHOD");
-					if (null == str_s) str_s = "";
-					if ("GET" == str_s) {
+					string request_method_s = System.Environment.GetEnvironmentVariable("REQUEST_METHOD");
+					if (null == request_method_s) request_method_s = "";
+					if ("GET" == request_method_s) {
 						enc_s = System.Environment.GetEnvironmentVariable("QUERY_STRING");
 						if (null == enc_s) enc_s = "";
 					}
@@ -97,9 +97,9 @@ public class cgi_l {
 							}
 							StringBuilder body_sb = new StringBuilder();
 							for (a = 0;a < int_content_length;a++) {
-								int read_c = Console.Read();
-								if (-1 == read_c) break;
-								body_sb.Append((char)read_c);
+								int read_i = Console.Read();
+								if (-1 == read_i) break;
+								body_sb.Append((char)read_i);
 							}
 							enc_s = body_sb.ToString();
 						}
@@ -176,17 +176,17 @@ errx:
 	private bool decode_b(ref string s_sr,string s_si) {
 		int a = 0;
 		Encoding enc = System.Text.Encoding.GetEncoding("UTF-8");
-		ArrayList s = new ArrayList();
+		ArrayList byte_a = new ArrayList();
 		for (a = 0;a < s_si.Length;) {
 			if ('%' != s_si[a]) {
-				s.Add((byte)(('+' == s_si[a]) ? 0x20 : s_si[a]));
+				byte_a.Add((byte)(('+' == s_si[a]) ? 0x20 : s_si[a]));
 				a++;
 			}
 			else {
 				a += 3;
 				if (a <= s_si.Length) {
 					try {
-						s.Add((byte)System.Convert.ToInt32(s_si.Substring(a - 2,2),16));
+						byte_a.Add((byte)System.Convert.ToInt32(s_si.Substring(a - 2,2),16));
 					}
 					catch (Exception) {
 						return false;
@@ -199,8 +199,8 @@ errx:
 		byte[] bytes;
 		int j;
     	len = 0;
-		bytes = new byte[s.Count];
-		for (j = 0;j < s.Count;j++) bytes[j] = (byte)s[j];
+		bytes = new byte[byte_a.Count];
+		for (j = 0;j < byte_a.Count;j++) bytes[j] = (byte)byte_a[j];
 		len = enc.GetCharCount(bytes,0,bytes.Length);
 		char[] chars = new char[len];
 		enc.GetChars(bytes,0,bytes.Length,chars,0);

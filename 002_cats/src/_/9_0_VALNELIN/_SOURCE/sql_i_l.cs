@@ -41,7 +41,7 @@ public class sql_i_l
         if (OFF != sw && user_id_si != user_id_s)
         {
             if (0 != transaction(z_n.COMMIT))
-                goto LABEL;
+                goto sql_end;
             close_v(z_n.COMMIT);
         }
         user_id_s = user_id_si;
@@ -56,14 +56,14 @@ public class sql_i_l
             catch (DB2Exception e_ti)
             {
                 db2_error_v(e_ti);
-                goto LABEL;
+                goto sql_end;
             }
             catch (Exception e_ti)
             {
                 z_n.err_s = "DB2/ConnectionString/" + e_ti.Message;
                 z_n.db_error_s = db_s + "?";
                 z_n.db_i_error_s = "ERROR";
-                goto LABEL;
+                goto sql_end;
             }
             try
             {
@@ -73,7 +73,7 @@ public class sql_i_l
             {
                 Connection_n.Close();
                 db2_error_v(e_ti);
-                goto LABEL;
+                goto sql_end;
             }
             catch (Exception e_ti)
             {
@@ -81,7 +81,7 @@ public class sql_i_l
                 z_n.err_s = "DB2/Open()" + e_ti.Message;
                 z_n.db_error_s = db_s + "?";
                 z_n.db_i_error_s = "ERROR";
-                goto LABEL;
+                goto sql_end;
             }
             sw = ON;
         }
@@ -90,7 +90,7 @@ public class sql_i_l
             sw_file = ON;
             if (!write_n.open_b(file_si, add_si, encode_si))
             {
-                goto LABEL;
+                goto sql_end;
             }
         }
         else if (command_si.StartsWith("FILE"))
@@ -98,7 +98,7 @@ public class sql_i_l
             sw_file = ON;
             if (!write_n.open_b(z_n.path_s + z_n.DIR_S + file_si, add_si, encode_si))
             {
-                goto LABEL;
+                goto sql_end;
             }
         }
         else
@@ -123,24 +123,24 @@ public class sql_i_l
                     Command_n.Transaction = Transaction_n;
                 }
                 sw = TRANSACTION;
-                goto LABEL1;
+                goto sql_ok;
             }
         }
         else if (work_s.StartsWith("COMMIT "))
         {
             if (0 != transaction(0))
             {
-                goto LABEL;
+                goto sql_end;
             }
-            goto LABEL1;
+            goto sql_ok;
         }
         else if (work_s.StartsWith("ROLLBACK "))
         {
             if (0 != transaction(1))
             {
-                goto LABEL;
+                goto sql_end;
             }
-            goto LABEL1;
+            goto sql_ok;
         }
 
         z_n.sql_s = sql_si;
@@ -156,14 +156,14 @@ public class sql_i_l
         catch (DB2Exception e_ti)
         {
             db2_error_v(e_ti);
-            goto LABEL;
+            goto sql_end;
         }
         catch (Exception e_ti)
         {
             z_n.err_s = "DB2/ExecuteReader()" + e_ti.Message;
             z_n.db_error_s = db_s + "?";
             z_n.db_i_error_s = "ERROR";
-            goto LABEL;
+            goto sql_end;
         }
 
         z_n.db_record_cnt = z_n.db_column_cnt = z_n.db_affected_cnt = 0;
@@ -189,7 +189,7 @@ public class sql_i_l
                 if (0 != z_n.sql_limit && z_n.sql_limit <= z_n.db_record_cnt)
                 {
                     DataReader_n.Close();
-                    goto LABEL1;
+                    goto sql_ok;
                 }
                 try
                 {
@@ -228,7 +228,7 @@ public class sql_i_l
                     if (next_b)
                         break;
                     DataReader_n.Close();
-                    goto LABEL1;
+                    goto sql_ok;
                 }
 
                 z_n.db_record_cnt++;
@@ -264,14 +264,14 @@ public class sql_i_l
                         if (column != z_n.db_column_cnt)
                             out_s += sep_s;
                         else if (!write_n.write_b(out_s))
-                            goto LABEL;
+                            goto sql_end;
                     }
                 }
             }
             while (true);
         }
         while (next_b);
-    LABEL:
+    sql_end:
         if (null != DataReader_n && !DataReader_n.IsClosed)
             DataReader_n.Close();
         rt_ii = 5;
@@ -280,7 +280,7 @@ public class sql_i_l
         else
             z_n.err3_s = string.Empty;
 
-    LABEL1:
+    sql_ok:
         write_n.close_v();
         z_n.sql_limit = 0;
         return rt_ii;

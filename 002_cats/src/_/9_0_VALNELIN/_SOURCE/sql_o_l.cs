@@ -41,7 +41,7 @@ public class sql_o_l
         if (OFF != sw && user_id_si != user_id_s)
         {
             if (0 != transaction(z_n.COMMIT))
-                goto LABEL;
+                goto sql_end;
             close_v(z_n.COMMIT);
         }
         user_id_s = user_id_si;
@@ -55,14 +55,14 @@ public class sql_o_l
             catch (OracleException e_ti)
             {
                 oracle_error_v(e_ti);
-                goto LABEL;
+                goto sql_end;
             }
             catch (Exception e_ti)
             {
                 z_n.err_s = "Oracle/ConnectionString/" + e_ti.Message;
                 z_n.db_error_s = db_s + "?";
                 z_n.db_i_error_s = "ERROR";
-                goto LABEL;
+                goto sql_end;
             }
             try
             {
@@ -71,14 +71,14 @@ public class sql_o_l
             catch (OracleException e_ti)
             {
                 oracle_error_v(e_ti);
-                goto LABEL;
+                goto sql_end;
             }
             catch (Exception e_ti)
             {
                 z_n.err_s = "Oracle/Open()" + e_ti.Message;
                 z_n.db_error_s = db_s + "?";
                 z_n.db_i_error_s = "ERROR";
-                goto LABEL;
+                goto sql_end;
             }
             sw = ON;
         }
@@ -87,7 +87,7 @@ public class sql_o_l
             sw_file = ON;
             if (!write_n.open_b(file_si, add_si, encode_si))
             {
-                goto LABEL;
+                goto sql_end;
             }
         }
         else if (command_si.StartsWith("FILE"))
@@ -95,7 +95,7 @@ public class sql_o_l
             sw_file = ON;
             if (!write_n.open_b(z_n.path_s + z_n.DIR_S + file_si, add_si, encode_si))
             {
-                goto LABEL;
+                goto sql_end;
             }
         }
         else
@@ -117,24 +117,24 @@ public class sql_o_l
                 if (ON == sw)
                     Transaction_n = Connection_n.BeginTransaction();
                 sw = TRANSACTION;
-                goto LABEL1;
+                goto sql_ok;
             }
         }
         else if (work_s.StartsWith("COMMIT "))
         {
             if (0 != transaction(0))
             {
-                goto LABEL;
+                goto sql_end;
             }
-            goto LABEL1;
+            goto sql_ok;
         }
         else if (work_s.StartsWith("ROLLBACK "))
         {
             if (0 != transaction(1))
             {
-                goto LABEL;
+                goto sql_end;
             }
-            goto LABEL1;
+            goto sql_ok;
         }
 
         z_n.sql_s = sql_si;
@@ -150,14 +150,14 @@ public class sql_o_l
         catch (OracleException e_ti)
         {
             oracle_error_v(e_ti);
-            goto LABEL;
+            goto sql_end;
         }
         catch (Exception e_ti)
         {
             z_n.err_s = "Oracle/ExecuteReader()" + e_ti.Message;
             z_n.db_error_s = db_s + "?";
             z_n.db_i_error_s = "ERROR";
-            goto LABEL;
+            goto sql_end;
         }
 
         z_n.db_record_cnt = z_n.db_column_cnt = z_n.db_affected_cnt = 0;
@@ -183,7 +183,7 @@ public class sql_o_l
                 if (0 != z_n.sql_limit && z_n.sql_limit <= z_n.db_record_cnt)
                 {
                     DataReader_n.Close();
-                    goto LABEL1;
+                    goto sql_ok;
                 }
                 try
                 {
@@ -222,7 +222,7 @@ public class sql_o_l
                     if (next_b)
                         break;
                     DataReader_n.Close();
-                    goto LABEL1;
+                    goto sql_ok;
                 }
 
                 z_n.db_record_cnt++;
@@ -255,7 +255,7 @@ public class sql_o_l
                     catch (OracleException e_ti)
                     {
                         oracle_error_v(e_ti);
-                        goto LABEL;
+                        goto sql_end;
 
                     }
                     catch (Exception e_ti)
@@ -263,7 +263,7 @@ public class sql_o_l
                         z_n.err_s = "Oracle/e.t.c " + e_ti.Message;
                         z_n.db_error_s = db_s + "?";
                         z_n.db_i_error_s = "ERROR";
-                        goto LABEL;
+                        goto sql_end;
                     }
                     column++;
                     if (OFF == sw_file)
@@ -274,21 +274,21 @@ public class sql_o_l
                         if (column != z_n.db_column_cnt)
                             out_s += sep_s;
                         else if (!write_n.write_b(out_s))
-                            goto LABEL;
+                            goto sql_end;
                     }
                 }
             }
             while (true);
         }
         while (next_b);
-    LABEL:
+    sql_end:
         rt_ii = 5;
         if (0 == z_n.sw_cgi)
             z_n.err3_s = sql_si;
         else
             z_n.err3_s = string.Empty;
 
-    LABEL1:
+    sql_ok:
         write_n.close_v();
         z_n.sql_limit = 0;
         return rt_ii;
