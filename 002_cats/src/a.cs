@@ -48,7 +48,7 @@ public class read_l
 				z_n.err_s = "READ?_NEXT(" + file_s + ") is not right (At end)";
 				return 1;
 			}
-			if( 1 == data_s.Length && (byte)0x1a == data_s[0] )
+			if( 1 == data_s.Length && 0x1a == data_s[0] )
 			{
 				continue;
 			}

@@ -163,13 +163,13 @@ public class sql_p_l // CLASS TO ACCESS TO DBMS (POSTGRESQL)
 			}
 			if (sql_u_s.StartsWith("COMMIT "))
 			{
-				if (0 != transaction(0))
+				if (0 != transaction(z_n.COMMIT))
 					r = 5;
 				break;
 			}
 			if (sql_u_s.StartsWith("ROLLBACK "))
 			{
-				if (0 != transaction(1))
+				if (0 != transaction(z_n.ROLLBACK))
 					r = 5;
 				break;
 			}
@@ -284,8 +284,7 @@ public class sql_p_l // CLASS TO ACCESS TO DBMS (POSTGRESQL)
 						if (value_s == "System.Byte[]")
 						{
 							value_s  = "";
-							Byte[]  b_xi = (Byte[])DataReader_n.GetValue(column);
-							foreach (Byte b_i in b_xi)
+							foreach (Byte b_i in (Byte[])DataReader_n.GetValue(column))
 								value_s  += b_i.ToString();
 						}
 					}
@@ -419,7 +418,7 @@ public class sql_p_l // CLASS TO ACCESS TO DBMS (POSTGRESQL)
 		transaction(commit_ii);
 		if (OFF != sw)
 		{
-			transaction(0);
+			transaction(z_n.COMMIT);
 			Connection_n.Close();
 		}
 		sw               = OFF;

@@ -158,13 +158,13 @@ public class sql_x_l // CLASS TO ACCESS TO DBMS (ODBC)
 			}
 			if (sql_u_s.StartsWith("COMMIT "))
 			{
-				if (transaction(0) != 0)
+				if (transaction(z_n.COMMIT) != 0)
 					r = 5;
 				break;
 			}
 			if (sql_u_s.StartsWith("ROLLBACK "))
 			{
-				if (transaction(1) != 0)
+				if (transaction(z_n.ROLLBACK) != 0)
 					r = 5;
 				break;
 			}
@@ -279,8 +279,7 @@ public class sql_x_l // CLASS TO ACCESS TO DBMS (ODBC)
 						if (value_s == "System.Byte[]")
 						{
 							value_s  = "";
-							Byte[]  b_xi = (Byte[])DataReader_n.GetValue(column);
-							foreach (Byte b_i in b_xi)
+							foreach (Byte b_i in (Byte[])DataReader_n.GetValue(column))
 								value_s  += b_i.ToString();
 						}
 					}
@@ -373,7 +372,7 @@ public class sql_x_l // CLASS TO ACCESS TO DBMS (ODBC)
 		transaction(commit_ii);
 		if (OFF != sw)
 		{
-			transaction(0);
+			transaction(z_n.COMMIT);
 			Connection_n.Close();
 		}
 		sw               = OFF;

@@ -122,7 +122,7 @@ public class sql_o_l
         }
         else if (work_s.StartsWith("COMMIT "))
         {
-            if (0 != transaction(0))
+            if (0 != transaction(z_n.COMMIT))
             {
                 goto sql_end;
             }
@@ -130,7 +130,7 @@ public class sql_o_l
         }
         else if (work_s.StartsWith("ROLLBACK "))
         {
-            if (0 != transaction(1))
+            if (0 != transaction(z_n.ROLLBACK))
             {
                 goto sql_end;
             }
@@ -241,12 +241,11 @@ public class sql_o_l
                         }
                         else
                         {
-                            work_s = DataReader_n.GetValue(column).ToString().TrimEnd((char[])null);
+                            work_s = DataReader_n.GetValue(column).ToString().TrimEnd();
                             if (work_s == "System.Byte[]")
                             {
                                 work_s = string.Empty;
-                                byte[] data_ii = (byte[])DataReader_n.GetValue(column);
-                                foreach (byte ei in data_ii)
+                                foreach (byte ei in (byte[])DataReader_n.GetValue(column))
                                     work_s += ei.ToString();
 
                             }
@@ -355,7 +354,7 @@ public class sql_o_l
         transaction(commit_ii);
         if (OFF != sw)
         {
-            transaction(0);
+            transaction(z_n.COMMIT);
             Connection_n.Close();
         }
         sw = OFF;
