@@ -147,7 +147,7 @@ public class section_l {
         if (!set_name_b(ref w_data_n, ref w_kind_s, data_sx[ix].Trim())) {
           return 9;
         }
-        if (w_data_set_b((0 != z_n.db_record_cnt ? (string)z_n.sql_n.sql_a[ix] : string.Empty)) != 0) {
+        if (w_data_set_i((0 != z_n.db_record_cnt ? (string)z_n.sql_n.sql_a[ix] : string.Empty)) != 0) {
           return 9;
         }
       }
@@ -205,12 +205,12 @@ public class section_l {
     return z_n.sql_n.sql_usr(sql_s, usr_s);
   }
 
-  bool prog_edit1_b(ref string s_sr, ref string org_sr, bool b_bi) {
+  bool prog_edit1_b(ref string s_sr, ref string org_sr, bool lower_bi) {
     bool ret_b = true;
     edit = 0;
     s_sr = string.Empty;
     if (ret_b = z_n.prog_word_b(ref org_sr, "}")) {
-      ret_b = z_n.edit_b(ref s_sr, (!b_bi ? org_sr : org_sr.ToLower()));
+      ret_b = z_n.edit_b(ref s_sr, (!lower_bi ? org_sr : org_sr.ToLower()));
     }
     edit_s = s_sr;
     return ret_b;
@@ -343,42 +343,42 @@ public class section_l {
 
   public int section(string kind_si, data_l data_ni) {
     ArrayList tag_a = new ArrayList();
-    ArrayList comma_a = new ArrayList();
-    ArrayList sql2_a = new ArrayList();
+    ArrayList tag_prog_a = new ArrayList();
+    ArrayList sql_now_a = new ArrayList();
     ArrayList sql_column_type_a = new ArrayList();
     ArrayList file_a = new ArrayList();
     char[] c_cx = new char[] { ' ', ' ' };
     char c_c = ' ';
-    bool sw_sql1_sql2_c_b = false;
+    bool sw_tag_a_b = false;
     bool sw_password64_b = false;
     bool sw_not_b = false;
     int ret_i = 0;
     int array_i = 0;
     int work_i = 0;
     int compute_i = 0;
-    int file_record_cnt_i = 0;
-    int tag_max_i = 0;
+    int form_length_i = 0;
+    int reserv_i = 0;
     int quote_i = 0;
     int found_i = 0;
     int sql_i = 0;
     int column_i = 0;
-    int sw_skip1_i = 0;
+    int sw_set_err_i = 0;
     int c_i = 0;
     int next_i = 0;
     int read_ret_i = 0;
     int skip_mode_i = NOT_SKIP_NORMAL;
-    string key_sz = string.Empty;
-    string data_sz = string.Empty;
+    string column_names_s = string.Empty;
+    string z_values_s = string.Empty;
     string source_s = string.Empty;
-    string text_old_s = string.Empty;
-    string rename_s = string.Empty;
-    string md5_s = string.Empty;
+    string err_save_s = string.Empty;
+    string file_s = string.Empty;
+    string path_s = string.Empty;
     string value_s = string.Empty;
     string name_s = string.Empty;
     string tag_cmd_s = string.Empty;
     string work_s = string.Empty;
     string insert_s = string.Empty;
-    string str_sz = string.Empty;
+    string select_sep_s = string.Empty;
     string attr_s = string.Empty;
     string base_s = string.Empty;
     string[] columns_sx;
@@ -439,7 +439,7 @@ public class section_l {
           array_i++; work_i++; compute_i++;
         }
         z_n.prog = compute_i;
-        sw_sql1_sql2_c_b = false;
+        sw_tag_a_b = false;
       }
     }
     z_n.prog_s = source_s.Replace("$$", (string.Empty + counter)).Replace("$-", (string.Empty + (counter - 1))).Replace("$+", (string.Empty + (counter + 1)));
@@ -447,16 +447,16 @@ public class section_l {
     counter_len_old_m = counter_len_m;
     counter_len_old_p = counter_len_p;
   label_2x: 
-    if (!sw_sql1_sql2_c_b) {
+    if (!sw_tag_a_b) {
       array_i = z_n.prog;
       tag_a.Clear();
-      comma_a.Clear();
+      tag_prog_a.Clear();
       z_n.prog = 0;
       while (z_n.prog_word_b(ref cmd_s, "{}:;*")) {
         if (':' == z_n.prog_c) {
           if (string.Empty != cmd_s) {
             tag_a.Add(cmd_s.ToUpper());
-            comma_a.Add(z_n.prog);
+            tag_prog_a.Add(z_n.prog);
           }
           else {
             z_n.err_s = "TAG is null"; goto label_40;
@@ -467,7 +467,7 @@ public class section_l {
         }
       }
       z_n.err_s = string.Empty;
-      sw_sql1_sql2_c_b = true;
+      sw_tag_a_b = true;
       z_n.prog = array_i;
     }
     prog_cmd = z_n.prog;
@@ -542,15 +542,15 @@ public class section_l {
         if (NOT_SKIP_NORMAL != skip_mode_i) {
           goto label_1;
         }
-        sw_skip1_i = z_n.SW_OFF;
-        text_old_s = string.Empty;
+        sw_set_err_i = z_n.SW_OFF;
+        err_save_s = string.Empty;
         if (!edit_word_b(ref name_s, "+=")) {
           goto label_40;
         }
         while (true) {
           attr_s = string.Empty;
-          if (-1 == (tag_max_i = Array.IndexOf(RESERV_SX, name_s.ToUpper()))) {
-            if (-1 != (tag_max_i = Array.IndexOf(RESERV2_SX, name_s.ToUpper()))) {
+          if (-1 == (reserv_i = Array.IndexOf(RESERV_SX, name_s.ToUpper()))) {
+            if (-1 != (reserv_i = Array.IndexOf(RESERV2_SX, name_s.ToUpper()))) {
               if ('F' == z_n.program_c) {
                 goto label_7;
               }
@@ -744,11 +744,11 @@ public class section_l {
             break;
           }
           tag_cmd_s = tag_cmd_s + value_s;
-          if (-1 == tag_max_i) {
+          if (-1 == reserv_i) {
             if (string.Empty == attr_s) {
-              if (0 != w_data_set_b(tag_cmd_s) && z_n.SW_OFF == sw_skip1_i) {
-                sw_skip1_i = z_n.SW_ERROR;
-                text_old_s = z_n.err_s;
+              if (0 != w_data_set_i(tag_cmd_s) && z_n.SW_OFF == sw_set_err_i) {
+                sw_set_err_i = z_n.SW_ERROR;
+                err_save_s = z_n.err_s;
               }
               goto label_9;
             }
@@ -1010,7 +1010,7 @@ public class section_l {
           z_n.trace_v(0, name_s + attr_s.ToUpper() + "=\"" + (-1 == name_s.ToUpper().IndexOf("PASSWORD") ? work_s : "********") + "\"");
         label_9:
           if ('}' == edit_c) {
-            ret_i = sw_skip1_i; z_n.err_s = text_old_s;
+            ret_i = sw_set_err_i; z_n.err_s = err_save_s;
             goto label_31;
           }
           if (!edit_word_b(ref name_s, "+=")) {
@@ -1161,8 +1161,8 @@ public class section_l {
         }
         opt1_s = opt1_s.ToUpper();
         for (array_i = 0; tag_a.Count > array_i; array_i++) {
-          if (opt1_s == (string)tag_a[array_i] && (int)comma_a[array_i] > z_n.prog) {
-            z_n.prog = (int)comma_a[array_i];
+          if (opt1_s == (string)tag_a[array_i] && (int)tag_prog_a[array_i] > z_n.prog) {
+            z_n.prog = (int)tag_prog_a[array_i];
             goto label_1;
           }
         }
@@ -1178,8 +1178,8 @@ public class section_l {
         }
         opt1_s = opt1_s.ToUpper();
         for (array_i = tag_a.Count - 1; 0 <= array_i; array_i--) {
-          if (opt1_s == (string)tag_a[array_i] && (int)comma_a[array_i] < z_n.prog) {
-            z_n.prog = (int)comma_a[array_i];
+          if (opt1_s == (string)tag_a[array_i] && (int)tag_prog_a[array_i] < z_n.prog) {
+            z_n.prog = (int)tag_prog_a[array_i];
             goto label_1;
           }
         }
@@ -1293,7 +1293,7 @@ public class section_l {
           goto label_1;
         }
         sql_i = 1;
-        sql2_a = z_n.program_n.sql1_a;
+        sql_now_a = z_n.program_n.sql1_a;
         goto label_24;
       case "SQL1_MENU":
         if (NOT_SKIP_NORMAL != skip_mode_i) {
@@ -1315,10 +1315,10 @@ public class section_l {
 
         opt1_s = work_s;
         sql_i = 1;
-        sql2_a = z_n.program_n.sql1_a;
+        sql_now_a = z_n.program_n.sql1_a;
         z_n.program_n.sw_sql_ix[sql_i] = 1;
         z_n.program_n.sql_cnt_ix[sql_i] = 0;
-        ret_i = z_n.sql_n.sql_dbo_zzzz(sql2_a, opt1_s);
+        ret_i = z_n.sql_n.sql_dbo_zzzz(sql_now_a, opt1_s);
         z_n.program_n.sql_record_cnt_ix[sql_i] = z_n.db_record_cnt;
         z_n.program_n.sql_column_cnt_ix[sql_i] = z_n.db_column_cnt;
         goto label_31;
@@ -1342,7 +1342,7 @@ public class section_l {
           goto label_27;
         }
         sql_i = 1;
-        sql2_a = z_n.program_n.sql1_a;
+        sql_now_a = z_n.program_n.sql1_a;
         goto label_25;
       case "SQL2":
         if ('M' == z_n.program_c) {
@@ -1352,7 +1352,7 @@ public class section_l {
           goto label_1;
         }
         sql_i = 2;
-        sql2_a = z_n.program_n.sql2_a;
+        sql_now_a = z_n.program_n.sql2_a;
         goto label_24;
       case "SQL2_FIRST":
         z_n.program_n.sw_text_b = false;
@@ -1373,7 +1373,7 @@ public class section_l {
           goto label_27;
         }
         sql_i = 2;
-        sql2_a = z_n.program_n.sql2_a;
+        sql_now_a = z_n.program_n.sql2_a;
         goto label_25;
       case "DROP_TABLE":
         if ('M' == z_n.program_c) {
@@ -1461,7 +1461,7 @@ public class section_l {
           if (!set_name_b(ref w_data_n, ref w_kind_s, name_s)) {
             goto label_40;
           }
-          w_data_set_b(z_n.program_n.dir_dir_n.dir_s);
+          w_data_set_i(z_n.program_n.dir_dir_n.dir_s);
         }
         goto label_0;
       case "DIR_NEXT":
@@ -1479,7 +1479,7 @@ public class section_l {
           if (!set_name_b(ref w_data_n, ref w_kind_s, name_s)) {
             goto label_40;
           }
-          w_data_set_b(z_n.program_n.dir_n.file_s);
+          w_data_set_i(z_n.program_n.dir_n.file_s);
         }
         if ('}' == edit_c) {
           goto label_0;
@@ -1494,7 +1494,7 @@ public class section_l {
           if (!set_name_b(ref w_data_n, ref w_kind_s, name_s)) {
             goto label_40;
           }
-          w_data_set_b(z_n.program_n.dir_n.last_write_time_s);
+          w_data_set_i(z_n.program_n.dir_n.last_write_time_s);
         }
         goto label_0;
       case "ERASE_FILE":
@@ -1703,7 +1703,7 @@ public class section_l {
         if (NOT_SKIP_NORMAL != skip_mode_i) {
           goto label_1;
         }
-        if (0 == (ret_i = write_b(z_n.program_n.write1_n))) {
+        if (0 == (ret_i = write_i(z_n.program_n.write1_n))) {
           goto label_0;
         }
         else if (5 == ret_i) {
@@ -1722,7 +1722,7 @@ public class section_l {
         if (NOT_SKIP_NORMAL != skip_mode_i) {
           goto label_1;
         }
-        if (0 == (ret_i = write_b(z_n.program_n.write2_n))) {
+        if (0 == (ret_i = write_i(z_n.program_n.write2_n))) {
           goto label_0;
         }
         else if (5 == ret_i) {
@@ -1780,7 +1780,7 @@ public class section_l {
         else if (NOT_SKIP_NORMAL != skip_mode_i) {
           goto label_1;
         }
-        md5_s = string.Empty; rename_s = opt1_s;
+        path_s = string.Empty; file_s = opt1_s;
         goto label_23;
       case "RECEIVE":
         if ('T' == z_n.program_c) {
@@ -1838,7 +1838,7 @@ public class section_l {
             goto label_40;
           }
         }
-        sql2_a = z_n.program_n.sql3_a; sql_i = 4;
+        sql_now_a = z_n.program_n.sql3_a; sql_i = 4;
         if ("SQL_REPEAT" == cmd2_s) {
           sql_i = 5;
         }
@@ -2020,7 +2020,7 @@ public class section_l {
         if (0 != z_n.program_n.serialport1_n.read(array_i)) {
           goto label_36;
         }
-        if (0 != w_data_set_b(z_n.program_n.serialport1_n.data_s)) {
+        if (0 != w_data_set_i(z_n.program_n.serialport1_n.data_s)) {
           goto label_36;
         }
         goto label_1;
@@ -2052,7 +2052,7 @@ public class section_l {
         if (0 != z_n.program_n.serialport2_n.read(array_i)) {
           goto label_36;
         }
-        if (0 != w_data_set_b(z_n.program_n.serialport2_n.data_s)) {
+        if (0 != w_data_set_i(z_n.program_n.serialport2_n.data_s)) {
           goto label_36;
         }
         goto label_1;
@@ -2066,7 +2066,7 @@ public class section_l {
         else if (NOT_SKIP_NORMAL != skip_mode_i) {
           goto label_1;
         }
-        md5_s = opt1_s; rename_s = opt2_s.Replace('\n', ' ').Replace('\r', ' ');
+        path_s = opt1_s; file_s = opt2_s.Replace('\n', ' ').Replace('\r', ' ');
         goto label_23;
       case "SERVER_GET":
         if ('M' == z_n.program_c) {
@@ -2078,7 +2078,7 @@ public class section_l {
         else if (NOT_SKIP_NORMAL != skip_mode_i) {
           goto label_1;
         }
-        md5_s = opt1_s; rename_s = opt2_s;
+        path_s = opt1_s; file_s = opt2_s;
         goto label_23;
       case "SET_TABLE":
         if (NOT_SKIP_NORMAL != skip_mode_i) {
@@ -2235,13 +2235,13 @@ public class section_l {
             }
           }
           if (" " != opt3_s || string.Empty != tag_cmd_s) {
-            if (!set_name_b(ref w_data_n, ref w_kind_s, opt1_s + (++z_n.split_count)) || 0 != w_data_set_b(tag_cmd_s)) {
+            if (!set_name_b(ref w_data_n, ref w_kind_s, opt1_s + (++z_n.split_count)) || 0 != w_data_set_i(tag_cmd_s)) {
               goto label_36;
             }
           }
           if (array_i >= opt2_s.Length) {
             if ((-1 != compute_i) && (0 < array_i) && (' ' != opt3_s[compute_i])) {
-              if (!set_name_b(ref w_data_n, ref w_kind_s, opt1_s + (++z_n.split_count)) || 0 != w_data_set_b(string.Empty)) {
+              if (!set_name_b(ref w_data_n, ref w_kind_s, opt1_s + (++z_n.split_count)) || 0 != w_data_set_i(string.Empty)) {
                 goto label_36;
               }
             }
@@ -2259,7 +2259,7 @@ public class section_l {
         if (!set_data_b(ref value_s, ref c_c, opt3_s)) {
           goto label_36;
         }
-        if (!z_n.to_int_b(ref file_record_cnt_i, value_s, '+')) {
+        if (!z_n.to_int_b(ref form_length_i, value_s, '+')) {
           goto label_36;
         }
         if (string.Empty == opt1_s) {
@@ -2284,7 +2284,7 @@ public class section_l {
                 }
               }
             }
-            if (next_i - work_i > file_record_cnt_i || compute_i > file_record_cnt_i) { 
+            if (next_i - work_i > form_length_i || compute_i > form_length_i) { 
               break; 
             }
           }
@@ -2297,7 +2297,7 @@ public class section_l {
           else {
             tag_cmd_s = opt2_s.Substring(work_i, array_i - work_i);
           }
-          if (!set_name_b(ref w_data_n, ref w_kind_s, opt1_s + (++z_n.split_count)) || 0 != w_data_set_b(tag_cmd_s)) {
+          if (!set_name_b(ref w_data_n, ref w_kind_s, opt1_s + (++z_n.split_count)) || 0 != w_data_set_i(tag_cmd_s)) {
             goto label_36;
           }
           if (array_i >= opt2_s.Length) {
@@ -2440,7 +2440,7 @@ public class section_l {
           goto label_34;
         }
         columns_sx = opt2_s.Split(new char[] { ',' });
-        key_sz = string.Empty; data_sz = string.Empty;
+        column_names_s = string.Empty; z_values_s = string.Empty;
         sql_column_type_a.Clear();
         if ((ret_i = z_n.sql_n.get_table(opt1_s, 0, usr_s)) != 0) { 
           goto label_30;
@@ -2458,7 +2458,7 @@ public class section_l {
               }
               if (data_s == (string)z_n.sql_n.table_a[array_i]) {
                 sql_column_type_a.Add(z_n.type_s((string)z_n.sql_n.table_a[array_i + 1]));
-                key_sz += (string.Empty != key_sz ? "," : string.Empty) + data_s;
+                column_names_s += (string.Empty != column_names_s ? "," : string.Empty) + data_s;
                 found_i = 1;
                 break;
               }
@@ -2471,20 +2471,20 @@ public class section_l {
         }
         for (array_i = 0; z_n.sql_n.table_a.Count > array_i; array_i += 2) {
           if ("Z_ADD" == (string)z_n.sql_n.table_a[array_i]) {
-            key_sz += (string.Empty != key_sz ? "," : string.Empty) + (string)z_n.sql_n.table_a[array_i];
-            data_sz += "," + z_n.db_n.now17_s;
+            column_names_s += (string.Empty != column_names_s ? "," : string.Empty) + (string)z_n.sql_n.table_a[array_i];
+            z_values_s += "," + z_n.db_n.now17_s;
           } 
           else if ("Z_ADD_PERSON" == (string)z_n.sql_n.table_a[array_i]) {
-            key_sz += (string.Empty != key_sz ? "," : string.Empty) + (string)z_n.sql_n.table_a[array_i];
-            data_sz += ",'" + (string.Empty != z_n.person_s ? z_n.person_s : " ") + "'";
+            column_names_s += (string.Empty != column_names_s ? "," : string.Empty) + (string)z_n.sql_n.table_a[array_i];
+            z_values_s += ",'" + (string.Empty != z_n.person_s ? z_n.person_s : " ") + "'";
           } 
           else if ("Z_LAST_COMPUTER" == (string)z_n.sql_n.table_a[array_i]) {
-            key_sz += (string.Empty != key_sz ? "," : string.Empty) + (string)z_n.sql_n.table_a[array_i];
-            data_sz += ",'" + (string.Empty != z_n.computer_s ? z_n.computer_s : " ") + "'";
+            column_names_s += (string.Empty != column_names_s ? "," : string.Empty) + (string)z_n.sql_n.table_a[array_i];
+            z_values_s += ",'" + (string.Empty != z_n.computer_s ? z_n.computer_s : " ") + "'";
           } 
           else if ("Z_LAST_JOB" == (string)z_n.sql_n.table_a[array_i]) {
-            key_sz += (string.Empty != key_sz ? "," : string.Empty) + (string)z_n.sql_n.table_a[array_i];
-            data_sz += ",'" + (string.Empty != z_n.job_s ? z_n.job_s : " ") + "'";
+            column_names_s += (string.Empty != column_names_s ? "," : string.Empty) + (string)z_n.sql_n.table_a[array_i];
+            z_values_s += ",'" + (string.Empty != z_n.job_s ? z_n.job_s : " ") + "'";
           }
         }
         z_n.sql_n.table_a.Clear();
@@ -2492,20 +2492,20 @@ public class section_l {
           goto label_36;
         }
         insert_s = string.Empty;
-        str_sz = "SELECT ";
+        select_sep_s = "SELECT ";
         read_ret_i = 0;
         next_i = 0;
         while (true) {
           if ((read_ret_i = read_n.read()) != 0 || 63 == next_i) {
             if (string.Empty != insert_s) {
-              if ((ret_i = z_n.sql_n.sql_usr("INSERT INTO " + opt1_s + "(" + key_sz + ")" + Environment.NewLine + insert_s, usr_s)) != 0) {
+              if ((ret_i = z_n.sql_n.sql_usr("INSERT INTO " + opt1_s + "(" + column_names_s + ")" + Environment.NewLine + insert_s, usr_s)) != 0) {
                 read_n.close_v(); goto label_36;
               }
             }
             if (0 != read_ret_i) {
               break;
             }
-            str_sz = "SELECT "; insert_s = string.Empty; next_i = 0;
+            select_sep_s = "SELECT "; insert_s = string.Empty; next_i = 0;
           }
           z_n.csv_in_v(file_a, read_n.data_s, opt3_s);
           for (array_i = 0; sql_column_type_a.Count > array_i; array_i++) {
@@ -2526,11 +2526,11 @@ public class section_l {
               }
               break;
             }
-            insert_s += str_sz + value;
-            str_sz = ",";
+            insert_s += select_sep_s + value;
+            select_sep_s = ",";
           }
-          insert_s += data_sz + " " + z_n.db_n.from_dual_s.Replace("*", z_n.system_s + z_n.real_test_s.Substring(0, 1));
-          str_sz = Environment.NewLine + "UNION ALL SELECT ";
+          insert_s += z_values_s + " " + z_n.db_n.from_dual_s.Replace("*", z_n.system_s + z_n.real_test_s.Substring(0, 1));
+          select_sep_s = Environment.NewLine + "UNION ALL SELECT ";
           next_i++;
         }
         sql_column_type_a.Clear();
@@ -2740,19 +2740,19 @@ public class section_l {
       }
       goto label_1;
     label_23:
-      if (-1 != md5_s.IndexOf(' ')) {
-        z_n.err_s = "Space is found [" + md5_s + "]"; goto label_36;
+      if (-1 != path_s.IndexOf(' ')) {
+        z_n.err_s = "Space is found [" + path_s + "]"; goto label_36;
       }
-      else if (!z_n.dot_dot_check_b(md5_s)) {
+      else if (!z_n.dot_dot_check_b(path_s)) {
         goto label_36;
       }
-      else if (!z_n.dot_dot_check_b(rename_s)) {
+      else if (!z_n.dot_dot_check_b(file_s)) {
         goto label_36;
       }
-      if (string.Empty == md5_s) {
-        md5_s = "TMP";
+      if (string.Empty == path_s) {
+        path_s = "TMP";
       }
-      if (0 != z_n.socket_n.client(cmd2_s, md5_s, rename_s, z_n)) {
+      if (0 != z_n.socket_n.client(cmd2_s, path_s, file_s, z_n)) {
         goto label_36;
       }
       goto label_0;
@@ -2760,7 +2760,7 @@ public class section_l {
       z_n.program_n.sw_sql_ix[sql_i] = 1; 
       z_n.sql_limit = z_n.program_n.sql_limit_org; z_n.program_n.sql_limit_org = 0;
       z_n.program_n.sql_cnt_ix[sql_i] = 0; 
-      ret_i = z_n.sql_n.sql_usr(sql2_a, opt1_s, usr_s);
+      ret_i = z_n.sql_n.sql_usr(sql_now_a, opt1_s, usr_s);
       z_n.program_n.sql_record_cnt_ix[sql_i] = z_n.db_record_cnt;
       z_n.program_n.sql_column_cnt_ix[sql_i] = z_n.db_column_cnt;
       goto label_31;
@@ -2768,7 +2768,7 @@ public class section_l {
       while (true) {
         column_i = 0; 
       label_26: 
-        if (sql2_a.Count <= z_n.program_n.sql_cnt_ix[sql_i]) {
+        if (sql_now_a.Count <= z_n.program_n.sql_cnt_ix[sql_i]) {
           goto label_1;
         }
         if (!edit_word_b(ref value_s, ",}")) {
@@ -2783,13 +2783,13 @@ public class section_l {
           }
         }
         column_i++;
-        if (sql2_a.Count <= z_n.program_n.sql_cnt_ix[sql_i] || column_i > z_n.program_n.sql_column_cnt_ix[sql_i]) {
+        if (sql_now_a.Count <= z_n.program_n.sql_cnt_ix[sql_i] || column_i > z_n.program_n.sql_column_cnt_ix[sql_i]) {
           tag_cmd_s = string.Empty;
         }
         else {
-          tag_cmd_s = (string)sql2_a[z_n.program_n.sql_cnt_ix[sql_i]++];
+          tag_cmd_s = (string)sql_now_a[z_n.program_n.sql_cnt_ix[sql_i]++];
         }
-        if (string.Empty != value_s && 0 != w_data_set_b(tag_cmd_s)) {
+        if (string.Empty != value_s && 0 != w_data_set_i(tag_cmd_s)) {
           goto label_40; 
         }
         if (',' == edit_c) {
@@ -3016,7 +3016,7 @@ public class section_l {
         }
       }
     }
-    if (0 != w_data_set_b(value_s)) {
+    if (0 != w_data_set_i(value_s)) {
       return 5;
     }
     if ('}' == edit_c) {
@@ -3034,12 +3034,12 @@ public class section_l {
   int read(read_l read_n) {
     string source_s = string.Empty;
     string value_s = string.Empty;
-    int ret3_i;
+    int read_ret_i;
     int ix = 0;
     ArrayList datas_a = new ArrayList();
 
-    if (0 != (ret3_i = read_n.read())) {
-      if (1 == ret3_i) { 
+    if (0 != (read_ret_i = read_n.read())) {
+      if (1 == read_ret_i) { 
         return 1;
       }
       return 5;
@@ -3059,7 +3059,7 @@ public class section_l {
       else {
         value_s = string.Empty; 
       }
-      if (0 != w_data_set_b(value_s)) {
+      if (0 != w_data_set_i(value_s)) {
         return 5;
       }
     }
@@ -3218,7 +3218,7 @@ public class section_l {
     return ret_i;
   }
 
-  int w_data_set_b(string s_si) {
+  int w_data_set_i(string s_si) {
     int ret_i = 0;
     ret_i = w_data_n.set_i(s_si, z_n);
     if (0 == ret_i && "KEEP" == w_kind_s && !z_n.program_n.set_keep_b(w_data_n.name_s.Substring(1).ToUpper(), w_data_n.data_s)) ret_i = 5;
@@ -3253,12 +3253,12 @@ public class section_l {
     return 0;
   }
 
-  int write_b(write_l write_ni) {
+  int write_i(write_l write_ni) {
     string edit_s = string.Empty;
     string value_s = string.Empty; 
-    string file_s = string.Empty;
+    string sep_s = string.Empty;
     string source_s = string.Empty;
-    string pos_s = string.Empty;
+    string next_sep_s = string.Empty;
     char sign_c = ' ';
 
   label_0:
@@ -3268,7 +3268,7 @@ public class section_l {
     if (!set_data_b(ref value_s, ref sign_c, edit_s)) {
       return 9;
     }
-    source_s += file_s + z_n.csv_out_s(ref pos_s, value_s, write_ni.file_s); file_s = pos_s;
+    source_s += sep_s + z_n.csv_out_s(ref next_sep_s, value_s, write_ni.file_s); sep_s = next_sep_s;
     if (',' == edit_c) {
       goto label_0;
     }
