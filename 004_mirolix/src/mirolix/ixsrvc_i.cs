@@ -17,8 +17,8 @@ public class ixsrvc_i
     Thread t4,t6;
     try
     {
-      s0_l socket_log04 = (new s0_l(z,server,4));
-      t4 = new Thread(new ThreadStart(socket_log04.go));
+      s0_l s0_4_n = (new s0_l(z,server,4));
+      t4 = new Thread(new ThreadStart(s0_4_n.go));
       t4.Start();
     }
     catch (Exception e)
@@ -27,8 +27,8 @@ public class ixsrvc_i
     }
     try
     {
-      s0_l socket_log16 = (new s0_l(z,server,6));
-      t6 = new Thread(new ThreadStart(socket_log16.go));
+      s0_l s0_6_n = (new s0_l(z,server,6));
+      t6 = new Thread(new ThreadStart(s0_6_n.go));
       t6.Start();
     }
     catch (Exception e)

@@ -30,7 +30,7 @@ class I7srvcx
 			int		dwServiceType,	//SERVICE_WIN32_OWN_PROCESS 大文字
 			int		dwStartType,	//サービスを開始する方法,
 									//SERVICE_AUTO_START=2
-									//SERVICE_DISABLEED=4
+									//SERVICE_DISABLED=4
 									//SERVICE_DEMAND_START=3
 									//SERVICE_BOOT_START=0
 									//SERVICE_SYSTEM_START=1
@@ -50,8 +50,8 @@ class I7srvcx
 	[DllImport("ADVAPI32.dll")]
 	static extern int OpenService(
 			int		hSCManager,		//OpenSCManager()
-			string	service_s,
-			int		SERVICE_ALL_ACCESS
+			string	lpServiceName,
+			int		dwDesiredAccess
 		);
 
 	[DllImport("ADVAPI32.dll")]
@@ -112,26 +112,26 @@ class I7srvcx
 	{
 		int		hSCManager;
 		int		result = 0;
-		int		SERVICE_QUERY_CONFIG =			1;//0x00000001
-		int		SERVICE_CHANGE_CONFIG =			2;//0x00000002
-		int		SERVICE_QUERY_STATUS =			4;//0x00000004;
-		int		SERVICE_ENUMERATE_DEPENDENTS =	8;//0x00000008;
-		int		SERVICE_START =					16;//0x00000010;
-		int		SERVICE_STOP =					32;//	0x00000020;
-		int		SERVICE_ALL_ACCESS;
+		int		SC_MANAGER_CONNECT =			1;//0x00000001
+		int		SC_MANAGER_CREATE_SERVICE =			2;//0x00000002
+		int		SC_MANAGER_ENUMERATE_SERVICE =			4;//0x00000004;
+		int		SC_MANAGER_LOCK =	8;//0x00000008;
+		int		SC_MANAGER_QUERY_LOCK_STATUS =					16;//0x00000010;
+		int		SC_MANAGER_MODIFY_BOOT_CONFIG =					32;//	0x00000020;
+		int		SC_MANAGER_ALL_ACCESS;
 		ic_z	z = new ic_z();
 		string	mode_s;	//"REMOVE","ADD"
 		string	file_s;
 		string	service_s;
 
-		SERVICE_ALL_ACCESS =
+		SC_MANAGER_ALL_ACCESS =
 			STANDARD_RIGHTS_REQUIRED |
-			SERVICE_QUERY_CONFIG |
-			SERVICE_CHANGE_CONFIG |
-			SERVICE_QUERY_STATUS |
-			SERVICE_ENUMERATE_DEPENDENTS |
-			SERVICE_START |
-			SERVICE_STOP;
+			SC_MANAGER_CONNECT |
+			SC_MANAGER_CREATE_SERVICE |
+			SC_MANAGER_ENUMERATE_SERVICE |
+			SC_MANAGER_LOCK |
+			SC_MANAGER_QUERY_LOCK_STATUS |
+			SC_MANAGER_MODIFY_BOOT_CONFIG;
 
 		if(2 < arg_sx.Length)
 			service_s = arg_sx[2];
@@ -153,7 +153,7 @@ class I7srvcx
 				mode_s = Console.ReadLine().ToUpper();
 			}
 
-		hSCManager = OpenSCManager(null, null, (int)SERVICE_ALL_ACCESS);
+		hSCManager = OpenSCManager(null, null, SC_MANAGER_ALL_ACCESS);
 
 		if(0 == hSCManager)
 			{
@@ -186,7 +186,7 @@ class I7srvcx
 		int		dwServiceType = SERVICE_WIN32_OWN_PROCESS;
 		int		dwStartType =2;	//サービスを開始する方法,
 										//SERVICE_AUTO_START=2
-										//SERVICE_DISABLEED=4
+										//SERVICE_DISABLED=4
 										//SERVICE_DEMAND_START=3
 										//SERVICE_BOOT_START=0
 										//SERVICE_SYSTEM_START=1
