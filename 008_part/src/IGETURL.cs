@@ -29,8 +29,7 @@ class IGETURL
                 if (arg_sxi.Length > 3)
                 {
                     err_s = "??? WebProxy(" + arg_sxi[3] + ")";
-                    WebProxy wp = new WebProxy(arg_sxi[3], true);
-                    httpWebRequest.Proxy = wp;
+                    httpWebRequest.Proxy = new WebProxy(arg_sxi[3], true);
                 }
                 err_s = "??? GetResponse()";
                 HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
@@ -41,7 +40,7 @@ class IGETURL
                 err_s = "??? Read & Write";
                 while (true)
                 {
-                    read = st.Read(readBuffer_ai, 0, 2048);
+                    read = st.Read(readBuffer_ai, 0, readBuffer_ai.Length);
                     if (read == 0) break;
                     fs_.Write(readBuffer_ai, 0, read);
                 }
@@ -57,7 +56,7 @@ class IGETURL
             }
         }
         FileStream fs = new FileStream(fileName_s, System.IO.FileMode.Create);
-        StreamWriter wr = new StreamWriter(fs, Encoding.GetEncoding(65001));
+        StreamWriter wr = new StreamWriter(fs, Encoding.UTF8);
         wr.WriteLine(err_s);
         wr.Close();
         fs.Close();
