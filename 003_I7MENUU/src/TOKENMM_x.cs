@@ -522,18 +522,18 @@ public class paint_list_l
  public void on_paint_v
   (z_l z_ni,Graphics Graphics_ni,int printer_ii,
    float xx_fi,float yy_fi,Font Font_ni,float left_fi,float top_fi,float right_fi)
- {float old_xx_fr,old_yy_fr,old_x_fr,x;
+ {float old_xx_fr,old_yy_fr,old_x_fr,end_x;
   old_xx_fr= old_yy_fr= old_x_fr= 0;
-  x= (z_ni.program_n.form_x_max)*(xx_fi+1);
+  end_x= (z_ni.program_n.form_x_max)*(xx_fi+1);
   for (int x_i= 0;
    paint_a.Count> x_i;x_i++)
-   ((paint_l) paint_a[x_i]).on_paint_v(z_ni,ref old_xx_fr,ref old_yy_fr,ref old_x_fr,x,Graphics_ni,printer_ii,
+   ((paint_l) paint_a[x_i]).on_paint_v(z_ni,ref old_xx_fr,ref old_yy_fr,ref old_x_fr,end_x,Graphics_ni,printer_ii,
     xx_fi,yy_fi,Font_ni,left_fi,top_fi,right_fi);
   while (printer_ii== 0 && old_yy_fr<= z_ni.program_n.form_y_max)
    {try
    {Graphics_ni.FillRectangle(z_ni.Brush_nx[z_ni.BACKCOLOR],
      old_x_fr+left_fi,-1+top_fi+yy_fi*(old_yy_fr-1),
-     x-old_x_fr,yy_fi);
+     end_x-old_x_fr,yy_fi);
    }
    catch (Exception)
    {}

@@ -141,9 +141,9 @@ public class socket_l {
 		z_l  z_l = z_ni;
 		Socket sender = null;
 		string name;
-		byte[] byte2048 = new byte[1026];
+		byte[] send_buffer = new byte[1026];
 		byte b = (byte)'0';
-		byte2048[0] = b;
+		send_buffer[0] = b;
 		string sendt = String.Empty;
 		int    length;
 		int rc        = 0;
@@ -190,9 +190,9 @@ public class socket_l {
 				        z_l.set_form_length_s(message_si                  ,128);
 				sendt = password_l.pwd15_setup_s(z_l, sendt) + sendt;
 				length = Encoding.UTF8.GetByteCount(sendt);
-				Array.Copy(Encoding.UTF8.GetBytes(sendt), byte2048, length);
+				Array.Copy(Encoding.UTF8.GetBytes(sendt), send_buffer, length);
 				try {
-					sender.Send(byte2048, length, SocketFlags.None);
+					sender.Send(send_buffer, length, SocketFlags.None);
 				} catch (Exception e_si) {
 					z_l.err_s += "(" + name + ")" + e_si.Message;
 					rc = 1;
@@ -213,9 +213,9 @@ public class socket_l {
 		FileStream     FileStream_n     = null;
 		BinaryReader   BinaryReader_n   = null;
 		Byte[] buffer   = new byte[1026];
-		byte[] byte2048 = new byte[1026];
+		byte[] send_buffer = new byte[1026];
 		byte b = (byte)'0';
-		byte2048[0] = b;
+		send_buffer[0] = b;
 		int length;
 		int rc = 0;
 		int readlength = 1;
@@ -229,14 +229,14 @@ public class socket_l {
 		}
 		while (rc == 0) {
 			try {
-				readlength = BinaryReader_n.Read(byte2048, 1, 1024) + 1;
+				readlength = BinaryReader_n.Read(send_buffer, 1, 1024) + 1;
 			} catch (Exception e_si) {
 				z_ni.err_s = e_si.Message;
 				rc = -1;
 				break;
 			}
 			try {
-				Socket_ni.Send(byte2048, readlength, SocketFlags.None);
+				Socket_ni.Send(send_buffer, readlength, SocketFlags.None);
 				length = Socket_ni.Receive(buffer, 1026, SocketFlags.None);
 			} catch (Exception e_si) {
 				z_ni.err_s = e_si.Message;
@@ -269,9 +269,9 @@ public class socket_l {
 		FileStream     FileStream_n     = null;
 		BinaryWriter   BinaryWriter_n   = null;
 		Byte[] buffer   = new byte[1026];
-		byte[] byte2048 = new byte[1026];
+		byte[] send_buffer = new byte[1026];
 		byte b = (byte)'0';
-		byte2048[0] = b;
+		send_buffer[0] = b;
 		int length;
 		int rc = 0;
 		int readlength = 1;
@@ -323,7 +323,7 @@ public class socket_l {
 				break;
 			}
 			try {
-				Socket_ni.Send(byte2048, readlength, SocketFlags.None);
+				Socket_ni.Send(send_buffer, readlength, SocketFlags.None);
 			} catch (Exception e_si) {
 				z_ni.err_s = e_si.Message;
 				rc = 1;
@@ -346,10 +346,10 @@ public class socket_l {
 
 	public int client(string cmd_si, string path_si, string file_si, z_l z_ni) {
 		Socket sender = null;
-		byte[] byte1024 = new byte[1026];
-		byte[] byte2048 = new byte[1026];
+		byte[] buffer = new byte[1026];
+		byte[] send_buffer = new byte[1026];
 		byte b = (byte)'0';
-		byte2048[0] = b;
+		send_buffer[0] = b;
 		string s = string.Empty;
 		string sendt = string.Empty;
 		int    length;
@@ -388,24 +388,24 @@ public class socket_l {
 			sendt = '0' + cmd_si + ' ' + path_si + z_ni.bat_param_s() + file_si;
 			sendt = '0' + password_l.pwd15_server_name_s(z_ni, sendt + z_ni.sql_n.sql_time_s().Substring(8,6)) + sendt;
 			length = Encoding.UTF8.GetByteCount(sendt);
-			Array.Copy(Encoding.UTF8.GetBytes(sendt), byte2048, length);
+			Array.Copy(Encoding.UTF8.GetBytes(sendt), send_buffer, length);
 			try {
-				sender.Send(byte2048, length, SocketFlags.None);
+				sender.Send(send_buffer, length, SocketFlags.None);
 			} catch (Exception e_si) {
 				z_ni.err_s = e_si.Message;
 				rc = 1;
 			}
 			if (rc == 0 && z_ni.equal_b(cmd_si, "SERVER_PUT", "SERVER_BAT")) {
 				try {
-					length = sender.Receive(byte1024, 1026, SocketFlags.None);
+					length = sender.Receive(buffer, 1026, SocketFlags.None);
 				} catch (Exception e_si) {
 					z_ni.err_s = e_si.Message;
 					rc = 1;
 					length = -1;
 				}
-				if (0 <= length && b != byte1024[0]) {
+				if (0 <= length && b != buffer[0]) {
 					if (1 < length) {
-						z_ni.err_s = Encoding.UTF8.GetString(byte1024, 1, length-1);
+						z_ni.err_s = Encoding.UTF8.GetString(buffer, 1, length-1);
 					} else {
 						z_ni.err_s = string.Empty;
 					}
@@ -422,24 +422,24 @@ public class socket_l {
 				if (rc == -1) {
 					sendt = '9' + z_ni.err_s;
 					length = Encoding.UTF8.GetByteCount(sendt);
-					Array.Copy(Encoding.UTF8.GetBytes(sendt), byte2048, length);
+					Array.Copy(Encoding.UTF8.GetBytes(sendt), send_buffer, length);
 					try {
-						sender.Send(byte2048, length, SocketFlags.None);
+						sender.Send(send_buffer, length, SocketFlags.None);
 					} catch (Exception e_si) {
 						z_ni.err_s = e_si.Message;
 						rc = 1;
 					}
 				} else if ("SERVER_PUT" == cmd_si) {
 					try {
-						length = sender.Receive(byte1024, 1026, SocketFlags.None);
+						length = sender.Receive(buffer, 1026, SocketFlags.None);
 					} catch (Exception e_si) {
 						z_ni.err_s = e_si.Message;
 						rc = 1;
 						length = -1;
 					}
-					if (0 <= length && b != byte1024[0]) {
+					if (0 <= length && b != buffer[0]) {
 						if (1 < length) {
-							z_ni.err_s = Encoding.UTF8.GetString(byte1024, 1, length-1);
+							z_ni.err_s = Encoding.UTF8.GetString(buffer, 1, length-1);
 						} else {
 							z_ni.err_s = string.Empty;
 						}

@@ -73,9 +73,9 @@ public class keyboard_l {
             s_si = z_n.full_size_s(s_si);
         }
 
-        foreach (char code_i in s_si) {
+        foreach (char code_c in s_si) {
             if (key_press_v(
-                32 <= code_i ? code_i : '?') != 2)
+                32 <= code_c ? code_c : '?') != 2)
                 break;
         }
         w_a = new ArrayList(key_a);
@@ -212,7 +212,7 @@ public class keyboard_l {
         }
         if (1 == sw_surrogate
             && z_n.SURROGATE != i_i) {
-            goto err_version;
+            goto key_err;
         }
 
 
@@ -229,7 +229,7 @@ public class keyboard_l {
             get_type_s(unicode_i),
             unicode_i,
             data_n)) {
-            goto err_version;
+            goto key_err;
         }
 
 // 処理(※作成部)
@@ -244,7 +244,7 @@ public class keyboard_l {
                     surrogate_c);
             }
             if (check_length_b() == false) {
-                goto err_version;
+                goto key_err;
             }
 
             form_i += z_n.form_length(c_ci);
@@ -256,7 +256,7 @@ public class keyboard_l {
         } else {
             if (z_n.UNION == i_i) {    // (合成文字入力)
                 if (0 == unicode_i) {
-                    goto err_version;
+                    goto key_err;
                 }
                 int i_x;
                 if (unicode_i >= w_a.Count) {
@@ -295,13 +295,13 @@ public class keyboard_l {
                     }
                 }
                 if (z_n.SURROGATE == z_n.kind_code((char)w_a[i_x])) {
-                    goto err_version;
+                    goto key_err;
                 }
                 if (z_n.font_width(substring_s)
                     > z_n.font_width(
                         substring_s.Substring(1, 1))) {
 // 処理(特殊文字の入力される全角)
-                    goto err_version;
+                    goto key_err;
                 }
 
             } else if (unicode_i >= w_a.Count) {    // 最後
@@ -345,38 +345,38 @@ public class keyboard_l {
                 // (半角)
                 if (z_n.HALF == i_i) {
                     if (z_n.HALF == old_code_i) {
-                        goto version1;
+                        goto union_remove;
                     } else if (z_n.FULL == old_code_i) {
                         if (-1 != next_i) {
                             w_a.Insert(old_i++, ' ');
                         }
-                        goto version1;
+                        goto union_remove;
                     } else {    // (特殊文字)
                         w_a[old_i] = ' ';
-                        goto version2;
+                        goto length_check;
                     }
 
                     // (全角)
                 } else if (z_n.FULL == i_i) {
                     if (z_n.HALF == old_code_i) {
                         if (-1 == next_i) {
-                            goto version1;
+                            goto union_remove;
                         } else if (z_n.HALF == next_i) {
                             w_a.RemoveAt(old_i);
-                            goto version1;
+                            goto union_remove;
                         }
                         w_a[old_i++] = ' ';
                         if (z_n.FULL == next_i) {
-                            goto version1;
+                            goto union_remove;
                         }
                         w_a.RemoveAt(old_i);
-                        goto version2;
+                        goto length_check;
 
                     } else if (z_n.FULL == old_code_i) {
-                        goto version1;
+                        goto union_remove;
                     } else {    // (特殊文字)
                         w_a.RemoveAt(old_i);
-                        goto version2;
+                        goto length_check;
                     }
 
                     // (特殊文字)
@@ -384,19 +384,19 @@ public class keyboard_l {
                     if (z_n.HALF == old_code_i) {
                         if (-1 == next_i) {
                             w_a.Add(c_ci);
-                            goto version1;
+                            goto union_remove;
                         }
                         w_a[old_i++] = c_ci;
                         if (z_n.HALF == next_i) {
-                            goto version1;
+                            goto union_remove;
                         } else if (z_n.FULL == next_i) {
                             if (w_a.Count != old_i) {
                                 w_a.Insert(old_i++, ' ');
                             }
-                            goto version1;
+                            goto union_remove;
                         }
                         w_a[old_i] = ' ';
-                        goto version2;
+                        goto length_check;
 
                     } else if (z_n.FULL == old_code_i) {
                         if (-1 == next_i) {
@@ -406,11 +406,11 @@ public class keyboard_l {
                         }
                     } else {    // (特殊文字)
                         w_a[old_i] = c_ci;
-                        goto version2;
+                        goto length_check;
                     }
                 }
 
-                version1:
+                union_remove:
                 while (w_a.Count > old_i) {
                     if (z_n.UNION == z_n.kind_code(
                         (char)w_a[old_i])) {
@@ -420,11 +420,11 @@ public class keyboard_l {
                     }
                 }
             }
-            version2:
+            length_check:
 
 // 処理(※作成部)
             if (check_length_b() == false) {
-                goto err_version;
+                goto key_err;
             }
 
 // 処理(※再作成)
@@ -435,7 +435,7 @@ public class keyboard_l {
             } else {
 // 処理(最終判定)
                 if (fin_check_b(w_a) == false) {
-                    goto err_version;
+                    goto key_err;
                 }
 // 処理(フィールドがないフォームの場合)
                 if ('/' == ((data_l)z_n.program_n.now_a[
@@ -464,7 +464,7 @@ public class keyboard_l {
         sw_surrogate = 0;
         return sw_i_i;
 
-        err_version:    // 制御(異常なエラー)
+        key_err:    // 制御(異常なエラー)
         z_n.beep_v();
         display_err();
         sw_surrogate = 0;
@@ -509,12 +509,12 @@ public class keyboard_l {
             && z_n.equal_b(c_cr,'I','O','i','o')) {
             goto output_err;
         } else if ('!' == type_ci) {
-            goto output_err_version;
+            goto output_ok;
         } else if (z_n.HALF == z_n.kind_code(c_cr)) {    // 半角
             if ('J' == type_ci) {
                 if ('!' <= c_cr && '~' >= c_cr) {
                     c_cr = (char)(c_cr + 65248);
-                    goto output_err_version;
+                    goto output_ok;
                 } else {
                     goto output_err;
                 }
@@ -524,11 +524,11 @@ public class keyboard_l {
             if ('J' != type_ci) {
                 if ("EN" != z_n.lang_s) {
                     if (z_n.find_char_b(type_ci, "*/")) {
-                        goto output_err_version;
+                        goto output_ok;
                     }
                     if (z_n.FULL == z_n.kind_code(c_cr)
                         && z_n.find_char_b(type_ci, "N:")) {
-                        goto output_err_version;
+                        goto output_ok;
                     }
                 }
                 if ((65281 <= c_cr) && (65374 >= c_cr)) {
@@ -537,12 +537,12 @@ public class keyboard_l {
                     goto output_err;
                 }
             } else {
-                goto output_err_version;
+                goto output_ok;
             }
 
         } else {    // カタカナ
             if (data_ni.type2_c == 'K') {
-                goto output_err_version;
+                goto output_ok;
             } else {
                 goto output_err;
             }
@@ -570,28 +570,28 @@ public class keyboard_l {
             if ('.' == c_cr) {
                 if (z_n.find_char_b(type_ci, "+-")) {
                     if (0 != data_ni.length2) {    // 少数
-                        goto output_err_version;
+                        goto output_ok;
                     }
                     goto output_err;
                 } else if ('F' == type_ci) {
-                    goto output_err_version;
+                    goto output_ok;
                 }
             }
             if ('-' == c_cr) {
                 if ('-' == type_ci) {    // 数値(-付き)
                     if (0 == i_ii) {
-                        goto output_err_version;
+                        goto output_ok;
                     }
                     goto output_err;
                 } else if ('+' == type_ci) {    // 数値(-なし)
                     goto output_err;
                 } else if ('F' == type_ci) {    // 倍精度浮動小数点
-                    goto output_err_version;
+                    goto output_ok;
                 }
             }
             if (char.ToUpper(c_cr) == 'E' || c_cr == '+') {
                 if ('F' == type_ci) {    // 倍精度浮動小数点
-                    goto output_err_version;
+                    goto output_ok;
                 }
             }
 
@@ -603,13 +603,13 @@ public class keyboard_l {
             if (char.IsLetter(c_cr)) {    // 小文字/大文字
                 if (char.IsLower(c_cr)) {
                     if (z_n.find_char_b(type_ci, "!"))
-                        goto output_err_version;
+                        goto output_ok;
                     if ('L' == data_ni.type2_c)
-                        goto output_err_version;
+                        goto output_ok;
                 }
                 if (z_n.find_char_b(type_ci, " ABCHIMNSUVZ/*#")) {
                     c_cr = char.ToUpper(c_cr);
-                    goto output_err_version;
+                    goto output_ok;
                 }
                 goto output_err;
             }
@@ -624,17 +624,17 @@ public class keyboard_l {
 
             if (z_n.find_char_b(type_ci, "MN")) {    //　アンダーバー含む
                 if ('_' == c_cr && 0 != i_ii) {
-                    goto output_err_version;
+                    goto output_ok;
                 }
                 goto output_err;
             } else if ('C' == type_ci) {
                 if ('-' == c_cr) {
-                    goto output_err_version;
+                    goto output_ok;
                 }
                 goto output_err;
             } else if ('B' == type_ci) {
                 if (z_n.find_char_b(c_cr, "-. $/+%")) {
-                    goto output_err_version;
+                    goto output_ok;
                 }
                 goto output_err;
             } else {
@@ -648,7 +648,7 @@ public class keyboard_l {
             }
         }
 
-        output_err_version:
+        output_ok:
         if (string.Empty != data_n.input_s) { // INPUT句を実行する。
             z_n.input_c = c_cr;
             z_n.program_n.section_n.section(
@@ -717,19 +717,19 @@ public class keyboard_l {
             goto insert;
 
         case Keys.Up:    // 上カーソル
-            goto err_version;
+            goto key_fin;
 
         case Keys.Prior:    // PageUp
             goto key_ok;
 
         case Keys.Down:    // 下カーソル
-            goto err_version;
+            goto key_fin;
 
         case Keys.Next:    // PageDown
             goto key_ok;
 
         default:
-            goto err_version;
+            goto key_fin;
         }
 
 
@@ -792,7 +792,7 @@ public class keyboard_l {
                 key_copy_v(0);    // 複写
             }
         } else {
-            goto err_version;
+            goto key_fin;
         }
         goto key_ok;
 
@@ -827,7 +827,7 @@ public class keyboard_l {
                 key_copy_v(0);    // 複写
             }
         }else{
-            if(!shift_bi){goto err_version;}
+            if(!shift_bi){goto key_fin;}
         }
         goto key_ok;
 
@@ -890,7 +890,7 @@ public class keyboard_l {
 // 処理(先頭)
         home:
         if ("START" == z_n.program_n.now_kind_s) {
-            goto err_version;
+            goto key_fin;
         }
         if (0 == key_a.Count || 0 == unicode) {
             goto key_ok;
@@ -902,7 +902,7 @@ public class keyboard_l {
 // 処理(終端)
         end:
         if ("START" == z_n.program_n.now_kind_s) {
-            goto err_version;
+            goto key_fin;
         }
         if (0 == key_a.Count) {
             goto key_ok;
@@ -930,7 +930,7 @@ public class keyboard_l {
         return 1;
 
 
-        err_version:
+        key_fin:
         w_a = new ArrayList(key_a);
 
 // 制御(最終項目の判定)
