@@ -67,7 +67,7 @@ public class listbox_l
  }
  private void listbox_mouse_down_v
   (Object o_ni,MouseEventArgs e_ni)
- {set_b((Keys)(z_n.equal_b(z_n.program_n.now_kind_s,"START","JUDGE")? 13:9));
+ {set_b(z_n.equal_b(z_n.program_n.now_kind_s,"START","JUDGE")? Keys.Enter:Keys.Tab);
   try
   {z_n.program_n.keyboard_n.caret_set_v();
   }
@@ -81,7 +81,7 @@ public class listbox_l
     z_n.sw_focus= z_n.FOCUS_ON_TO_ON;
    }
   else
-  set_b((Keys)(e_ni.KeyCode== Keys.Enter? 13:0));
+  set_b(e_ni.KeyCode== Keys.Enter? Keys.Enter:Keys.None);
  }
  public bool key_down_b
   (Keys Keys_ni)
@@ -187,7 +187,7 @@ public class listbox_l
 
   z_n.program_n.keyboard_n.auto_v(1,(string) data_a[i]);
   if (Keys_ni!= Keys.Enter)
-  z_n.sw_on_keyboard= 1;
+  z_n.sw_on_keyboard= z_n.SW_ON;
   if ((string) data_a[i]!= z_n.program_n.keyboard_n.key_s())
   return false;
 

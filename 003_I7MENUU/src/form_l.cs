@@ -7,7 +7,7 @@ public class form_l : System.Windows.Forms.Form
         this.Icon = (System.Drawing.Icon)(resources.GetObject("$this.Icon"));
         sc_l sc_l1 = new sc_l(arg_sxi, this);
         sc_l1.Dock = System.Windows.Forms.DockStyle.Fill;
-        this.Controls.Add((System.Windows.Forms.Control)sc_l1);
+        this.Controls.Add(sc_l1);
     }
 
     [System.STAThread]

@@ -527,7 +527,7 @@ private  void key_down_v(object o_i,PreviewKeyDownEventArgs e_i)
     return;
     }
     z_n.sw_keyboard = 2;
-    z_n.program_n.keyboard_n.caret_v(0);
+    z_n.program_n.keyboard_n.caret_v(z_n.SW_OFF);
     control_b = e_i.Control;
     key_down_v(e_i.KeyCode,e_i.Shift,control_b,e_i.Alt);
     caret_set_v();
@@ -767,7 +767,7 @@ private  void key_press_v(char c_ci)
     {
         if(!z_n.listbox_n.position_b() && 0 == z_n.sw_keyboard)
         {
-            z_n.sw_on_keyboard = 1;
+            z_n.sw_on_keyboard = z_n.SW_ON;
             z_n.program_n.keyboard_n.caret_v();
             return;
         }
@@ -1068,7 +1068,7 @@ private void copy_v()
     }
     try
     {
-    Clipboard.SetDataObject((Object)(s_s + Environment.NewLine),true);
+    Clipboard.SetDataObject(s_s + Environment.NewLine,true);
     }
     catch(Exception) {}
 }
@@ -1238,7 +1238,7 @@ private void mouse_copy_v(int x_ii)
     }
      try
     {
-    Clipboard.SetDataObject((Object)s_s,true);
+    Clipboard.SetDataObject(s_s,true);
     }
     catch(Exception) {}
 }
@@ -1694,8 +1694,7 @@ private void print_v()
     System.Drawing.Printing.PrintDocument       document_n = new System.Drawing.Printing.PrintDocument();
     System.Windows.Forms.PrintDialog            dialog_n = new System.Windows.Forms.PrintDialog();
     dialog_n.Document = document_n;
-    DialogResult result = dialog_n.ShowDialog();
-    if(result == DialogResult.OK)
+    if(dialog_n.ShowDialog() == DialogResult.OK)
     {
         document_n.PrintPage += new PrintPageEventHandler(print_v);
         document_n.Print();
@@ -1722,14 +1721,14 @@ public void timer_v(int i_ii)
   }
   else
   {
-      Timer_n.Interval = (double)z_n.timer;
+      Timer_n.Interval = z_n.timer;
       Timer_n.AutoReset = true;
       Timer_n.Start();
   }
 }
 public void timer_udp_v()
 {
-  Timer_udp_n.Interval = (double)1;
+  Timer_udp_n.Interval = 1;
   Timer_udp_n.AutoReset = true;
   Timer_udp_n.Start();
 }

@@ -993,7 +993,7 @@ public class keyboard_l {
 //*********************************************************
     private void keyboard_ok_v() {
         data_n.data_s = z_n.to_string_s(w_a);
-        caret_v(0);
+        caret_v(z_n.SW_OFF);
         z_n.sw_keyboard = 0;
     }
 
@@ -1305,8 +1305,8 @@ public class keyboard_l {
             wi_i,
             wline_i,
             data_n.Font_n,
-            on_ii == 1 ? Color.White : Color.Black,
-            on_ii == 1 ? (sw_insert_b
+            z_n.SW_ON == on_ii ? Color.White : Color.Black,
+            z_n.SW_ON == on_ii ? (sw_insert_b
             ? z_n.Brush_nx[z_n.DARKGRAY] : z_n.Brush_nx[z_n.BLACK])
             : data_n.Brush_n,
             0,
@@ -1442,7 +1442,7 @@ public class keyboard_l {
             || 8 > s_si.Length) {
             for (int i_i = 0; s_si.Length > i_i
                 && data_n.length0 > i_i; i_i++) {
-                key_a.Add((char)s_si[i_i]);
+                key_a.Add(s_si[i_i]);
             }
 
         } else {    // 日付型は斜線を代入する。
@@ -1456,19 +1456,19 @@ public class keyboard_l {
             }
             int x1_i;
             for (x1_i = 0; 2 > x1_i; x1_i++) {
-                key_a.Add((char)s_si[old_i++]);
+                key_a.Add(s_si[old_i++]);
             }
             for (x1_i = 0; 2 > x1_i; x1_i++) {
-                key_a.Add((char)s_si[i_i++]);
+                key_a.Add(s_si[i_i++]);
             }
             for (x1_i = 0; 4 > x1_i; x1_i++) {
-                key_a.Add((char)s_si[x1_i]);
+                key_a.Add(s_si[x1_i]);
             }
             if (z_n.equal_b(type_s, "T", "E")
                 && 8 < s_si.Length) {
                 for (x1_i = 8; s_si.Length > x1_i
                     && data_n.length0 > x1_i; x1_i++) {
-                    key_a.Add((char)s_si[x1_i]);
+                    key_a.Add(s_si[x1_i]);
                 }
             }
         }
