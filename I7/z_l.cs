@@ -577,7 +577,7 @@ public partial class z_l
 		{
 			if( 0 <= i )
 			{
-				s_s += (string)a[i];
+				s_s += a[i];
 			}
 		}
 		return s_s;
@@ -650,7 +650,7 @@ public partial class z_l
 			}
 			sum_i += i;
 		}
-		return "*" + s_si + CODE39_S[sum_i % 43] + "*";
+		return "*" + s_si + CODE39_S[sum_i % CODE39_S.Length] + "*";
 	}
 
 	public string digit11_s( string s_si )

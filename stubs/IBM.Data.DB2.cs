@@ -38,7 +38,7 @@ namespace IBM.Data.DB2
 				string db_s = in_n["Database"].ToString();
 				var out_n = new NpgsqlConnectionStringBuilder();
 				out_n.Host = in_n["Server"].ToString();
-				out_n.Port = 5432;
+				out_n.Port = NpgsqlConnection.DefaultPort;
 				out_n.Database = "i_" + ( db_s.StartsWith( "IA" ) ? db_s.Substring( 2 ) : db_s ).ToLower();
 				out_n.Username = in_n["User ID"].ToString().ToLower();
 				out_n.Password = in_n["Password"].ToString();

@@ -41,7 +41,7 @@ namespace Oracle.DataAccess.Client
 				Match sys_n = Regex.Match( user_s, "^I_(.+)_(REAL|TEST)_", RegexOptions.IgnoreCase );
 				var out_n = new NpgsqlConnectionStringBuilder();
 				out_n.Host = Regex.Match( source_s, @"HOST\s*=\s*([^)\s]+)" ).Groups[1].Value;
-				out_n.Port = 5432;
+				out_n.Port = NpgsqlConnection.DefaultPort;
 				out_n.Database = sys_n.Success ? "i_" + sys_n.Groups[1].Value.ToLower()
 					: Regex.Match( source_s, @"SERVICE_NAME\s*=\s*([^)\s]+)" ).Groups[1].Value;
 				out_n.Username = user_s.ToLower();
