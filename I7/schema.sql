@@ -103,7 +103,7 @@ CREATE VIEW :t_mast.ZZZZ_SYS_WORK_ZZZZ_OBJECT_VIEW AS :object_view :'t_work';
 RESET ROLE;
 
 -- grants as sql_l.grant_all gives them: INP reads and writes, OUT reads; the REAL DBO may use the TEST side, and the
--- TEST DBO the KEEP table, which TEST runs reach through the REAL master (p_struct get_keep/set_keep_b)
+-- TEST DBO the KEEP table, which TEST runs reach through the REAL master (program_l get_keep/set_keep_b)
 GRANT USAGE ON SCHEMA :r_mast,:r_work TO :r_inp,:r_out;
 GRANT USAGE ON SCHEMA :t_mast,:t_work TO :t_inp,:t_out,:r_dbo;
 GRANT USAGE ON SCHEMA :r_mast TO :t_dbo;

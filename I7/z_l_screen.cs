@@ -175,7 +175,7 @@ public partial class z_l
 		txt_xx_1 = i_ix[11]; txt_person = i_ix[12]; txt_password = i_ix[13];
 		txt_person_cnt   = form_length( (string)lang_a[txt_person] );
 		txt_password_cnt = form_length( (string)lang_a[txt_password] );
-		// the login fields on line 2 after their titles (program_l login: titles at 4 and 14+txt_person_cnt; p_struct
+		// the login fields on line 2 after their titles (program_l login: titles at 4 and 14+txt_person_cnt; program_l
 		// password_b: error count at 6+column+txt_password_cnt): person 8, password 12 in any case ('!') shown as '*'
 		foreach( data_l data_n in security_a )
 		{

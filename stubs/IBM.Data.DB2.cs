@@ -3,7 +3,7 @@
 // 002 sql_i_l.cs calls. Of the SQL text it translates only what the code writes for I (db_l's DB2
 // branch, sql_l, section_l, z_l: see sql_s), nothing else: a script's own SQL is passed on as it is.
 // Connection string: Server -> Host, port 5432; Database IA<SYS> -> i_<sys> (the database of
-// sql_p.cs); User ID in lower case (as sql_p.cs does); Password given as a quoted SQL literal
+// sql_p_l.cs); User ID in lower case (as sql_p_l.cs does); Password given as a quoted SQL literal
 // ('..''..') -> unquoted; Connect Timeout -> Timeout. Errors come as DB2Exception whose
 // Errors[0].NativeError is the SQLCODE that sql_i_l.db2_error_v reads: 23505 -> -803 (DUPLICATE_KEY),
 // 42P01 and 42704 -> -204 (NOT_EXIST), 42P07 -> -601 (EXIST), other PostgreSQL errors -> -438,
@@ -70,7 +70,7 @@ namespace IBM.Data.DB2
 			@"\bCURRENT\s+DATE\b", "CURRENT_DATE",	// db_l now_date_s (sql_l define_s DEFAULT of DATE)
 			@"\bCURRENT\s+TIMESTAMP\b", "LOCALTIMESTAMP",	// db_l now0_s (DEFAULT of T/E, TIMESTAMP)
 			@"\s+FROM\s+SYSIBM\.SYSDUMMY1\b", "",	// db_l from_dual_s: PostgreSQL selects without FROM
-			@"\bFOR\s+UPDATE\s+WITH\s+RS\b", "FOR UPDATE",	// db_l lock2_s (section_l PROGRAM{}, p_setup)
+			@"\bFOR\s+UPDATE\s+WITH\s+RS\b", "FOR UPDATE",	// db_l lock2_s (section_l PROGRAM{}, program_l)
 			@"\bSYSIBM\.SYSINDEXES\b", "(SELECT UPPER(INDEXNAME) NAME,UPPER(TABLENAME) TBNAME,UPPER(SCHEMANAME) TBCREATOR FROM PG_INDEXES) X",	// sql_l create_index, drop_index: index names
 			@"^\s*DROP\s+INDEX\s+(\w+)\s*$", "DO $$$$BEGIN EXECUTE(SELECT 'DROP INDEX '||SCHEMANAME||'.'||INDEXNAME FROM PG_INDEXES WHERE INDEXNAME=LOWER('$1'));END$$$$",	// sql_l drop_index: DB2 finds the unqualified name in its schema
 			@"(?<=\bSET\s*\([^()]*)\b\w+\.(?=[^()]*\)\s*=\s*\(\s*SELECT\b)", "" };	// section_l UPDATE{}, REPLACE_*: UPDATE t O SET(O.c,..)=(SELECT ..), PostgreSQL's SET list takes no table

@@ -4,9 +4,9 @@
 // branch, sql_l, section_l, z_l: see sql_s), nothing else: a script's own SQL is passed on as it is.
 // Names: db_l.db_s puts O's master objects in I_<SYS>_<REAL|TEST>_DBO_<perm> and its work objects in
 // ..._INP_<perm>/..._OUT_<perm>; they are taken to the schemas of I7/schema.sql, ..._MAST_<perm> and ..._WORK_<perm>.
-// Connection string: HOST= of the DESCRIPTION -> Host, port 5432; User ID (lower case, as sql_p.cs
+// Connection string: HOST= of the DESCRIPTION -> Host, port 5432; User ID (lower case, as sql_p_l.cs
 // does) and Password as they are; Connect Timeout -> Timeout. The string has no database name: it is
-// i_<sys> (the database of sql_p.cs) taken from the login id I_<SYS>_<REAL|TEST>_..., or else the
+// i_<sys> (the database of sql_p_l.cs) taken from the login id I_<SYS>_<REAL|TEST>_..., or else the
 // SERVICE_NAME (xe/orcl). Errors come as OracleException with the text "ORA-nnnnn: ..." that
 // sql_o_l.oracle_error_v reads: 23505 -> ORA-00001 (DUPLICATE_KEY), 42P01 -> ORA-00942 and
 // 42704 (e.g. no such index) -> ORA-01418 (NOT_EXIST), 42P07 -> ORA-00955 (EXIST), other PostgreSQL

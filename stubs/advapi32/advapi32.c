@@ -1,13 +1,13 @@
 /*
  * STAND-IN for the Windows service control manager (ADVAPI32.dll) and for
- * kernel32.dll GetLastError, as called by 015 I7SRVCXW.CS (I7SRVCX).
+ * kernel32.dll GetLastError, as called by I7SRVCX/I7srvcx.cs.
  * No real service and no process is started: the services this library is
  * told about are kept in a text file, one line each:
  *     NAME <TAB> RUNNING|STOPPED <TAB> start type <TAB> program path
  * File: $I7_SCM_FILE, default $TMPDIR/I7_SCM.TXT (TMPDIR unset: /tmp).
  * Errors are the Windows codes, read back with GetLastError().
  * Mono maps ADVAPI32.dll and kernel32.dll to this library (I7SRVCX.exe.config).
- * Signatures follow the DllImports of I7SRVCXW.CS: handles are int, strings
+ * Signatures follow the DllImports of I7srvcx.cs: handles are int, strings
  * UTF-8 char*, BOOL an int.
  */
 #include <stdio.h>

@@ -8,7 +8,7 @@ using Xunit;
 
 // I7MENU against the database: menu mode, job mode, login, ZZZZ_ARG_PASS, keep values, F1-F4 and retry.
 // Menu and job mode from form_l's start end at the licence check. Everything else from just behind it (behind_n): I7MENU started in
-// file mode with a one-line definition, given what option_b sets from a good option file, then the rest of SC_L.CS
+// file mode with a one-line definition, given what option_b sets from a good option file, then the rest of sc_l.cs
 // on_load_v. Database i_mnu, made by I7/schema.sql and dropped at the end. The programs I7MENU starts (z_l.process_i:
 // `mono I7MENU.exe ...`) meet a stand-in `mono` on PATH that writes down their arguments.
 public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
@@ -115,7 +115,7 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 	// I7MENU from just behind the licence check, for `I7MENU LANG 30/600 <SERVER>_MNU.I JOB REAL|TEST NAME=VALUE ...`
 	// (arg_sx as Main gets them): started in file mode with a one-line definition, so that on_load_v does not reach
 	// option_b (its window, language texts, context menu and ZZZZ_ABORT=NO are those of the run); then, transcribed from
-	// SC_L.CS on_load_v: a new program stack (52), the language and argument 1 (69, 155), what option_b (z_l_sql.cs)
+	// sc_l.cs on_load_v: a new program stack (52), the language and argument 1 (69, 155), what option_b (z_l_sql.cs)
 	// sets from a good option file, arguments 3 and 4 (202-275, without the checks of the job code), the NAME=VALUE
 	// arguments (283-327), then 335-354 and L1 (360-363). Program folder and name as init_v takes them from I7MENU.exe
 	static sc_l behind_n( out z_l z, params string[] arg_sx )
@@ -379,7 +379,7 @@ public class MenuDbTests : IClassFixture<MenuDbTests.pg_fixture>, IDisposable
 		z_l z;
 		behind_n( out z, arg_sx( "MNUA000003" ) );
 		Assert.Contains( ":Oslo\n", screen_s( z ) );
-		// SET{!name} keeps the value (p_struct set_keep_b): a changed value, a new name, a cancelled row revived
+		// SET{!name} keeps the value (program_l set_keep_b): a changed value, a new name, a cancelled row revived
 		data_l data_n = new data_l( "KEEP", z );
 		data_n.section1_s = "SET{!CITY='Bergen'};SET{!TOWN='Turku'};";
 		Assert.Equal( 0, z.program_n.section_n.section( "START", data_n ) );

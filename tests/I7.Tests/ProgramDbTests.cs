@@ -96,7 +96,7 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 		string dir = dir_s();
 		File.WriteAllLines( Path.Combine( dir, "P.TXT" ), new string[] { "PROGRAM=NOT", "DATA=X{1}X" } );
 		sc_l sc_n = test_l.start_n( out z, dir, "P.TXT", "ZZZZ_ABORT=NO" );
-		z.program_list_n = new program_list_l( z );	// SC_L.CS:51, a program list of the job's own
+		z.program_list_n = new program_list_l( z );	// sc_l.cs:51, a program list of the job's own
 		// z_l_sql.cs option_b: EN <server> PRG P SETUP1 - name REAL TEST ... (its licence field checked)
 		z.lang_system_s = "EN";
 		z.system_s = "PRG";
@@ -105,7 +105,7 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 		z.password_real_s = password_l.pwddb_s( REAL_PW, "_PASSWORD_REAL", z, "IN" );
 		z.password_test_s = password_l.pwddb_s( TEST_PW, "_PASSWORD_TEST", z, "IN" );
 		z.set_db_soft_v( "P" );
-		// SC_L.CS:212-262 argument 3, the job; 268-299 ZZZZ_ARG_PERSON and a ZZZZ_ARG_PASS token that matches
+		// sc_l.cs:212-262 argument 3, the job; 268-299 ZZZZ_ARG_PERSON and a ZZZZ_ARG_PASS token that matches
 		z.menu0_s = job_s.Substring( 0, 4 );
 		z.menu1_s = job_s.Substring( 4, 2 );
 		z.menu2_s = job_s.Substring( 6, 2 );
@@ -115,7 +115,7 @@ public class ProgramDbTests : IClassFixture<ProgramDbTests.pg_fixture>
 		z.person_name_s = "Program tests";
 		z.person_security_s = "PERSON";
 		z.pass_date_s = z.datetime_s( DateTime.Now, 0 ).Substring( 0, 8 );
-		// SC_L.CS:340-354
+		// sc_l.cs:340-354
 		z.program_c = 'J';
 		z.sw_exe = 9;
 		Assert.True( sc_n.read_etc_b(), z.err_s );

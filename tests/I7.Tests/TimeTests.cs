@@ -6,7 +6,7 @@ using System.Reflection;
 using Xunit;
 
 // I7TIME. The version file and the licence refusal from time_l.Main itself; the runs from just behind the licence check: a z_l given
-// what option_b sets from the option file, then the steps time_l.Main takes after option_b (005 time_l.cs:68-227,
+// what option_b sets from the option file, then the steps time_l.Main takes after option_b (I7TIME/time_l.cs:68-227,
 // transcribed in after_option_s) through the program's own classes, on this machine's PostgreSQL (database i_tim,
 // made by I7/schema.sql and dropped at the end)
 public class TimeTests : IClassFixture<TimeTests.pg_fixture>, IDisposable
@@ -92,7 +92,7 @@ public class TimeTests : IClassFixture<TimeTests.pg_fixture>, IDisposable
 		return z;
 	}
 
-	// time_l.Main from behind option_b: 005 time_l.cs:68-227 (arg_sx as Main gets them), with the same branches and texts
+	// time_l.Main from behind option_b: I7TIME/time_l.cs:68-227 (arg_sx as Main gets them), with the same branches and texts
 	static string after_option_s( z_l z, params string[] arg_sx )
 	{
 		ArrayList menu_a = new ArrayList(), time_a = new ArrayList();
