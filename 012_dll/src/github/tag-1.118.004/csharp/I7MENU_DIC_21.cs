@@ -1160,11 +1160,9 @@ L5:;
  && z.to_int(ref i,s.Substring(6),'-')){
  if(1==i)
  group_by_s="GROUP BY ";
- {
  if(data_a.Count<=i || "G"!=((ic_data)data_a[i]).mark4_s){
  work_s="";
  goto L18;
- }
  }
  if(""==((ic_data)data_a[i]).select_s.Trim()){
  work_s=((ic_data)data_a[i]).name_s;
