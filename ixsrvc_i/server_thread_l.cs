@@ -154,7 +154,8 @@ class server_thread_l
         Process Process_o;
         try
         {
-          Process_o = Process.Start(dir_s,server_send_get_data_s.Substring(cnt));
+          string[] arg_sx = server_send_get_data_s.Substring(cnt).Replace("\\","\\\\").Replace("\"","\\\"").Split(new char[] {' '},StringSplitOptions.RemoveEmptyEntries);
+          Process_o = Process.Start(new ProcessStartInfo(dir_s,"\"" + String.Join("\" \"",arg_sx) + "\"") { UseShellExecute = false,WorkingDirectory = z_n.server_tmp_path_s() });
           Process_o.WaitForExit();
         }
         catch (Exception)

@@ -186,6 +186,9 @@ public class ServerTests : IClassFixture<server_fixture>, IDisposable
 		Process.Start( "chmod", "+x " + bat_s ).WaitForExit();
 		Assert.Equal( 0, z.socket_n.client( "SERVER_BAT", name_s + ".SH", "ARG1", z ) );
 		Assert.Equal( z.computer_s + " EN REAL SYS ZZZZ000000 ARG1\n/home/I/TMP\n", File.ReadAllText( out_s ) );
+		// each word reaches the program as it was sent, a quote in it too
+		Assert.Equal( 0, z.socket_n.client( "SERVER_BAT", name_s + ".SH", "O'NEIL \"A", z ) );
+		Assert.Equal( z.computer_s + " EN REAL SYS ZZZZ000000 O'NEIL \"A\n/home/I/TMP\n", File.ReadAllText( out_s ) );
 		// no x bit: it cannot start
 		File.WriteAllText( bat_s + ".BAT", "echo no\n" );
 		Assert.Equal( 1, z.socket_n.client( "SERVER_BAT", name_s + ".SH.BAT", "ARG1", z ) );
