@@ -39,7 +39,7 @@ class s0_l
       try
       {
         Socket Socket_o = Socket_n.Accept();
-        server_thread_l server_thread_o = new server_thread_l(Socket_o,z_n,server_n);
+        server_thread_l server_thread_o = new server_thread_l(Socket_o,new z_l(),server_n);
         t = new Thread(new ThreadStart(server_thread_o.go));
         t.Start();
       }

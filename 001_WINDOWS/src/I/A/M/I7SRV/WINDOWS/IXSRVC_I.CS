@@ -87,7 +87,7 @@ class s0_l {
           // 接続があったら、接続を受ける
           Socket_i=Socket_n.Accept();
           // スレッド作成。渡すのは接続したソケット
-          server_thread_l_i=new server_thread_l(Socket_i,z_n,server_n);
+          server_thread_l_i=new server_thread_l(Socket_i,new z_l(),server_n);
           // スレッド起動
           t=new Thread(new ThreadStart(server_thread_l_i.go));t.Start();
           }
