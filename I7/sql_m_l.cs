@@ -250,7 +250,7 @@ public class sql_m_l
                         {
                             work_s = string.Empty;
                             foreach (byte ei in (byte[])DataReader_n.GetValue(column))
-                                work_s += ei.ToString();
+                                work_s += ei.ToString("D3");
 
                         }
                     }

@@ -246,7 +246,7 @@ public class sql_o_l
                             {
                                 work_s = string.Empty;
                                 foreach (byte ei in (byte[])DataReader_n.GetValue(column))
-                                    work_s += ei.ToString();
+                                    work_s += ei.ToString("D3");
 
                             }
                         }

@@ -285,7 +285,7 @@ public class sql_p_l // CLASS TO ACCESS TO DBMS (POSTGRESQL)
 						{
 							value_s  = "";
 							foreach (Byte b_i in (Byte[])DataReader_n.GetValue(column))
-								value_s  += b_i.ToString();
+								value_s  += b_i.ToString("D3");
 						}
 					}
 					column++;

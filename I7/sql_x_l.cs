@@ -280,7 +280,7 @@ public class sql_x_l // CLASS TO ACCESS TO DBMS (ODBC)
 						{
 							value_s  = "";
 							foreach (Byte b_i in (Byte[])DataReader_n.GetValue(column))
-								value_s  += b_i.ToString();
+								value_s  += b_i.ToString("D3");
 						}
 					}
 					column++;

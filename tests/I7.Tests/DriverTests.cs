@@ -100,6 +100,12 @@ public class DriverTests : IClassFixture<DriverTests.pg_fixture>
 
 		Assert.True( 0 == z.sql_n.sql( a, "FILE", "REAL", "DBO", "ZZZZ", "SELECT WCK,WED,WEE FROM " + t + " ORDER BY WCK", "DRV.CSV", "OT", "" ), z.err_s );
 		Assert.Equal( new string[] { "A001,20240102030405670,20240102", "\"B\"\"02\"," + a[5] + "," + now8_s }, File.ReadAllLines( Path.Combine( z.path_s, "DRV.CSV" ) ) );
+		// a binary column: three digits a byte (the SQL Server stand-in has no binary type)
+		if( "M" != db_s )
+		{
+			Assert.True( 0 == z.sql_n.sql_dbo_zzzz( a, "SELECT CAST('\\x0117' AS BYTEA)" ), z.err_s );
+			Assert.Equal( "001023", a[0] );
+		}
 		z.sql_n.sql_close_v( z.COMMIT, 0 );
 		Directory.Delete( z.path_s, true );
 	}

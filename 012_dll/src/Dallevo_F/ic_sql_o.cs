@@ -189,7 +189,7 @@ public class ic_sql_o {
                                     s_s = ""; byte[]    x;
                                     x = (byte[])oracle_data_reader_o.GetValue(column);
                                     for (int k = 0; k < x.Length; k++)
-                                        s_s += x[k].ToString();
+                                        s_s += x[k].ToString("D3");
                                 }
                             }
                         }

@@ -244,7 +244,7 @@ public class sql_m_l
 							if (data_s == "System.Byte[]")
 							{
 								data_s ="";
-								foreach(byte g in (byte[])DataReader_n.GetValue(column)) data_s +=g.ToString();
+								foreach(byte g in (byte[])DataReader_n.GetValue(column)) data_s +=g.ToString("D3");
 							}
 						}
 

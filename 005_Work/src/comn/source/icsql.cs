@@ -268,7 +268,7 @@ while2:
 						     	{
 						     		s = "";
 					 		     	byte_sx = (byte[])oracle_data_reader_o.GetValue(column);
-						     		foreach(byte d in byte_sx) s += d.ToString();
+						     		foreach(byte d in byte_sx) s += d.ToString("D3");
 						     	}
 						     }
 					}catch(OracleException o)

@@ -208,7 +208,7 @@ sql_p_l {
                   byte [] byte_ax = (byte [])
                   DataReader_n.GetValue (column);
                   foreach (byte byte_a in byte_ax) {
-                    txt_s += byte_a.ToString ();
+                    txt_s += byte_a.ToString ("D3");
                   }
                 }
               }

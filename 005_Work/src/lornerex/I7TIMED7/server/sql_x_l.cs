@@ -199,7 +199,7 @@ sql_x_l {
                   byte [] byte_ax = (byte [])
                   DataReader_n.GetValue (column);
                   foreach (byte byte_a in byte_ax) {
-                    txt_s += byte_a.ToString ();
+                    txt_s += byte_a.ToString ("D3");
                   }
                 }
               }
