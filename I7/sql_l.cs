@@ -1706,7 +1706,8 @@ public bool define_table_b(string s_si,string usr_si){
 	if(this.sw_sql != 0){
 	try{
 	this.close_g(commit_ii);
-	}catch(Exception){
+	}catch(Exception e){
+	z_n.err_s = e.Message;
 	}
 	this.sw_sql = sw_ii;
 	}

@@ -1600,8 +1600,9 @@ public class sql_l
 
                 close_g.Invoke(commit_ii);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                z_n.err_s = e.Message;
             }
             sw_sql = sw_ii;
         }
